@@ -1,0 +1,25 @@
+using System;
+using System.Collections.Generic;
+
+using PRIREREN.SubUnits;
+
+namespace PRIREREN.Effects {
+    [Serializable]
+    public class ReplayInPuzzleEffect : Effect
+    {
+	public ReplayInPuzzleEffect()
+	{
+	}
+
+	// Should never be called
+	public override string PrintEffect () {
+	    string EffectStr = "alloue un tour de puzzle supplémentaire ";
+	    return EffectStr;
+	}
+
+	public override IList<Effect> Commit(Unit playingUnit, Unit waitingUnit, IList<KeyValuePair<SubUnit, IList<KeyValuePair<SubUnit, float>>>> authorTargetDamagesList) {
+	    playingUnit.AddReplayForPuzzle();
+	    return null;
+	}
+    }
+}

@@ -1,0 +1,28 @@
+using System;
+using System.Collections.Generic;
+
+using PRIREREN.SubUnits;
+
+namespace PRIREREN.Effects {
+    [Serializable]
+    public class TwicePPEarnedEffect : Effect
+    {
+	public TwicePPEarnedEffect()
+	{
+	}
+
+	// Should never be called
+	public override string PrintEffect () {
+	    string EffectStr = "double le nombre de points de pouvoir gagnés ";
+	    return EffectStr;
+	}
+
+	public override IList<Effect> Commit(Unit playingUnit, Unit waitingUnit, IList<KeyValuePair<SubUnit, IList<KeyValuePair<SubUnit, float>>>> authorTargetDamagesList) {
+	    // To call once at puzzle init
+	    foreach(SubUnit sU in playingUnit.SubUnits)
+		sU.DoubleEarnedPP();
+
+	    return null;
+	}
+    }
+}

@@ -1,0 +1,68 @@
+using System;
+using System.Collections.Generic;
+using PRIREREN.Enums;
+using PRIREREN.RuleManagers;
+using PRIREREN.Scenarii;
+
+namespace PRIREREN.Scenarii
+{
+    // trigger switching if a number of turn has elapsed after the player have reached a goal
+    [Serializable]
+    public class TurnNumberAfterGoalSwitchTrigger : ScenarioMeter
+    {
+        private int _turnNumber;
+        private int _startingTurn;
+        private ScenarioGoal _goal;
+
+        private CivilizationType _owner;
+
+        private bool _turnStarted;
+
+        private  bool _goalHasBeenReached;
+
+
+        public TurnNumberAfterGoalSwitchTrigger(ScenarioGoal goal, int turnNumber,  CivilizationType owner, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts) 
+        {
+            _turnNumber = turnNumber;
+            _owner = owner;
+            _goal = goal;
+            _turnStarted = false;
+            _startingTurn = 0;
+            _goalHasBeenReached = false;
+        }
+
+        public override bool TestPlayerAction(ScenarioEvent playerAction)
+        {
+            if (playerAction is TurnEndingEvent )
+            {
+                _turnStarted = false;
+            }
+
+            return false;
+        }
+
+        public override bool TestPlayState(BoardRulesManager boardRulesManager)
+        {
+            bool successWhenStart = _success;
+
+            if (!_goalHasBeenReached && _goal.Success)
+            {
+                _goalHasBeenReached = true;
+                _startingTurn = boardRulesManager.BoardState.CurrentTurn;
+            }
+
+            if (boardRulesManager.GetCurrentPlayer().Civilization == _owner && boardRulesManager.BoardState.CurrentTurn - _startingTurn >= _turnNumber && _goal.Success)
+            {
+                _success = !_turnStarted || _success && _persistant;
+                _turnStarted = true;
+            }
+
+            if (!successWhenStart && _success)
+            {
+                return true;
+            }
+
+            return false;
+        }
+    }
+}

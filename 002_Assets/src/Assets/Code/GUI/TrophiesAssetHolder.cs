@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class TrophiesAssetHolder : MonoBehaviour {
+	public Texture TitleAmphore;
+	public GUISkin MenuTrophiesSkin;
+}
