@@ -14,11 +14,11 @@ public class CarrouselSelectorGameManager : GameManager
         CarrouselInterfaceSkin = generalSkin.NormalizeSkin(CarrouselInterfaceSkin);
 
         _playersActivation = new Dictionary<CivilizationType, bool>();
-        _playersActivation.Add(CivilizationType.Celtic, true);
-        _playersActivation.Add(CivilizationType.Imperial, true);
-        _playersActivation.Add(CivilizationType.Egyptian, true);
-        _playersActivation.Add(CivilizationType.Greek, true);
-        _playersActivation.Add(CivilizationType.Viking, true);
+        _playersActivation.Add(CivilizationType.Rome, true);
+        _playersActivation.Add(CivilizationType.Carthage, true);
+        _playersActivation.Add(CivilizationType.Egypte, true);
+        _playersActivation.Add(CivilizationType.Grece, true);
+        _playersActivation.Add(CivilizationType.Perse, true);
     }
 
     void OnGUI()
@@ -140,9 +140,9 @@ public class CarrouselSelectorGameManager : GameManager
 
                     int difficultyMediumWidth = difficultyHeight * _assetHolder.CarrouselMediumButtonDisabledTex.width / _assetHolder.CarrouselMediumButtonTex.height;
                     int difficultyMediumX = (difficultyWidth - difficultyMediumWidth) / 2;
-                    if (GUI.Button(new Rect(difficultyMediumX, 0, difficultyMediumWidth, difficultyHeight), (_difficulty == Difficulty.Normal) ? _assetHolder.CarrouselMediumButtonTex : _assetHolder.CarrouselMediumButtonDisabledTex, CarrouselInterfaceSkin.GetStyle("InvisibleButton")))
+                    if (GUI.Button(new Rect(difficultyMediumX, 0, difficultyMediumWidth, difficultyHeight), (_difficulty == Difficulty.Medium) ? _assetHolder.CarrouselMediumButtonTex : _assetHolder.CarrouselMediumButtonDisabledTex, CarrouselInterfaceSkin.GetStyle("InvisibleButton")))
                     {
-                        _difficulty = Difficulty.Normal;
+                        _difficulty = Difficulty.Medium;
                     }
 
                     int difficultyHardWidth = difficultyHeight * _assetHolder.CarrouselHardButtonTex.width / _assetHolder.CarrouselHardButtonDisabledTex.height;
@@ -227,16 +227,16 @@ public class CarrouselSelectorGameManager : GameManager
                 BoardRulesManager boardRulesManager = GameSingleton.Instance.CreateBoardRulesManager(true, _difficulty);
 
                 List<CivilizationType> civilizations = new List<CivilizationType>();
-                if(_playersActivation[CivilizationType.Celtic])
-                    civilizations.Add(CivilizationType.Celtic);
-                if(_playersActivation[CivilizationType.Imperial])
-                    civilizations.Add(CivilizationType.Imperial);
-                if(_playersActivation[CivilizationType.Egyptian])
-                    civilizations.Add(CivilizationType.Egyptian);
-                if(_playersActivation[CivilizationType.Greek])
-                    civilizations.Add(CivilizationType.Greek);
-                if(_playersActivation[CivilizationType.Viking])
-                    civilizations.Add(CivilizationType.Viking);
+                if(_playersActivation[CivilizationType.Rome])
+                    civilizations.Add(CivilizationType.Rome);
+                if(_playersActivation[CivilizationType.Carthage])
+                    civilizations.Add(CivilizationType.Carthage);
+                if(_playersActivation[CivilizationType.Egypte])
+                    civilizations.Add(CivilizationType.Egypte);
+                if(_playersActivation[CivilizationType.Grece])
+                    civilizations.Add(CivilizationType.Grece);
+                if(_playersActivation[CivilizationType.Perse])
+                    civilizations.Add(CivilizationType.Perse);
                 while(civilizations[0] != _selectedCivilization)
                 {
                     CivilizationType first = civilizations[0];
@@ -296,7 +296,7 @@ public class CarrouselSelectorGameManager : GameManager
 
     private CivilizationType _selectedCivilization;
     private Dictionary<CivilizationType, bool> _playersActivation;
-    private Difficulty _difficulty = Difficulty.Normal;
+    private Difficulty _difficulty = Difficulty.Medium;
     
 	private const int PLAY_MODES_NUMBER = 5;
     private int _selectedPlayModeIndex;

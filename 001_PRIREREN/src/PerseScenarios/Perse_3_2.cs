@@ -1,13 +1,10 @@
 using System;
 using System.Collections.Generic;
 
-using PRIREREN.Constants;
 
-using PRIREREN.Utility;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 using PRIREREN.Items;
-using PRIREREN.Goals;
 
 namespace PRIREREN.Scenarii
 {

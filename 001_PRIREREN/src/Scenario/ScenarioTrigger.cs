@@ -36,10 +36,10 @@ namespace PRIREREN.Scenarii
 	public class ScenarioGoalAccomplishedTrigger : ScenarioUniversalTrigger
 	{
 		#region ctor
-		public ScenarioGoalAccomplishedTrigger(ScenarioGoal goal, bool desiredSuccessState, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public ScenarioGoalAccomplishedTrigger(ScenarioGoal gameEntryTrigger, bool isDispensableGoal, bool isFirstPersonGoal, bool isAnnexGoal = true, List<Scenario.DialogDefinition> dialogList = null) : base(isFirstPersonGoal, isAnnexGoal, dialogList)
 		{
-			_goal = goal;
-			_desiredSuccessState = desiredSuccessState;
+			_goal = gameEntryTrigger;
+			_desiredSuccessState = isDispensableGoal;
 		}
 
 		#endregion
@@ -157,7 +157,7 @@ namespace PRIREREN.Scenarii
 	public class ItemDisponibilityAtSpecialLocationTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public ItemDisponibilityAtSpecialLocationTrigger(int regionID, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public ItemDisponibilityAtSpecialLocationTrigger(int regionID, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
 			_regionID = regionID;
 		}
@@ -189,7 +189,7 @@ namespace PRIREREN.Scenarii
 	public class TerritoryDominationAtTurnTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public TerritoryDominationAtTurnTrigger(CivilizationType owner, int turnNumber, bool asMuchTerritoriesIsDomination, bool dominateToSuccess, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) :
+		public TerritoryDominationAtTurnTrigger(CivilizationType owner, int turnNumber, bool asMuchTerritoriesIsDomination = true, bool dominateToSuccess = false, bool persistant = false, bool dispensable = false, List<Scenario.DialogDefinition> texts = null) :
 				base(persistant, dispensable, texts)
 		{
 			_owner = owner;
@@ -248,7 +248,7 @@ namespace PRIREREN.Scenarii
 	public class TerritoryOwnershipTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public TerritoryOwnershipTrigger(List<CivilizationType> validOwners, bool enableNoOwners, int regionID, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public TerritoryOwnershipTrigger(List<CivilizationType> validOwners, bool enableNoOwners, int regionID, bool persistant = false, bool dispensable = false, List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
 			_validOwners = new List<CivilizationType>();
 			for (int i = 0; i < validOwners.Count; i++)
@@ -332,7 +332,7 @@ namespace PRIREREN.Scenarii
 	{
 		#region ctor
 		public UnitsNumberOnBoardTrigger(int desiredShipNumber, bool lessThan, System.Type testedUnitType, CivilizationType owner, bool persistant, bool dispensable, 
-																					 List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+																					 List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
 			_desiredUnitsNumber = desiredShipNumber;
 			_owner = owner;
@@ -375,8 +375,8 @@ namespace PRIREREN.Scenarii
 	public class OwnedMegalopolisNumberTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public OwnedMegalopolisNumberTrigger(CivilizationType owner, int requiredCitiesNumber, int requiredLevel, bool persistant, 
-				bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public OwnedMegalopolisNumberTrigger(CivilizationType owner, int requiredCitiesNumber, int requiredLevel, bool persistant = false, 
+				bool dispensable = false, List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
 			_owner = owner;
 			_requiredCitiesNumber = requiredCitiesNumber;	
@@ -459,7 +459,7 @@ namespace PRIREREN.Scenarii
 	public class SubUnitPresenceAtTerritoryTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public SubUnitPresenceAtTerritoryTrigger(SubUnit subUnit, CivilizationType owner, int territory, bool testForSea, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) :
+		public SubUnitPresenceAtTerritoryTrigger(SubUnit subUnit, CivilizationType owner, int territory, bool testForSea, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) :
 			base(persistant, dispensable, texts)
 		{
 			_subUnit = subUnit;
@@ -552,11 +552,11 @@ namespace PRIREREN.Scenarii
 	public class ItemsBroughtBackAtRegionTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public ItemsBroughtBackAtRegionTrigger(int itemID, int regionID, bool capitalOnly, CivilizationType itemOwnerCivilization, Personnage itemOwner, bool itemPossessionTest, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) :
+		public ItemsBroughtBackAtRegionTrigger(int itemID, int regionID, bool capitalOnly, CivilizationType itemOwnerCivilization, SubUnit itemOwner, bool itemPossessionTest, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) :
 			base(persistant, dispensable, texts)
 		{
 			_itemID = itemID;
-			_itemOwner = itemOwner;
+			_itemOwner = itemOwner as Personnage;
 			_regionID = regionID;
 			_capitalOnly = capitalOnly;
 			_itemOwnerCivilization = itemOwnerCivilization;
@@ -609,11 +609,11 @@ namespace PRIREREN.Scenarii
 	public class ItemPossessionTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public ItemPossessionTrigger(int itemID, Personnage itemOwner, CivilizationType itemOwnerCivilization, bool itemPossessionTest, bool persistant,
+		public ItemPossessionTrigger(int itemID, SubUnit itemOwner, CivilizationType itemOwnerCivilization, bool itemPossessionTest, bool persistant,
 		                             bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
 		{
 			_itemID = itemID;
-			_itemOwner = itemOwner;
+			_itemOwner = itemOwner as Personnage;
 			_itemPossessionTest = itemPossessionTest;
 			_itemOwnerCivilization = itemOwnerCivilization;
 		}
@@ -665,8 +665,8 @@ namespace PRIREREN.Scenarii
 	public class CivilizationWipedTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public CivilizationWipedTrigger(CivilizationType civilization, bool persistant, bool dispensable,
-		                          List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public CivilizationWipedTrigger(CivilizationType civilization, bool isPrimaryGoal = false, bool isAnnexGoal = false,
+		                          List<Scenario.DialogDefinition> texts = null) : base(isPrimaryGoal, isAnnexGoal, texts)
 		{
 			_civilization = civilization;
 		}
@@ -733,14 +733,14 @@ namespace PRIREREN.Scenarii
 	public class CombinativeAccomplishedGoalsTrigger : ScenarioMeter
 	{
 		#region ctor
-		public CombinativeAccomplishedGoalsTrigger(ScenarioGoal firstGoal, bool firstGoalDesiredSuccessState, ScenarioGoal secondGoal, bool secondGoalDesiredSuccessState,
-		                                           bool useAsSwitch, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+		public CombinativeAccomplishedGoalsTrigger(ScenarioGoal firstTrigger, bool isFirstTriggerAccomplished, ScenarioGoal secondTrigger, bool isSecondTriggerAccomplished,
+		                                           bool isDispensableCriteria, bool isAnnexGoal, bool isFirstPersonGoal, List<Scenario.DialogDefinition> dialogList = null) : base(isAnnexGoal, isFirstPersonGoal, dialogList)
 		{
-			_firstGoal = firstGoal;
-			_firstGoalDesiredSuccessState = firstGoalDesiredSuccessState;
-			_secondGoal = secondGoal;
-			_secondGoalDesiredSuccessState = secondGoalDesiredSuccessState;
-			_useAsSwitch = useAsSwitch;
+			_firstGoal = firstTrigger;
+			_firstGoalDesiredSuccessState = isFirstTriggerAccomplished;
+			_secondGoal = secondTrigger;
+			_secondGoalDesiredSuccessState = isSecondTriggerAccomplished;
+			_useAsSwitch = isDispensableCriteria;
 		}
 		#endregion
 
@@ -795,7 +795,7 @@ namespace PRIREREN.Scenarii
 	public class PermutativeAccomplishedGoalsTrigger : ScenarioMeter
 	{
 		#region ctor
-		public PermutativeAccomplishedGoalsTrigger(ScenarioGoal firstGoal, ScenarioGoal secondGoal, bool desiredSuccessState, bool useAsSwitch, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) :
+		public PermutativeAccomplishedGoalsTrigger(ScenarioGoal firstGoal, ScenarioGoal secondGoal, bool desiredSuccessState, bool useAsSwitch, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) :
 				base(persistant, dispensable, texts)
 		{
 			_firstGoal = firstGoal;

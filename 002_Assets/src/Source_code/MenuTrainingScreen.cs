@@ -13,7 +13,7 @@ public class MenuTraining : MonoBehaviour
 	private ArmyBuilder _attackerBuilder;
 	private ArmyBuilder _defenderBuilder;
 
-	private Enums.Difficulty _difficulty = Enums.Difficulty.MEDIUM;
+	private Enums.Difficulty _difficulty = Enums.Difficulty.Medium;
 	private int _budgetNum;
 	private int[] _budgets = {3500, 5000, 8000};
 
@@ -31,9 +31,9 @@ public class MenuTraining : MonoBehaviour
 		};
 		private static Enums.CivilizationType[] _civTypes =
 		{
-			Enums.CivilizationType.ROME, Enums.CivilizationType.GAUL,
-			Enums.CivilizationType.EGYPT, Enums.CivilizationType.GREECE,
-			Enums.CivilizationType.NORDIC
+			Enums.CivilizationType.Rome, Enums.CivilizationType.Carthage,
+			Enums.CivilizationType.Egypte, Enums.CivilizationType.Grece,
+			Enums.CivilizationType.Perse
 		};
 		
 		private Enums.CivilizationType _civilization;
@@ -287,8 +287,8 @@ public class MenuTraining : MonoBehaviour
 
 		_assetHolder = FindObjectOfType(typeof(AssetHolder)) as AssetHolder;		
 		
-		_attackerBuilder = new ArmyBuilder(_assetHolder, _skin, Enums.CivilizationType.ROME, _budgets[_budgetNum], true);
-		_defenderBuilder = new ArmyBuilder(_assetHolder, _skin, Enums.CivilizationType.EGYPT, _budgets[_budgetNum], false);
+		_attackerBuilder = new ArmyBuilder(_assetHolder, _skin, Enums.CivilizationType.Rome, _budgets[_budgetNum], true);
+		_defenderBuilder = new ArmyBuilder(_assetHolder, _skin, Enums.CivilizationType.Egypte, _budgets[_budgetNum], false);
 		if (GameSingleton.Instance.PuzzleRuleManager != null)
 		{
 			gameObject.AddComponent<FightingResultWindow>();
@@ -318,7 +318,7 @@ public class MenuTraining : MonoBehaviour
 
 		float difficultyChoiceY = difficultyChoiceArea.yMax + chooseRect.height *0.3f;
 		//First button : Easy
-		if (_difficulty == Enums.Difficulty.EASY || !_interactionEnabled)
+		if (_difficulty == Enums.Difficulty.Easy || !_interactionEnabled)
 		{
 			float buttonSize = chooseRect.height * 0.6f;
 			float buttonWidth = buttonSize  * _assetHolder.CarrouselEasyButtonTex.width / _assetHolder.CarrouselEasyButtonTex.height;
@@ -331,12 +331,12 @@ public class MenuTraining : MonoBehaviour
 			
 			if (GUI.Button(new Rect(difficultyChoiceArea.xMin + buttonWidth * 0.5f, difficultyChoiceY - buttonSize / 2, buttonWidth, buttonSize), _assetHolder.CarrouselEasyButtonDisabledTex))
 			{
-				_difficulty = Enums.Difficulty.EASY;
+				_difficulty = Enums.Difficulty.Easy;
 			}
 		}
 		
 		//Second button : Medium
-		if (_difficulty == Enums.Difficulty.MEDIUM || !_interactionEnabled)
+		if (_difficulty == Enums.Difficulty.Medium || !_interactionEnabled)
 		{
 			float buttonSize = chooseRect.height * 0.6f;
 			float buttonWidth = buttonSize  * _assetHolder.CarrouselMediumButtonTex.width / _assetHolder.CarrouselMediumButtonTex.height;
@@ -349,12 +349,12 @@ public class MenuTraining : MonoBehaviour
 			
 			if (GUI.Button(new Rect((difficultyChoiceArea.xMin + difficultyChoiceArea.xMax - buttonWidth) / 2, difficultyChoiceY - buttonSize / 2, buttonWidth, buttonSize), _assetHolder.CarrouselMediumButtonDisabledTex))
 			{
-				_difficulty = Enums.Difficulty.MEDIUM;
+				_difficulty = Enums.Difficulty.Medium;
 			}
 		}
 		
 		//Third button : Hard
-		if (_difficulty == Enums.Difficulty.HARD || !_interactionEnabled)
+		if (_difficulty == Enums.Difficulty.Hard || !_interactionEnabled)
 		{
 			float buttonSize = chooseRect.height * 0.6f;
 			float buttonWidth = buttonSize  * _assetHolder.CarrouselHardButtonTex.width / _assetHolder.CarrouselHardButtonTex.height;
@@ -367,7 +367,7 @@ public class MenuTraining : MonoBehaviour
 			
 			if (GUI.Button(new Rect(difficultyChoiceArea.xMax - buttonWidth * 1.5f, difficultyChoiceY - buttonSize / 2, buttonWidth, buttonSize), _assetHolder.CarrouselHardButtonDisabledTex))
 			{
-				_difficulty = Enums.Difficulty.HARD;
+				_difficulty = Enums.Difficulty.Hard;
 			}
 		}
 

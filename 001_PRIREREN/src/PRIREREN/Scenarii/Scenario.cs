@@ -13,7 +13,7 @@ namespace PRIREREN.Scenarii
 	[Serializable]
 	public class Scenario
 	{
-		public Scenario (PRIREREN.Enums.Difficulty difficulty, string missionTitleLocalizationID)
+		public Scenario (PRIREREN.Enums.Difficulty difficulty, string MissionTitleLocalizationID)
 		{
 			_difficulty = difficulty;
 			_objectives = new List<ScenarioStep>();
@@ -21,7 +21,7 @@ namespace PRIREREN.Scenarii
 			_isRunning = true;
 			_accomplishedGoalsIDs = new List<int>();
 			_enteringWindowDisplayed = false;
-			_missionTitleLocalizationID = missionTitleLocalizationID;
+			_missionTitleLocalizationID = MissionTitleLocalizationID;
 			_accomplishedDispensableGoals = new List<KeyValuePair<string, bool>>();
 			_unlockedDispensableGoals = new List<string>();
 		}
@@ -55,12 +55,12 @@ namespace PRIREREN.Scenarii
 			private string _character;
 			private bool _leftPosition;
 
-			public DialogDefinition(string text, string character, string name, bool leftPosition)
+			public DialogDefinition(string text, string character, string pLocalizedFullName, bool isNPC = true)
 			{
 				_text = text;
 				_character = character;
-				_leftPosition = leftPosition;
-				_name = name;
+				_leftPosition = isNPC;
+				_name = pLocalizedFullName;
 			}
 			
 			public string Text
@@ -99,7 +99,7 @@ namespace PRIREREN.Scenarii
 		{
 			private List<string> _errorPrefixes;
 			
-			public RestrictorDialogDefinition(string text, List<string> prefixes, string character, string name, bool leftPosition) : base(text, character, name, leftPosition)
+			public RestrictorDialogDefinition(string text, List<string> prefixes, string character, string name, bool leftPosition = true) : base(text, character, name, leftPosition)
 			{
 				_errorPrefixes = prefixes;
 			}
@@ -121,15 +121,15 @@ namespace PRIREREN.Scenarii
 			private List<VisualGoalContainer> _annexGoals;
 			private List<VisualGoalContainer> _mainGoals;
 
-			public MissionClearedWindowDefinition(string splashPicturePath, string victoryText, List<VisualGoalContainer> mainGoals, List<VisualGoalContainer> annexGoals)
+			public MissionClearedWindowDefinition(string VisualReward, string MissionClearedMessageLocID, List<VisualGoalContainer> PrimaryVisualGoalList, List<VisualGoalContainer> DispensableVisualGoalList)
 			{
-				_splashPicturePath = splashPicturePath;
-				_victoryText = victoryText;
-				_mainGoals = mainGoals;
-				_annexGoals = annexGoals;
+				_splashPicturePath = VisualReward;
+				_victoryText = MissionClearedMessageLocID;
+				_mainGoals = PrimaryVisualGoalList;
+				_annexGoals = DispensableVisualGoalList;
 			}
 			
-			public MissionClearedWindowDefinition(string splashPicturePath, string victoryText)
+			public MissionClearedWindowDefinition(string splashPicturePath = null, string victoryText = null)
 			{
 				_splashPicturePath = splashPicturePath;
 				_victoryText = victoryText;
@@ -185,13 +185,13 @@ namespace PRIREREN.Scenarii
 			private bool _failed;
 			private int _score;
 
-			public VisualGoalContainer(string goalLabel, bool hidden, int score)
+			public VisualGoalContainer(string DlocGoalIDAndFirstPersonTextID, bool isFinished = false, int secondsBeforeSatisfaction = 0)
 			{
-				_hidden = hidden;
+				_hidden = isFinished;
 				_accomplished = false;
 				_failed = false;
-				_goalLabel = goalLabel;
-				_score = score;
+				_goalLabel = DlocGoalIDAndFirstPersonTextID;
+				_score = secondsBeforeSatisfaction;
 			}
 			
 			public string GoalLabel
@@ -273,14 +273,14 @@ namespace PRIREREN.Scenarii
 			private List<VisualGoalContainer> _mainGoals;
 			private List<VisualGoalContainer> _annexGoals;
 
-			public QuestWindowDefinition(string missionTitle, string missionAnnexe, string missionSplashPicturePath, List<VisualGoalContainer> mainGoal, List<VisualGoalContainer> annexGoals, string missionFailureDisplay)
+			public QuestWindowDefinition(string MissionTitleLocalizationID, string PicturePath, string VisualReward, List<VisualGoalContainer> PrimaryObjectives, List<VisualGoalContainer> DispensableObjectives, string FailurePopupMessage)
 			{
-				_missionTitle = missionTitle;
-				_missionAnnexe = missionAnnexe;
-				_missionSplashPicturePath = missionSplashPicturePath;
-				_mainGoals = mainGoal;
-				_annexGoals = annexGoals;
-                _missionFailureDisplay = missionFailureDisplay;
+				_missionTitle = MissionTitleLocalizationID;
+				_missionAnnexe = PicturePath;
+				_missionSplashPicturePath = VisualReward;
+				_mainGoals = PrimaryObjectives;
+				_annexGoals = DispensableObjectives;
+                _missionFailureDisplay = FailurePopupMessage;
 			}
 
 			public string MissionTitle
@@ -495,7 +495,7 @@ namespace PRIREREN.Scenarii
 			}
 		}
         
-		public bool CheckRestrictorsForAuthorization(ScenarioEvent testedEvent, bool notifyPlayer)
+		public bool CheckRestrictorsForAuthorization(ScenarioEvent testedEvent, bool notifyPlayer = false)
 		{
 			bool result = true;
 			if ((_currentObjectiveIndex < _objectives.Count) && (_isRunning))

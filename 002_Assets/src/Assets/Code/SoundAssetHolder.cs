@@ -116,406 +116,406 @@ public class SoundAssetHolder : MonoBehaviour
 
         //Rome
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsRome = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> ();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.ROME, puzzleSubUnitsRome);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Rome, puzzleSubUnitsRome);
         {
         	Dictionary<PuzzleSoundContext, AudioClip[]> cerberJun = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cerberJun.Add(PuzzleSoundContext.DIE, CERBER_JUN_MORT);
-			cerberJun.Add(PuzzleSoundContext.STRIKE, CERBER_JUN_ATT);
+			cerberJun.Add(PuzzleSoundContext.Death, CERBER_JUN_MORT);
+			cerberJun.Add(PuzzleSoundContext.Strike, CERBER_JUN_ATT);
 			puzzleSubUnitsRome.Add(typeof(Mythique), cerberJun);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			infanterie.Add(PuzzleSoundContext.DIE, ROM_INF_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, SWORD);
+			infanterie.Add(PuzzleSoundContext.Death, ROM_INF_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(Infanterie), infanterie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cavalerie.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			cavalerie.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsRome.Add(typeof(Cavalerie), cavalerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> assassin = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			assassin.Add(PuzzleSoundContext.DIE, ROM_ASS_MORT);
-			assassin.Add(PuzzleSoundContext.STRIKE, COUTEAU);
+			assassin.Add(PuzzleSoundContext.Death, ROM_ASS_MORT);
+			assassin.Add(PuzzleSoundContext.Strike, COUTEAU);
 			puzzleSubUnitsRome.Add(typeof(Assassin), assassin);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			eclaireur.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsRome.Add(typeof(Eclaireur), eclaireur);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			artillerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, ART_LOURD_ATT);
+			artillerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, ART_LOURD_ATT);
 			puzzleSubUnitsRome.Add(typeof(Artillerie), artillerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> tir = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			tir.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			tir.Add(PuzzleSoundContext.STRIKE, TIR1);
+			tir.Add(PuzzleSoundContext.Death, TIR_MORT);
+			tir.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsRome.Add(typeof(Tir), tir);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			special.Add(PuzzleSoundContext.DIE, MEDECIN_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, MEDECIN_ATT);
+			special.Add(PuzzleSoundContext.Death, MEDECIN_MORT);
+			special.Add(PuzzleSoundContext.Strike, MEDECIN_ATT);
 			puzzleSubUnitsRome.Add(typeof(Special), special);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			pretre.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, PRETRE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, PRETRE_ATT);
 			puzzleSubUnitsRome.Add(typeof(Pretre), pretre);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general0 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general0.Add(PuzzleSoundContext.DIE, GEN_ROM_MORT);
-			general0.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general0.Add(PuzzleSoundContext.Death, GEN_ROM_MORT);
+			general0.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(General0), general0);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general1 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general1.Add(PuzzleSoundContext.DIE, GEN_ROM_MORT);
-			general1.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general1.Add(PuzzleSoundContext.Death, GEN_ROM_MORT);
+			general1.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(General1), general1);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general2 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general2.Add(PuzzleSoundContext.DIE, GEN_ROM_MORT);
-			general2.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general2.Add(PuzzleSoundContext.Death, GEN_ROM_MORT);
+			general2.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(General2), general2);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general3 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general3.Add(PuzzleSoundContext.DIE, GEN_ROM_MORT);
-			general3.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general3.Add(PuzzleSoundContext.Death, GEN_ROM_MORT);
+			general3.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(General3), general3);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general4 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general4.Add(PuzzleSoundContext.DIE, GEN_ROM_MORT);
-			general4.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general4.Add(PuzzleSoundContext.Death, GEN_ROM_MORT);
+			general4.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(General4), general4);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> hero = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			hero.Add(PuzzleSoundContext.DIE, ROM_HERO_MORT);
-			hero.Add(PuzzleSoundContext.STRIKE, SWORD);
+			hero.Add(PuzzleSoundContext.Death, ROM_HERO_MORT);
+			hero.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsRome.Add(typeof(Hero), hero);
         }
 
         //Egypt
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsEgypt = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>>();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.EGYPT, puzzleSubUnitsEgypt);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Egypte, puzzleSubUnitsEgypt);
         {
 			Dictionary<PuzzleSoundContext, AudioClip[]> momie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			momie.Add(PuzzleSoundContext.DIE, MOMIE_MORT);
-			momie.Add(PuzzleSoundContext.STRIKE, MOMIE_ATT);
+			momie.Add(PuzzleSoundContext.Death, MOMIE_MORT);
+			momie.Add(PuzzleSoundContext.Strike, MOMIE_ATT);
 			puzzleSubUnitsEgypt.Add(typeof(Mythique), momie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			infanterie.Add(PuzzleSoundContext.DIE, EGY_TIR_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			infanterie.Add(PuzzleSoundContext.Death, EGY_TIR_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsEgypt.Add(typeof(Infanterie), infanterie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			cavalerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			cavalerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsEgypt.Add(typeof(Cavalerie), cavalerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> assassin = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			assassin.Add(PuzzleSoundContext.DIE, EGY_ASS_MORT);
-			assassin.Add(PuzzleSoundContext.STRIKE, COUTEAU);
+			assassin.Add(PuzzleSoundContext.Death, EGY_ASS_MORT);
+			assassin.Add(PuzzleSoundContext.Strike, COUTEAU);
 			puzzleSubUnitsEgypt.Add(typeof(Assassin), assassin);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			eclaireur.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsEgypt.Add(typeof(Eclaireur), eclaireur);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			artillerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, ART_LOURD_ATT);
+			artillerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, ART_LOURD_ATT);
 			puzzleSubUnitsEgypt.Add(typeof(Artillerie), artillerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> tir = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			tir.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			tir.Add(PuzzleSoundContext.STRIKE, TIR1);
+			tir.Add(PuzzleSoundContext.Death, TIR_MORT);
+			tir.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsEgypt.Add(typeof(Tir), tir);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			special.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, PRETRE_ATT);
+			special.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			special.Add(PuzzleSoundContext.Strike, PRETRE_ATT);
 			puzzleSubUnitsEgypt.Add(typeof(Special), special);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			pretre.Add(PuzzleSoundContext.DIE, EGY_PRETRE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, EGY_PRETRE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, EGY_PRETRE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, EGY_PRETRE_ATT);
 			puzzleSubUnitsEgypt.Add(typeof(Pretre), pretre);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general0 = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			general0.Add(PuzzleSoundContext.DIE, GEN_EGY_MORT);
-			general0.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general0.Add(PuzzleSoundContext.Death, GEN_EGY_MORT);
+			general0.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsEgypt.Add(typeof(General0), general0);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general1 = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			general1.Add(PuzzleSoundContext.DIE, GEN_EGY_MORT);
-			general1.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general1.Add(PuzzleSoundContext.Death, GEN_EGY_MORT);
+			general1.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsEgypt.Add(typeof(General1), general1);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general2 = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			general2.Add(PuzzleSoundContext.DIE, GEN_EGY_MORT);
-			general2.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general2.Add(PuzzleSoundContext.Death, GEN_EGY_MORT);
+			general2.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsEgypt.Add(typeof(General2), general2);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general3 = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			general3.Add(PuzzleSoundContext.DIE, GEN_EGY_MORT);
-			general3.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general3.Add(PuzzleSoundContext.Death, GEN_EGY_MORT);
+			general3.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsEgypt.Add(typeof(General3), general3);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general4 = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			general4.Add(PuzzleSoundContext.DIE, GEN_EGY_FEM_MORT);
-			general4.Add(PuzzleSoundContext.STRIKE, BATON);
+			general4.Add(PuzzleSoundContext.Death, GEN_EGY_FEM_MORT);
+			general4.Add(PuzzleSoundContext.Strike, BATON);
 			puzzleSubUnitsEgypt.Add(typeof(General4), general4);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> hero = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			hero.Add(PuzzleSoundContext.DIE, EGY_HERO_MORT);
-			hero.Add(PuzzleSoundContext.STRIKE, BATON);
+			hero.Add(PuzzleSoundContext.Death, EGY_HERO_MORT);
+			hero.Add(PuzzleSoundContext.Strike, BATON);
 			puzzleSubUnitsEgypt.Add(typeof(Hero), hero);
         }
 
 
         //Greece
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsGreece = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>>();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.GREEK, puzzleSubUnitsGreece);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Grece, puzzleSubUnitsGreece);
         {
 			Dictionary<PuzzleSoundContext, AudioClip[]> cyclope = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cyclope.Add(PuzzleSoundContext.DIE, CYCLOPE_MORT);
-			cyclope.Add(PuzzleSoundContext.STRIKE, CYCLOPE_ATT);
+			cyclope.Add(PuzzleSoundContext.Death, CYCLOPE_MORT);
+			cyclope.Add(PuzzleSoundContext.Strike, CYCLOPE_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Mythique), cyclope);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			infanterie.Add(PuzzleSoundContext.DIE, GRE_INF_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, SWORD);
+			infanterie.Add(PuzzleSoundContext.Death, GRE_INF_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(Infanterie), infanterie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cavalerie.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			cavalerie.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Cavalerie), cavalerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> assassin = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			assassin.Add(PuzzleSoundContext.DIE, PHILO_MORT);
-			assassin.Add(PuzzleSoundContext.STRIKE, PHILO_ATT);
+			assassin.Add(PuzzleSoundContext.Death, PHILO_MORT);
+			assassin.Add(PuzzleSoundContext.Strike, PHILO_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Assassin), assassin);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			eclaireur.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Eclaireur), eclaireur);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			artillerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, ART_LOURD_ATT);
+			artillerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, ART_LOURD_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Artillerie), artillerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> tir = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			tir.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			tir.Add(PuzzleSoundContext.STRIKE, TIR1);
+			tir.Add(PuzzleSoundContext.Death, TIR_MORT);
+			tir.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsGreece.Add(typeof(Tir), tir);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			special.Add(PuzzleSoundContext.DIE, GRE_SPE_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, GRE_SPE_ATT);
+			special.Add(PuzzleSoundContext.Death, GRE_SPE_MORT);
+			special.Add(PuzzleSoundContext.Strike, GRE_SPE_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Special), special);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			pretre.Add(PuzzleSoundContext.DIE, PRETRESSE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, PRETRESSE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, PRETRESSE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, PRETRESSE_ATT);
 			puzzleSubUnitsGreece.Add(typeof(Pretre), pretre);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general0 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general0.Add(PuzzleSoundContext.DIE, GEN_GREC_MORT);
-			general0.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general0.Add(PuzzleSoundContext.Death, GEN_GREC_MORT);
+			general0.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(General0), general0);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general1 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general1.Add(PuzzleSoundContext.DIE, GEN_GREC_MORT);
-			general1.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general1.Add(PuzzleSoundContext.Death, GEN_GREC_MORT);
+			general1.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(General1), general1);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general2 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general2.Add(PuzzleSoundContext.DIE, GEN_GREC_MORT);
-			general2.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general2.Add(PuzzleSoundContext.Death, GEN_GREC_MORT);
+			general2.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(General2), general2);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general3 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general3.Add(PuzzleSoundContext.DIE, GEN_GREC_MORT);
-			general3.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general3.Add(PuzzleSoundContext.Death, GEN_GREC_MORT);
+			general3.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(General3), general3);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general4 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general4.Add(PuzzleSoundContext.DIE, GEN_GREC_MORT);
-			general4.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general4.Add(PuzzleSoundContext.Death, GEN_GREC_MORT);
+			general4.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsGreece.Add(typeof(General4), general4);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> hero = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			hero.Add(PuzzleSoundContext.DIE, GRE_HERO_MORT);
-			hero.Add(PuzzleSoundContext.STRIKE, TIR1);
+			hero.Add(PuzzleSoundContext.Death, GRE_HERO_MORT);
+			hero.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsGreece.Add(typeof(Hero), hero);
         }
 
 
         //Persian
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsPersians = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>>();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.PERSIAN, puzzleSubUnitsPersians);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Perse, puzzleSubUnitsPersians);
         {
 			Dictionary<PuzzleSoundContext, AudioClip[]> simurghs = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			simurghs.Add(PuzzleSoundContext.DIE, SIMURGHS_MORT);
-			simurghs.Add(PuzzleSoundContext.STRIKE, SIMURGHS_ATT);
+			simurghs.Add(PuzzleSoundContext.Death, SIMURGHS_MORT);
+			simurghs.Add(PuzzleSoundContext.Strike, SIMURGHS_ATT);
 			puzzleSubUnitsPersians.Add(typeof(Mythique), simurghs);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			infanterie.Add(PuzzleSoundContext.DIE, PER_INF_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			infanterie.Add(PuzzleSoundContext.Death, PER_INF_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsPersians.Add(typeof(Infanterie), infanterie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cavalerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			cavalerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsPersians.Add(typeof(Cavalerie), cavalerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> assassin = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			assassin.Add(PuzzleSoundContext.DIE, PER_ASS_MORT);
-			assassin.Add(PuzzleSoundContext.STRIKE, SWORD);
+			assassin.Add(PuzzleSoundContext.Death, PER_ASS_MORT);
+			assassin.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(Assassin), assassin);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			eclaireur.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsPersians.Add(typeof(Eclaireur), eclaireur);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			artillerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, ART_LOURD_ATT);
+			artillerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, ART_LOURD_ATT);
 			puzzleSubUnitsPersians.Add(typeof(Artillerie), artillerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> tir = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			tir.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			tir.Add(PuzzleSoundContext.STRIKE, TIR1);
+			tir.Add(PuzzleSoundContext.Death, TIR_MORT);
+			tir.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsPersians.Add(typeof(Tir), tir);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			special.Add(PuzzleSoundContext.DIE, MEDECIN_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, MEDECIN_ATT);
+			special.Add(PuzzleSoundContext.Death, MEDECIN_MORT);
+			special.Add(PuzzleSoundContext.Strike, MEDECIN_ATT);
 			puzzleSubUnitsPersians.Add(typeof(Special), special);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			pretre.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, PRETRE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, PRETRE_ATT);
 			puzzleSubUnitsPersians.Add(typeof(Pretre), pretre);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general0 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general0.Add(PuzzleSoundContext.DIE, GEN_PER_MORT);
-			general0.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general0.Add(PuzzleSoundContext.Death, GEN_PER_MORT);
+			general0.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(General0), general0);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general1 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general1.Add(PuzzleSoundContext.DIE, GEN_PER_MORT);
-			general1.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general1.Add(PuzzleSoundContext.Death, GEN_PER_MORT);
+			general1.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(General1), general1);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general2 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general2.Add(PuzzleSoundContext.DIE, GEN_PER_MORT);
-			general2.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general2.Add(PuzzleSoundContext.Death, GEN_PER_MORT);
+			general2.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(General2), general2);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general3 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general3.Add(PuzzleSoundContext.DIE, GEN_PER_FEM_MORT);
-			general3.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general3.Add(PuzzleSoundContext.Death, GEN_PER_FEM_MORT);
+			general3.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(General3), general3);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general4 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general4.Add(PuzzleSoundContext.DIE, GEN_PER_MORT);
-			general4.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general4.Add(PuzzleSoundContext.Death, GEN_PER_MORT);
+			general4.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(General4), general4);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> hero = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			hero.Add(PuzzleSoundContext.DIE, PER_HERO_MORT);
-			hero.Add(PuzzleSoundContext.STRIKE, SWORD);
+			hero.Add(PuzzleSoundContext.Death, PER_HERO_MORT);
+			hero.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsPersians.Add(typeof(Hero), hero);
         }
         
         //Carthage
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsCarthage = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>>();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.CARTHAGE, puzzleSubUnitsCarthage);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Carthage, puzzleSubUnitsCarthage);
         {
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> mythique =  new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			mythique.Add(PuzzleSoundContext.DIE, MOLOCH_MORT);
-			mythique.Add(PuzzleSoundContext.STRIKE, MOLOCH_ATT);
+			mythique.Add(PuzzleSoundContext.Death, MOLOCH_MORT);
+			mythique.Add(PuzzleSoundContext.Strike, MOLOCH_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Mythique), mythique);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			infanterie.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			infanterie.Add(PuzzleSoundContext.Death, TIR_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsCarthage.Add(typeof(Infanterie), infanterie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			cavalerie.Add(PuzzleSoundContext.DIE, ELEPHANT_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, ELEPHANT_ATT);
+			cavalerie.Add(PuzzleSoundContext.Death, ELEPHANT_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, ELEPHANT_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Cavalerie), cavalerie);
 
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> assassin = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			assassin.Add(PuzzleSoundContext.DIE, CAR_ASS_MORT);
-			assassin.Add(PuzzleSoundContext.STRIKE, COUTEAU);
+			assassin.Add(PuzzleSoundContext.Death, CAR_ASS_MORT);
+			assassin.Add(PuzzleSoundContext.Strike, COUTEAU);
 			puzzleSubUnitsCarthage.Add(typeof(Assassin), assassin);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			eclaireur.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Eclaireur), eclaireur);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			artillerie.Add(PuzzleSoundContext.DIE, ART_LOURD_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, ART_LOURD_ATT);
+			artillerie.Add(PuzzleSoundContext.Death, ART_LOURD_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, ART_LOURD_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Artillerie), artillerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> tir = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			tir.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			tir.Add(PuzzleSoundContext.STRIKE, TIR1);
+			tir.Add(PuzzleSoundContext.Death, TIR_MORT);
+			tir.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsCarthage.Add(typeof(Tir), tir);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			special.Add(PuzzleSoundContext.DIE, CAR_SPE_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, CAR_SPE_ATT);
+			special.Add(PuzzleSoundContext.Death, CAR_SPE_MORT);
+			special.Add(PuzzleSoundContext.Strike, CAR_SPE_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Special), special);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]>();
-			pretre.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, PRETRE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, PRETRE_ATT);
 			puzzleSubUnitsCarthage.Add(typeof(Pretre), pretre);
 
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general0 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general0.Add(PuzzleSoundContext.DIE, GEN_CAR_MORT);
-			general0.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general0.Add(PuzzleSoundContext.Death, GEN_CAR_MORT);
+			general0.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(General0), general0);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general1 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general1.Add(PuzzleSoundContext.DIE, GEN_CAR_MORT);
-			general1.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general1.Add(PuzzleSoundContext.Death, GEN_CAR_MORT);
+			general1.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(General1), general1);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general2 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general2.Add(PuzzleSoundContext.DIE, GEN_CAR_MORT);
-			general2.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general2.Add(PuzzleSoundContext.Death, GEN_CAR_MORT);
+			general2.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(General2), general2);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general3 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general3.Add(PuzzleSoundContext.DIE, GEN_CAR_FEM_MORT);
-			general3.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general3.Add(PuzzleSoundContext.Death, GEN_CAR_FEM_MORT);
+			general3.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(General3), general3);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> general4 = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			general4.Add(PuzzleSoundContext.DIE, GEN_CAR_MORT);
-			general4.Add(PuzzleSoundContext.STRIKE, SWORD);
+			general4.Add(PuzzleSoundContext.Death, GEN_CAR_MORT);
+			general4.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(General4), general4);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> hero = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			hero.Add(PuzzleSoundContext.DIE, CAR_HERO_MORT);
-			hero.Add(PuzzleSoundContext.STRIKE, SWORD);
+			hero.Add(PuzzleSoundContext.Death, CAR_HERO_MORT);
+			hero.Add(PuzzleSoundContext.Strike, SWORD);
 			puzzleSubUnitsCarthage.Add(typeof(Hero), hero);
         }
 
@@ -523,44 +523,44 @@ public class SoundAssetHolder : MonoBehaviour
 
         //Barbarians
         Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>> puzzleSubUnitsBarbarians = new Dictionary<System.Type, Dictionary<PuzzleSoundContext, AudioClip[]>>();
-        _puzzleSubUnitsSoundContainers.Add(CivilizationType.BARBARIANS, puzzleSubUnitsBarbarians);
+        _puzzleSubUnitsSoundContainers.Add(CivilizationType.Barbare, puzzleSubUnitsBarbarians);
         {
 			Dictionary<PuzzleSoundContext, AudioClip[]> infanterie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			infanterie.Add(PuzzleSoundContext.DIE, BARB_INF_MORT);
-			infanterie.Add(PuzzleSoundContext.STRIKE, HACHE);
+			infanterie.Add(PuzzleSoundContext.Death, BARB_INF_MORT);
+			infanterie.Add(PuzzleSoundContext.Strike, HACHE);
 			puzzleSubUnitsBarbarians.Add(typeof(Infanterie), infanterie);
 			
 			Dictionary<PuzzleSoundContext, AudioClip[]> cavalerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			cavalerie.Add(PuzzleSoundContext.DIE, CHEVAL_MORT);
-			cavalerie.Add(PuzzleSoundContext.STRIKE, CHEVAL_ATT);
+			cavalerie.Add(PuzzleSoundContext.Death, CHEVAL_MORT);
+			cavalerie.Add(PuzzleSoundContext.Strike, CHEVAL_ATT);
 			puzzleSubUnitsBarbarians.Add(typeof(Cavalerie), cavalerie);
 
 			Dictionary<PuzzleSoundContext, AudioClip[]> artillerie = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			artillerie.Add(PuzzleSoundContext.DIE, TIR_MORT);
-			artillerie.Add(PuzzleSoundContext.STRIKE, TIR1);
+			artillerie.Add(PuzzleSoundContext.Death, TIR_MORT);
+			artillerie.Add(PuzzleSoundContext.Strike, TIR1);
 			puzzleSubUnitsBarbarians.Add(typeof(Artillerie), artillerie);
 			
 			Dictionary<PuzzleSoundContext, AudioClip[]> pretre = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			pretre.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			pretre.Add(PuzzleSoundContext.STRIKE, PRETRE_ATT);
+			pretre.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			pretre.Add(PuzzleSoundContext.Strike, PRETRE_ATT);
 			puzzleSubUnitsBarbarians.Add(typeof(Pretre), pretre);
 			
 			Dictionary<PuzzleSoundContext, AudioClip[]> special = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			special.Add(PuzzleSoundContext.DIE, PRETRE_MORT);
-			special.Add(PuzzleSoundContext.STRIKE, SHAMAN_ATT);
+			special.Add(PuzzleSoundContext.Death, PRETRE_MORT);
+			special.Add(PuzzleSoundContext.Strike, SHAMAN_ATT);
 			puzzleSubUnitsBarbarians.Add(typeof(Special), special);
 			
 			Dictionary<PuzzleSoundContext, AudioClip[]> eclaireur = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			eclaireur.Add(PuzzleSoundContext.DIE, ELEPHANT_MORT);
-			eclaireur.Add(PuzzleSoundContext.STRIKE, ELEPHANT_ATT);
+			eclaireur.Add(PuzzleSoundContext.Death, ELEPHANT_MORT);
+			eclaireur.Add(PuzzleSoundContext.Strike, ELEPHANT_ATT);
 			puzzleSubUnitsBarbarians.Add(typeof(Eclaireur), eclaireur);
         }
 			
-        foreach (CivilizationType civs in new CivilizationType[] { CivilizationType.CARTHAGE, CivilizationType.EGYPT, CivilizationType.GREEK, CivilizationType.PERSIAN, CivilizationType.ROME})
+        foreach (CivilizationType civs in new CivilizationType[] { CivilizationType.Carthage, CivilizationType.Egypte, CivilizationType.Grece, CivilizationType.Perse, CivilizationType.Rome})
         {
 			Dictionary<PuzzleSoundContext, AudioClip[]> bateau = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-			bateau[PuzzleSoundContext.DIE] = BAT_MORT;
-			bateau[PuzzleSoundContext.STRIKE] = BAT_ATT;
+			bateau[PuzzleSoundContext.Death] = BAT_MORT;
+			bateau[PuzzleSoundContext.Strike] = BAT_ATT;
 			
 			
 			_puzzleSubUnitsSoundContainers[civs][typeof(Ship)] = bateau;
@@ -573,63 +573,63 @@ public class SoundAssetHolder : MonoBehaviour
         //******************//
 
     Dictionary<PuzzleSoundContext, AudioClip[]> fenrir = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    fenrir.Add(PuzzleSoundContext.DIE, FENRIR_MORT);
-    fenrir.Add(PuzzleSoundContext.STRIKE, FENRIR_ATT);
+    fenrir.Add(PuzzleSoundContext.Death, FENRIR_MORT);
+    fenrir.Add(PuzzleSoundContext.Strike, FENRIR_ATT);
     _puzzleMonstersSoundContainers.Add(2, fenrir);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Griffon = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Griffon.Add(PuzzleSoundContext.DIE, GRIF_MORT);
-    Griffon.Add(PuzzleSoundContext.STRIKE, GRIF_ATT);
+    Griffon.Add(PuzzleSoundContext.Death, GRIF_MORT);
+    Griffon.Add(PuzzleSoundContext.Strike, GRIF_ATT);
     _puzzleMonstersSoundContainers.Add(10, Griffon);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Greyon = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Greyon.Add(PuzzleSoundContext.DIE, GREYON_MORT);
-    Greyon.Add(PuzzleSoundContext.STRIKE, GREYON_ATT);
+    Greyon.Add(PuzzleSoundContext.Death, GREYON_MORT);
+    Greyon.Add(PuzzleSoundContext.Strike, GREYON_ATT);
     _puzzleMonstersSoundContainers.Add(20, Greyon);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Minotaure = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Minotaure.Add(PuzzleSoundContext.DIE, MINO_MORT);
-    Minotaure.Add(PuzzleSoundContext.STRIKE, MINO_ATT);
+    Minotaure.Add(PuzzleSoundContext.Death, MINO_MORT);
+    Minotaure.Add(PuzzleSoundContext.Strike, MINO_ATT);
     _puzzleMonstersSoundContainers.Add(23, Minotaure);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Hydre = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Hydre.Add(PuzzleSoundContext.DIE, HYDRE_MORT);
-    Hydre.Add(PuzzleSoundContext.STRIKE, HYDRE_ATT);
+    Hydre.Add(PuzzleSoundContext.Death, HYDRE_MORT);
+    Hydre.Add(PuzzleSoundContext.Strike, HYDRE_ATT);
     _puzzleMonstersSoundContainers.Add(33, Hydre);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Titan = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Titan.Add(PuzzleSoundContext.DIE, TITAN_MORT);
-    Titan.Add(PuzzleSoundContext.STRIKE, TITAN_ATT);
+    Titan.Add(PuzzleSoundContext.Death, TITAN_MORT);
+    Titan.Add(PuzzleSoundContext.Strike, TITAN_ATT);
     _puzzleMonstersSoundContainers.Add(39, Titan);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Meduse = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Meduse.Add(PuzzleSoundContext.DIE, MEDUSE_MORT);
-    Meduse.Add(PuzzleSoundContext.STRIKE, MEDUSE_ATT);
+    Meduse.Add(PuzzleSoundContext.Death, MEDUSE_MORT);
+    Meduse.Add(PuzzleSoundContext.Strike, MEDUSE_ATT);
     _puzzleMonstersSoundContainers.Add(43, Meduse);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Sphinx = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Sphinx.Add(PuzzleSoundContext.DIE, SPHINX_MORT);
-    Sphinx.Add(PuzzleSoundContext.STRIKE, SPHINX_ATT);
+    Sphinx.Add(PuzzleSoundContext.Death, SPHINX_MORT);
+    Sphinx.Add(PuzzleSoundContext.Strike, SPHINX_ATT);
     _puzzleMonstersSoundContainers.Add(54, Sphinx);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Phenix = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Phenix.Add(PuzzleSoundContext.DIE, PHENIX_MORT);
-    Phenix.Add(PuzzleSoundContext.STRIKE, PHENIX_ATT);
+    Phenix.Add(PuzzleSoundContext.Death, PHENIX_MORT);
+    Phenix.Add(PuzzleSoundContext.Strike, PHENIX_ATT);
     _puzzleMonstersSoundContainers.Add(59, Phenix);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Ladon = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Ladon.Add(PuzzleSoundContext.DIE, LADON_MORT);
-    Ladon.Add(PuzzleSoundContext.STRIKE, LADON_ATT);
+    Ladon.Add(PuzzleSoundContext.Death, LADON_MORT);
+    Ladon.Add(PuzzleSoundContext.Strike, LADON_ATT);
     _puzzleMonstersSoundContainers.Add(74, Ladon);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Scorpion = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Scorpion.Add(PuzzleSoundContext.DIE, SCORP_MORT);
-    Scorpion.Add(PuzzleSoundContext.STRIKE, SCORP_ATT);
+    Scorpion.Add(PuzzleSoundContext.Death, SCORP_MORT);
+    Scorpion.Add(PuzzleSoundContext.Strike, SCORP_ATT);
     _puzzleMonstersSoundContainers.Add(77, Scorpion);
 
     Dictionary<PuzzleSoundContext, AudioClip[]> Chimera = new Dictionary<PuzzleSoundContext, AudioClip[]> ();
-    Chimera.Add(PuzzleSoundContext.DIE, CHIM_MORT);
-    Chimera.Add(PuzzleSoundContext.STRIKE, CHIM_ATT);
+    Chimera.Add(PuzzleSoundContext.Death, CHIM_MORT);
+    Chimera.Add(PuzzleSoundContext.Strike, CHIM_ATT);
     _puzzleMonstersSoundContainers.Add(78, Chimera);
 
 

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.Scenarii;
-using PRIREREN.Scenarii.Scenario;
+using static PRIREREN.Scenarii.Scenario;
 using Rect = UnityEngine.Rect;
 using Texture = UnityEngine.Texture;
 using Vector2 = UnityEngine.Vector2;

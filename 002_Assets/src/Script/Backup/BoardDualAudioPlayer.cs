@@ -102,7 +102,7 @@ public class BoardDualAudioPlayer : MonoBehaviour {
 			_on = true;
 			_isPlayingOrientalAmbiance = true;	// thus we won't effectively play the true music, we force the processus to simulate the swapping from occidental to oriental music
 			if (startupSoundtrack.Key == 0) {
-				if (currentPlayingCivilization == CivilizationType.PATRII || currentPlayingCivilization == CivilizationType.INDIGENES || currentPlayingCivilization == CivilizationType.INCAS) {
+				if (currentPlayingCivilization == CivilizationType.Rome || currentPlayingCivilization == CivilizationType.Carthage || currentPlayingCivilization == CivilizationType.Egypte) {
 					_isPlayingOrientalAmbiance = false;	// simulate the swapping from oriental to occidental music
 				}
 				

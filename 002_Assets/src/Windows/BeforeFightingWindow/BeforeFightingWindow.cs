@@ -62,7 +62,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 
 			Texture texture = null;
 			BoardRulesManager manager = GameSingleton.Instance.BoardRulesManager;
-			if(opponentUnit == _defender && opponentUnit.Civilization == CivilizationType.Barbarian && manager != null && MapInfo.Instance.IsSouthernBarbarianRegion(manager.GetRegionForUnit(opponentUnit)))
+			if(opponentUnit == _defender && opponentUnit.Civilization == CivilizationType.Barbare && manager != null && MapInfo.Instance.IsSouthernBarbarianRegion(manager.GetRegionForUnit(opponentUnit)))
 				texture = Resources.Load("Windows/BeforeFightingWindow/" + opponentUnit.Civilization + "_army_south") as Texture;
 			else
 				texture = Resources.Load("Windows/BeforeFightingWindow/" + opponentUnit.Civilization + "_army") as Texture;
@@ -91,7 +91,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 				{
 					description = LocalizationManager.Instance.GetString("AttackDescription/Naval" + _randomText, opponentName, regionName, cityName, cityDefenceLevel);
 				}
-				else if(_defender.Civilization == CivilizationType.Barbarian)
+				else if(_defender.Civilization == CivilizationType.Barbare)
 				{
 					if(!isAttackerUnitKnownFromDefender)
 						description = LocalizationManager.Instance.GetString("AttackDescription/BarbarianBlind" + _randomText, opponentName, regionName, cityName, cityDefenceLevel);
@@ -118,7 +118,7 @@ public class BeforeFightingWindow : PRIRERENWindow
 					Texture unitTex = _assetHolder.UnknowUnitTex[(int)(opponentUnit.Civilization)];
 					if (isAttackerUnitKnownFromDefender)
 					{
-						if(opponentUnit.Civilization == CivilizationType.Barbarian)
+						if(opponentUnit.Civilization == CivilizationType.Barbare)
 						{
 							if(MapInfo.Instance.IsSouthernBarbarianRegion(_defenderRegion))
 								unitTex = Resources.Load("SubUnits/Portraits_thumbs/" + opponentUnit.Civilization + "/" + opponentUnit.SubUnits[i].GetType().Name + "_south") as Texture;

@@ -838,7 +838,7 @@ public class MenuMultiManager : MonoBehaviour
 					
 					CarrousselRoot.SetActiveRecursively(false);
 					MenuRoot.SetActiveRecursively(false);
-					GameSingleton.Instance.InitPuzzleFight(Difficulty.Normal, _myUnit, false, _enemyUnit, true, -1, 0, 0);
+					GameSingleton.Instance.InitPuzzleFight(Difficulty.Medium, _myUnit, false, _enemyUnit, true, -1, 0, 0);
 					rpcStartGame();
 				}
 				else

@@ -19,7 +19,7 @@ namespace PRIREREN
 		/// <returns>The copied object.</returns>
 		public static T Clone<T>(T source)
 		{
-			if (!typeof(T).IsSerializable)
+			if (!typeof(T).IsSerializable && !(source is ISerializable))
 			{
 				throw new System.ArgumentException("The type must be serializable.", "source");
 			}

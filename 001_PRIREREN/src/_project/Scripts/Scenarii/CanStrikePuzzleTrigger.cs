@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PRIREREN.RuleManagers;
-using PRIREREN.Units;
 using PRIREREN.Enums;
 
 namespace PRIREREN.Scenarii
@@ -14,7 +13,7 @@ namespace PRIREREN.Scenarii
 
         public CivilizationType PlayerCivilization;
 
-        public CanStrikePuzzleTrigger(CivilizationType playerCivilization, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts)
+        public CanStrikePuzzleTrigger(CivilizationType playerCivilization, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
         {
             _playerCivilization = playerCivilization;
         }

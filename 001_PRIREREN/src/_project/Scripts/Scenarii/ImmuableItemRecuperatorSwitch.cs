@@ -15,9 +15,9 @@ namespace PRIREREN.Scenarii
 
         private bool _mustBeRecuperator;
 
-        public ImmuableItemRecuperatorSwitch(Personnage recuperator, CivilizationType recuperatorCivilization, int itemID, bool mustBeRecuperator, ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts): base(linkedEvent, dispensable, texts)
+        public ImmuableItemRecuperatorSwitch(SubUnit recuperator, CivilizationType recuperatorCivilization, int itemID, bool mustBeRecuperator, ScenarioEvent linkedEvent, bool dispensable = true, List<Scenario.DialogDefinition> texts = null): base(linkedEvent, dispensable, texts)
         {
-            _recuperator = recuperator;
+            _recuperator = recuperator as Personnage;
             _itemID = itemID;
             _mustBeRecuperator = mustBeRecuperator;
             _recuperatorCivilization = recuperatorCivilization;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using PRIREREN.SubUnits;
-using PRIREREN.Units;
 
 namespace PRIREREN.Scenarii
 {
@@ -17,9 +16,9 @@ namespace PRIREREN.Scenarii
 
         private bool _useForEmptyInventory;
 
-        public ItemTransportationSwitch(Personnage keeper, int itemID, int targetRegion, bool useForEmptyInventory, ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts) : base(linkedEvent, dispensable, texts)
+        public ItemTransportationSwitch(SubUnit keeper, int itemID, int targetRegion, bool useForEmptyInventory, ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts) : base(linkedEvent, dispensable, texts)
         {
-            _keeper = keeper;
+            _keeper = keeper as Personnage;
             _itemID = itemID;
             _useForEmptyInventory = useForEmptyInventory;
             _targetRegion = targetRegion;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PRIREREN.Enums;
 using PRIREREN.RuleManagers;
-using PRIREREN.Units;
 
 namespace PRIREREN.Scenarii
 {

@@ -10,7 +10,7 @@ namespace PRIREREN.Scenarii
     {
         protected ScenarioEvent _linkedEvent;
 
-        public ScenarioSwitch(ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts) : base(dispensable, texts) 
+        public ScenarioSwitch(ScenarioEvent linkedEvent, bool dispensable, List<Scenario.DialogDefinition> texts = null) : base(dispensable, texts) 
         {
             _linkedEvent = linkedEvent;
         }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PRIREREN.SubUnits;
 using UnityEngine;
-using PRIREREN.Units;
 using PRIREREN.Enums;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
@@ -21,7 +20,7 @@ namespace PRIREREN.Scenarii
         private List<SubUnit> _lastLoserSubUnits;
 
 
-        public SubUnitKillSubUnitSwitchTrigger(SubUnit killer, SubUnit target, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts) 
+        public SubUnitKillSubUnitSwitchTrigger(SubUnit killer, SubUnit target, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts) 
         {
             _killer = killer;
             _target = target;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PRIREREN.RuleManagers;
 using PRIREREN.Enums;
-using PRIREREN.Units;
 
 namespace PRIREREN.Scenarii
 {

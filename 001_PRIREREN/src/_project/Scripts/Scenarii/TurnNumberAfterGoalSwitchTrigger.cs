@@ -21,11 +21,11 @@ namespace PRIREREN.Scenarii
         private  bool _goalHasBeenReached;
 
 
-        public TurnNumberAfterGoalSwitchTrigger(ScenarioGoal goal, int turnNumber,  CivilizationType owner, bool persistant, bool dispensable, List<Scenario.DialogDefinition> texts) : base(persistant, dispensable, texts) 
+        public TurnNumberAfterGoalSwitchTrigger(ScenarioGoal gameEntryTrigger, int relativeTurnNumber,  CivilizationType civilizationTriggerType, bool isDispensableGoal, bool isFirstPersonGoal, List<Scenario.DialogDefinition> dialogList = null) : base(isDispensableGoal, isFirstPersonGoal, dialogList) 
         {
-            _turnNumber = turnNumber;
-            _owner = owner;
-            _goal = goal;
+            _turnNumber = relativeTurnNumber;
+            _owner = civilizationTriggerType;
+            _goal = gameEntryTrigger;
             _turnStarted = false;
             _startingTurn = 0;
             _goalHasBeenReached = false;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using PRIREREN.SubUnits;
 using PRIREREN.Enums;
-using PRIREREN.Units;
 
 namespace PRIREREN.Scenarii
 {

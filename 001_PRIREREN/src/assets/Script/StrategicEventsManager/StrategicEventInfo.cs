@@ -3,9 +3,7 @@ namespace PRIREREN
 	using System;
 	using System.Collections.Generic;
 	using System.IO;
-	using PRIREREN.Commands;
 	using PRIREREN.Enums;
-	using PRIREREN.Factories;
 
 	public class StrategicEventInfo
 	{
@@ -31,6 +29,7 @@ namespace PRIREREN
 			}
 		}
 
+		public static class IDs { public const int GoldenAge = 34; }
 		private int _totalWeight;
 		private IList<KeyValuePair<StrategicEvent, int>> _eventDataProba = new List<KeyValuePair<StrategicEvent, int>> ();
 		IList<string> _typeNames = new List<string> (); 

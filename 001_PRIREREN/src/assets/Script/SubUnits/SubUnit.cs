@@ -5,7 +5,6 @@ namespace PRIREREN
 	using System.Linq;
 	using PRIREREN.Effects;
 	using PRIREREN.Enums;
-	using PRIREREN.Factories;
 
 	[Serializable]
 	public abstract class SubUnit
@@ -355,7 +354,7 @@ namespace PRIREREN
 		{
 		}
 
-		public virtual string PrintSubUnitCapabilities (bool displayEffects)
+		public virtual string PrintSubUnitCapabilities (bool displayEffects = false)
 		{
 			string result = string.Empty;
 			result += Civilization + " " + this.GetType ().Name + ", " + Name + "\n";

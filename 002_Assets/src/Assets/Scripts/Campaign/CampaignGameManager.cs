@@ -15,9 +15,9 @@ public class CampaignGameManager : GameManager
 
     PRIREREN.Enums.CivilizationType[] _civilizations = {
     PRIREREN.Enums.CivilizationType.Rome,
-	PRIREREN.Enums.CivilizationType.Greco,		
-	PRIREREN.Enums.CivilizationType.Persia,
-	PRIREREN.Enums.CivilizationType.Egypt,
+	PRIREREN.Enums.CivilizationType.Grece,		
+	PRIREREN.Enums.CivilizationType.Perse,
+	PRIREREN.Enums.CivilizationType.Egypte,
 	PRIREREN.Enums.CivilizationType.Carthage};
 
     public float _casqueScale = 0.1f;
@@ -237,21 +237,21 @@ public class CampaignGameManager : GameManager
 
         _civDescriptor[0] = descriptor;
         
-        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Greco);
+        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Grece);
         descriptor.AddCampaign( 0, "Scenarios/Grece/1/Title", typeof(PRIREREN.Scenarii.ScenarioGrece2_1), true, PRIREREN.Enums.Difficulty.Easy );
         descriptor.AddCampaign( 1, "Scenarios/Grece/2/Title", typeof(PRIREREN.Scenarii.ScenarioGrece2_2), true, PRIREREN.Enums.Difficulty.Easy );
         descriptor.AddCampaign( 2, "Scenarios/Grece/3/Title", typeof(PRIREREN.Scenarii.ScenarioGrece2_3), true, PRIREREN.Enums.Difficulty.Easy );
         descriptor.AddCampaign( 3, "Scenarios/Grece/4/Title", typeof(PRIREREN.Scenarii.ScenarioGrece2_4), true, PRIREREN.Enums.Difficulty.Easy );
         _civDescriptor[1] = descriptor;
 
-        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Persia);
+        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Perse);
         descriptor.AddCampaign( 0, "Scenarios/Perse/1/Title", typeof(PRIREREN.Scenarii.ScenarioPerse3_1), true, PRIREREN.Enums.Difficulty.Medium );
         descriptor.AddCampaign( 1, "Scenarios/Perse/2/Title", typeof(PRIREREN.Scenarii.ScenarioPerse3_2), true, PRIREREN.Enums.Difficulty.Medium );
         descriptor.AddCampaign( 2, "Scenarios/Perse/3/Title", typeof(PRIREREN.Scenarii.ScenarioPerse3_3), true, PRIREREN.Enums.Difficulty.Medium );
         descriptor.AddCampaign( 3, "Scenarios/Perse/4/Title", typeof(PRIREREN.Scenarii.ScenarioPerse3_4), true, PRIREREN.Enums.Difficulty.Medium );
         _civDescriptor[2] = descriptor;
         
-        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Egypt);
+        descriptor = new PRIREREN.CampaignDescriptor(PRIREREN.Enums.CivilizationType.Egypte);
         descriptor.AddCampaign( 0, "Scenarios/Egypte/1/Title", typeof(PRIREREN.Scenarii.ScenarioEgypte4_1), true, PRIREREN.Enums.Difficulty.Medium );
         descriptor.AddCampaign( 1, "Scenarios/Egypte/2/Title", typeof(PRIREREN.Scenarii.ScenarioEgypte4_2), true, PRIREREN.Enums.Difficulty.Medium );
         descriptor.AddCampaign( 2, "Scenarios/Egypte/3/Title", typeof(PRIREREN.Scenarii.ScenarioEgypte4_3), true, PRIREREN.Enums.Difficulty.Medium );

@@ -6,7 +6,7 @@ using UnityEngine;
 /// <summary>
 /// Basic cursor that change cursor depending on the game context
 /// </summary>
-public class CustomCursor : MonoBehaviour
+public partial class CustomCursor : MonoBehaviour
 {
     /// <summary>
     /// An array of cursor textures, in this order :

@@ -41,7 +41,7 @@ public class RegionWindow : PRIRERENWindow
 		{
 			closeWindow();
 		}
-		Texture2D regionVisual = _assetHolder.RegionWindowVisuals[MapInfo.Instance.GetRegionDisplayID(_region)-1];
+		Texture regionVisual = _assetHolder.RegionWindowVisuals[MapInfo.Instance.GetRegionDisplayID(_region)-1];
 		int visualWidth = Convert.ToInt32(_width);
 		int visualHeight = visualWidth * regionVisual.height / regionVisual.width;
 		GUI.Label(new Rect(0, _height*10.0f/128.0f, visualWidth, visualHeight), regionVisual);

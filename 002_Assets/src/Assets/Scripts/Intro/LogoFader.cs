@@ -123,17 +123,17 @@ public class LogoFader : MonoBehaviour {
 			Logger.Log("Setting locale from system");
 			SystemLanguage language = Application.systemLanguage;
 			if (language == SystemLanguage.English) {
-				GameSingleton.Instance.SetLocale(LocaleID.EN_US);
+				GameSingleton.Instance.SetLocale(LocaleID.English);
 			} else {
 				GameSingleton.Instance.SetLocale(GameSingleton.Instance.GetDefaultLocale());
 			}
 
 			Logger.Log("No profile - setting resolution to default");
 
-			Resolution resolution = Screen.GetResolution[Screen.GetResolution.Length - 1];
+			Resolution resolution = Screen.resolutions[Screen.resolutions.Length - 1];
 			// Select the 4:3 (or higher ratio) highest resolution.
-			for (int i = Screen.GetResolution.Length - 1; i >= 0; --i) {
-				Resolution item = Screen.GetResolution[i];
+			for (int i = Screen.resolutions.Length - 1; i >= 0; --i) {
+				Resolution item = Screen.resolutions[i];
 				float ratio = ((float)item.width) / item.height;
 				if (ratio >= 1.3333334f || Mathf.Approximately(ratio, 1.3333334f)) {
 					resolution = item;
@@ -148,7 +148,7 @@ public class LogoFader : MonoBehaviour {
 			}
 
 			Screen.SetResolution(resolution.width, resolution.height, true);
-			SaveManager.Instance.GraphicsQuality = GraphicsQuality.Normal;
+			SaveManager.Instance.GraphicsQuality = GraphicsQuality.Medium;
 			SaveManager.Instance.ScreenWidth = resolution.width;
 			SaveManager.Instance.ScreenHeight = resolution.height;
 			SaveManager.Instance.FullScreen = true;
@@ -314,15 +314,15 @@ public class LogoFader : MonoBehaviour {
 			playedTextures[1] = Textures[0];
 			playedAudioClips[1] = AudioClips[0];
 			switch (SaveManager.Instance.LocaleID) {
-				case LocaleID.EN_US:
+				case LocaleID.English:
 					playedTextures[2] = Textures[1];
 					playedAudioClips[2] = AudioClips[1];
 					break;
-				case LocaleID.FR_FR:
+				case LocaleID.French:
 					playedTextures[2] = Textures[2];
 					playedAudioClips[2] = AudioClips[2];
 					break;
-				case LocaleID.DE_DE:
+				case LocaleID.German:
 					playedTextures[2] = Textures[3];
 					playedAudioClips[2] = AudioClips[3];
 					break;

@@ -6,7 +6,7 @@ using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 using PRIREREN.Items;
 using PRIREREN;
-using PRIREREN.PuzzleState;
+using static PRIREREN.PuzzleState;
 using PRIREREN.RuleManagers;
 using PRIREREN.Scenarii;
 
@@ -224,7 +224,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
                                 Destroy(twd[i]);
                             }
                         }
-                        _ruleManager.DoMove(_ruleManager.GetBestMove(Difficulty.VeryEasy));
+                        _ruleManager.DoMove(_ruleManager.GetBestMove(Difficulty.Easy));
                     }
                 }
             }
@@ -683,7 +683,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
                 }
                 _suWorldPos[unit.SubUnits[i]] = ray.GetPoint(intersect);
             }
-            if (GUI.Button(new Rect(0, 0, suh, suh), "", _skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbarians && _gridVisual.PlayingAnimations == 0 && gameObject.GetComponents<PRIRERENWindow>().Length == 0 && FindObjectsOfType(typeof(PRIRERENWindow)).Length == 0)
+            if (GUI.Button(new Rect(0, 0, suh, suh), "", _skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbare && _gridVisual.PlayingAnimations == 0 && gameObject.GetComponents<PRIRERENWindow>().Length == 0 && FindObjectsOfType(typeof(PRIRERENWindow)).Length == 0)
             {
                 SubUnitWindow suw2 = gameObject.AddComponent<SubUnitWindow>();
                 suw2.SetSUToDisplay(unit.SubUnits[i]);
@@ -829,7 +829,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
             _tokenTGO[unit].guiTexture.pixelInset = new Rect(scrPos.x + (isLeft ? zone.width - zone.height * factor : zone.height * (1.0f - factor)), Screen.height - scrPos.y - zone.height * factor, zone.height * factor, zone.height * factor);
             UpdateWorldPos(zone, unit);
         }
-        if (GUI.Button(new Rect(p.x, p.y, zone.height, zone.height), "", _skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbarians && _gridVisual.PlayingAnimations == 0 && gameObject.GetComponents<PRIRERENWindow>().Length == 0)
+        if (GUI.Button(new Rect(p.x, p.y, zone.height, zone.height), "", _skin.GetStyle("SubUnitDetailButton")) && unit.Civilization != CivilizationType.Barbare && _gridVisual.PlayingAnimations == 0 && gameObject.GetComponents<PRIRERENWindow>().Length == 0)
         {
             SubUnitWindow suw = gameObject.AddComponent<SubUnitWindow>();
             suw.SetSUToDisplay(unit);
@@ -1432,9 +1432,9 @@ public class FightingInteractionManager : PuzzleInteractionManager
                 
 				// Civ = Civ barb and we are in southern barbarian region
 				BoardRulesManager brm = GameSingleton.Instance.BoardRulesManager;
-				bool strikingUnitIsSouthBarbarian = playingCiv == CivilizationType.Barbarians && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
+				bool strikingUnitIsSouthBarbarian = playingCiv == CivilizationType.Barbare && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
 				
-				if (playingCiv == CivilizationType.Aliens)
+				if (playingCiv == CivilizationType.Monster)
 				{
                     attackerTexture.texture = Resources.Load("SubUnits/Combat/" + playingCiv + "/" + (_ruleManager.PlayingUnit == _ruleManager.Attacker ? GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(_ruleManager.Attacker) : GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(_ruleManager.Defender))) as Texture;
 				}
@@ -1455,8 +1455,8 @@ public class FightingInteractionManager : PuzzleInteractionManager
                     {
                         Debug.Log("SubUnits/Combat/" + kv2.Key.Civilization + "/" + kv2.Key.GetType().Name);
 						// Civ = Civ barb and we are in southern barbarian region
-						bool strikedUnitIsSouthBarbarian = kv2.Key.Civilization == CivilizationType.Barbarians && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
-						if (kv2.Key.Civilization == CivilizationType.Aliens)
+						bool strikedUnitIsSouthBarbarian = kv2.Key.Civilization == CivilizationType.Barbare && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
+						if (kv2.Key.Civilization == CivilizationType.Monster)
 						{
 							int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(_ruleManager.Defender);
 							defenderTexture.texture = Resources.Load("SubUnits/Combat/" + kv2.Key.Civilization + "/" + monsterRegion) as Texture;
@@ -1479,7 +1479,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
                         StartCoroutine(coScale(bloodTexture, 0.1f));
 						
                         // Play a sound depending of the unit type or the monster's type
-						if (playingCiv == CivilizationType.Aliens)
+						if (playingCiv == CivilizationType.Monster)
 						{
 							int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(_ruleManager.Defender);
 							_assetHolder.audio.PlayOneShot(_soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Strike), SaveManager.Instance.SoundVolume);
@@ -1596,7 +1596,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
 				unitTexGO.transform.localScale = Vector3.zero;
 				unitTexGO.transform.Translate(0, 0, 1);
                 BoardRulesManager brm = GameSingleton.Instance.BoardRulesManager; 
-				if (unit == _defender && brm != null && _ruleManager.Defender.Civilization == CivilizationType.Barbarians && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender)))
+				if (unit == _defender && brm != null && _ruleManager.Defender.Civilization == CivilizationType.Barbare && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender)))
 				{
 					unitTexGO.guiTexture.texture = Resources.Load("SubUnits/Portraits/" + unit.Civilization + "/" + su.GetType().Name + "_south") as Texture;
 				}
@@ -1617,34 +1617,34 @@ public class FightingInteractionManager : PuzzleInteractionManager
 
     private IEnumerator coDisplaySkull(CivilizationType strikedCivilization, Type strikedSubUnitType, float value, float duration, GUITexture defenderTexture, GUITexture damageTexture)
     {
-		if (strikedCivilization == CivilizationType.Aliens)
+		if (strikedCivilization == CivilizationType.Monster)
 		{
 			int monsterRegion = GameSingleton.Instance.BoardRulesManager.GetRegionForUnit(_ruleManager.Defender);
-			StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Die), 0.3f));
+			StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForMonster(monsterRegion, PuzzleSoundContext.Death), 0.3f));
 		}
         else
 		{
 			// Civ = Civ barbare and we are in southern barbarian region
 			BoardRulesManager brm = GameSingleton.Instance.BoardRulesManager;
-			bool isSouthestBarbarian = strikedCivilization == CivilizationType.Barbarians && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
+			bool isSouthestBarbarian = strikedCivilization == CivilizationType.Barbare && brm != null && MapInfo.Instance.IsSouthernBarbarianRegion(brm.GetRegionForUnit(_ruleManager.Defender));
 			if (isSouthestBarbarian)
 			{
 				if (strikedSubUnitType == typeof(PRIREREN.SubUnits.Cavalerie))
 				{
-					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(PRIREREN.SubUnits.Eclaireur), PuzzleSoundContext.Die), 0.3f));
+					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(PRIREREN.SubUnits.Eclaireur), PuzzleSoundContext.Death), 0.3f));
 				}
 				else if (strikedSubUnitType == typeof(PRIREREN.SubUnits.Pretre))
 				{
-					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(PRIREREN.SubUnits.Special), PuzzleSoundContext.Die), 0.3f));
+					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, typeof(PRIREREN.SubUnits.Special), PuzzleSoundContext.Death), 0.3f));
 				}
 				else
 				{
-					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Die), 0.3f));
+					StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Death), 0.3f));
 				}
 			}
 			else
 			{
-				StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Die), 0.3f));
+				StartCoroutine(coPlayShiftedSound(_soundAssetHolder.GetRandomContextualSoundForSubUnit(strikedCivilization, strikedSubUnitType, PuzzleSoundContext.Death), 0.3f));
 			}
 		}
 

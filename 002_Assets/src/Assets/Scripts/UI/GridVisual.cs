@@ -216,9 +216,9 @@ public class GridVisual : MonoBehaviour {
         if (_interactionEnabled && _hintMove != null && _hintMove is PuzzleState.SwapMove)
         {
             Difficulty diff = GameSingleton.Instance.PuzzleRuleManager.Difficulty;
-            if (GameSingleton.Instance.PuzzleRuleManager.Difficulty != Difficulty.ULTIMATE)
+            if (GameSingleton.Instance.PuzzleRuleManager.Difficulty != Difficulty.Hard)
             {
-                if (Time.time - _lastMessageTime > (diff == Difficulty.BASE ? 5 : 10))
+                if (Time.time - _lastMessageTime > (diff == Difficulty.Easy ? 5 : 10))
                 {
                     var hintMove = (PuzzleState.SwapMove)_hintMove;
                     if (_go[hintMove.index] != null)
@@ -536,7 +536,7 @@ public class GridVisual : MonoBehaviour {
     private void wipe(int index)
     {
         TokenType type = _go[index].GetComponent<TokenVisual>().Token;
-        if (type == TokenType.BOMB)
+        if (type == TokenType.Bomb)
         {
             _assetHolder.audio.PlayOneShot(_assetHolder.SoundBomb, SaveManager.Instance.SoundVolume);
         }
@@ -597,19 +597,19 @@ public class GridVisual : MonoBehaviour {
             yield return new WaitForEndOfFrame();
             k = Math.Min(k + Time.deltaTime/duration, 1f);
             Quaternion q = Quaternion.identity;
-            if (move.direction == PuzzleState.SwapMove.Direction.South)
+            if (move.direction == PuzzleState.SwapMove.Direction.S)
             {
                 q = Quaternion.AngleAxis(k*180f, Vector3.forward);
             }
-            if (move.direction == PuzzleState.SwapMove.Direction.North)
+            if (move.direction == PuzzleState.SwapMove.Direction.N)
             {
                 q = Quaternion.AngleAxis(k*180f, Vector3.back);
             }
-            if (move.direction == PuzzleState.SwapMove.Direction.East)
+            if (move.direction == PuzzleState.SwapMove.Direction.E)
             {
                 q = Quaternion.AngleAxis(k*180f, Vector3.left);
             }
-            if (move.direction == PuzzleState.SwapMove.Direction.West)
+            if (move.direction == PuzzleState.SwapMove.Direction.W)
             {
                 q = Quaternion.AngleAxis(k*180f, Vector3.right);
             }
@@ -706,10 +706,10 @@ public class GridVisual : MonoBehaviour {
                         }
                     }
 
-                    bool implyingShipToken = result.WipesForToken.ContainsKey(TokenType.SHIP_FRONT) && result.WipesForToken[TokenType.SHIP_FRONT].Count > 0;
+                    bool implyingShipToken = result.WipesForToken.ContainsKey(TokenType.Bateau) && result.WipesForToken[TokenType.Bateau].Count > 0;
                     totalShipTokenImplication |= implyingShipToken;
 
-                    bool implyingMonsterToken = result.WipesForToken.ContainsKey(TokenType.MONSTER) && result.WipesForToken[TokenType.MONSTER].Count > 0;
+                    bool implyingMonsterToken = result.WipesForToken.ContainsKey(TokenType.Monster) && result.WipesForToken[TokenType.Monster].Count > 0;
 
                     if (!implyingShipToken && !implyingMonsterToken)
                     {
@@ -736,9 +736,9 @@ public class GridVisual : MonoBehaviour {
                         StartCoroutine(coDisplaySearchMonsterAttack());
                     }
 
-                    if (result.WipesForToken.ContainsKey(TokenType.BOMB))
+                    if (result.WipesForToken.ContainsKey(TokenType.Bomb))
                     {
-                        foreach (int index in result.WipesForToken[TokenType.BOMB])
+                        foreach (int index in result.WipesForToken[TokenType.Bomb])
                         {
                             wipe(index);
                             yield return new WaitForSeconds(_swapMove ? 0.1f : 0.01f);
@@ -747,7 +747,7 @@ public class GridVisual : MonoBehaviour {
 
                     foreach (KeyValuePair<TokenType, IList<int>> kv in result.WipesForToken)
                     {
-                        if (kv.Key != TokenType.BOMB)
+                        if (kv.Key != TokenType.Bomb)
                         {
                             foreach (int index in kv.Value)
                             {
@@ -933,7 +933,7 @@ public class GridVisual : MonoBehaviour {
         Destroy(go);
     }
 
-    public IEnumerator coDisplayPowerUp(TokenType token, Vector3 p0, Vector3 p1, float flightDuration, float beforeDeathDuration)
+    public IEnumerator coDisplayPowerUp(TokenType token, Vector3 p0, Vector3 p1, float flightDuration, float beforeDeathDuration = .3f)
     {
         _playingAnimations++;
 

@@ -239,30 +239,30 @@ public class GameSingleton : ISerializable
     /// <summary>
     /// Inits the puzzle fight.
     /// </summary>
-    public void InitPuzzleFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, float defenseBonus, int attackerRegion, int defenderRegion)
+    public void InitPuzzleFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, float defenseBonus, int attackerRegion = 0, int defenderRegion = 0)
     {
-       _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new [] { TokenType.CityCenter,
-                                                                                   TokenType.OppSoldier,
-                                                                                   TokenType.OppArcher,
-                                                                                   TokenType.OppTank,
-                                                                                   TokenType.NeutralSoldier,
-                                                                                   TokenType.NeutralArcher,
-                                                                                   TokenType.Plain}, 6), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, defenseBonus, attackerRegion, defenderRegion);
+       _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new [] { TokenType.CorpsACorps,
+                                                                                   TokenType.Rapide,
+                                                                                   TokenType.Distance,
+                                                                                   TokenType.Mystique,
+                                                                                   TokenType.Tactique,
+                                                                                   TokenType.Personnage,
+                                                                                   TokenType.Bomb}, 6), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, defenseBonus, attackerRegion, defenderRegion);
 	}
 
     /// <summary>
     /// Inits the puzzle fight.
     /// </summary>
-    public void InitPuzzleNavalFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, int attackerRegion, int defenderRegion)
+    public void InitPuzzleNavalFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, int attackerRegion = 0, int defenderRegion = 0)
     {
-        _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new[] { TokenType.CityCenter,
-                                                                                    TokenType.OppSoldier,
-                                                                                    TokenType.OppArcher,
-                                                                                    TokenType.OppTank,
-                                                                                    TokenType.NeutralSoldier,
-                                                                                    TokenType.NeutralArcher,
-                                                                                    TokenType.Ship,
-                                                                                    TokenType.Plain}, 7), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, -1f, attackerRegion, defenderRegion);
+        _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new[] { TokenType.CorpsACorps,
+                                                                                    TokenType.Rapide,
+                                                                                    TokenType.Distance,
+                                                                                    TokenType.Mystique,
+                                                                                    TokenType.Tactique,
+                                                                                    TokenType.Personnage,
+                                                                                    TokenType.Bateau,
+                                                                                    TokenType.Bomb}, 7), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, -1f, attackerRegion, defenderRegion);
     }
 
     /// <summary>
@@ -270,13 +270,13 @@ public class GameSingleton : ISerializable
     /// </summary>
     public void InitPuzzleMonsterFight(Difficulty difficulty, Unit attacker, bool attackerIsCPU, Unit defender, bool defenderIsCPU, int attackerRegion, int defenderRegion)
     {
-        _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new[] { TokenType.CityCenter,
-                                                                                   TokenType.OppSoldier,
-                                                                                   TokenType.OppArcher,
-                                                                                   TokenType.OppTank,
-                                                                                   TokenType.NeutralSoldier,
-                                                                                   TokenType.NeutralArcher,
-                                                                                   TokenType.Plain}, 6), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, -1f, attackerRegion, defenderRegion);
+        _puzzleRuleManager = new FightingRuleManager(new PuzzleState(9, 9, new[] { TokenType.CorpsACorps,
+                                                                                   TokenType.Rapide,
+                                                                                   TokenType.Distance,
+                                                                                   TokenType.Mystique,
+                                                                                   TokenType.Tactique,
+                                                                                   TokenType.Personnage,
+                                                                                   TokenType.Bomb}, 6), difficulty, attacker, attackerIsCPU, defender, defenderIsCPU, -1f, attackerRegion, defenderRegion);
     }
 
     /// <summary>
@@ -514,13 +514,13 @@ public class GameSingleton : ISerializable
 
 	public PRIREREN.Enums.LocaleID GetDefaultLocale()
 	{
-		return PRIREREN.Enums.LocaleID.English_US;
+		return PRIREREN.Enums.LocaleID.English;
 	}
 
 	public List<PRIREREN.Enums.LocaleID> GetAvailableLocales()
 	{
 		List<PRIREREN.Enums.LocaleID> ret = new List<LocaleID>();
-		ret.Add(PRIREREN.Enums.LocaleID.English_US);
+		ret.Add(PRIREREN.Enums.LocaleID.English);
 		
 		if (ret.Count <= 0)
 		{

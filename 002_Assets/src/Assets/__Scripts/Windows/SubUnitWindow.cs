@@ -52,7 +52,7 @@ public class SubUnitWindow : PRIRERENWindow
         // Nom de l'US
         GUI.Label(new Rect(0, npHeight* 3/48, 
                            npWidth, npHeight/12),
-                           Localization.LocalizationManager.Instance.GetString(_subUnit.GetType().Name + "/TypeName"), _assetHolder.GeneralSubUnitWindowSkin.GetStyle("SU_Window_Type_Font"));
+                           LocalizationManager.Instance.GetString(_subUnit.GetType().Name + "/TypeName"), _assetHolder.GeneralSubUnitWindowSkin.GetStyle("SU_Window_Type_Font"));
 
         
         // Le nom personnalisé

@@ -45,7 +45,7 @@ public class TopBar : MonoBehaviour
 
         GUI.Label(new Rect(((float)22 / 128) * _width, ((float)8 / 64) * _height, ((float)12 / 64) * _width, ((float)26 / 64) * _height), _boardRulesManager.GetCurrentPlayer().CurrentMoney.ToString(), _boardGameManager.TopBarSkin.GetStyle("Money_Font"));
         GUI.Label(new Rect(((float)45 / 64) * _width, ((float)8 / 64) * _height, ((float)12 / 64) * _width, ((float)26 / 64) * _height), _boardRulesManager.GetOwnedRegionsNumberForPlayer(_boardRulesManager.GetCurrentPlayer()) + "/60", _boardGameManager.TopBarSkin.GetStyle("territory_Font"));
-        GUI.Label(new Rect(((float)83 / 256) * _width, ((float)10 / 64) * _height, ((float)57 / 128) * _width, ((float)26 / 64) * _height), _boardRulesManager.GetCurrentPlayer().CPUDriven ? Localization.LocalizationManager.Instance.GetString(_boardRulesManager.GetCurrentPlayer().Civilization + "/Name") : GameSingleton.Instance.Score.ToString(), _boardGameManager.TopBarSkin.GetStyle("Score_Font"));
+        GUI.Label(new Rect(((float)83 / 256) * _width, ((float)10 / 64) * _height, ((float)57 / 128) * _width, ((float)26 / 64) * _height), _boardRulesManager.GetCurrentPlayer().CPUDriven ? LocalizationManager.Instance.GetString(_boardRulesManager.GetCurrentPlayer().Civilization + "/Name") : GameSingleton.Instance.Score.ToString(), _boardGameManager.TopBarSkin.GetStyle("Score_Font"));
 
         GUI.DrawTexture(new Rect(0, 0, _width, _height), _assetHolder.TopBarUpperLayer);
 

@@ -37,7 +37,7 @@ public class UserMenuWindow : PRIRERENWindow
             this.gameObject.AddComponent<ParametersWindow>();
             Destroy(this);
         }
-        GUI.Label(new Rect(0, _height * 35/64, _width, buttonStyle.normal.background.height), Localization.LocalizationManager.Instance.GetString(Localization.LocalizationID.PRIREREN_GEN_OPTIONS));
+        GUI.Label(new Rect(0, _height * 35/64, _width, buttonStyle.normal.background.height), LocalizationManager.Instance.GetString(LocalizationID.PRIREREN_GEN_OPTIONS));
 
         // - Load button
         GUIStyle loadButtonStyle = _skin.GetStyle("ChargeButton");
@@ -56,7 +56,7 @@ public class UserMenuWindow : PRIRERENWindow
         {
             GUI.DrawTexture(loadButtonRect, _assetHolder.LoadButtonDisabledTex);
         }
-        GUI.Label(new Rect(0, _height * 9 / 64, _width, loadButtonStyle.normal.background.height), Localization.LocalizationManager.Instance.GetString(Localization.LocalizationID.GENERAL_BTN_LOAD));
+        GUI.Label(new Rect(0, _height * 9 / 64, _width, loadButtonStyle.normal.background.height), LocalizationManager.Instance.GetString(LocalizationID.GENERAL_BTN_LOAD));
 
         // - Save button
         GUIStyle saveButtonStyle = _skin.GetStyle("SaveButton");
@@ -75,7 +75,7 @@ public class UserMenuWindow : PRIRERENWindow
         {
             GUI.DrawTexture(saveButtonRect, _assetHolder.SaveButtonDisabledTex);
         }
-        GUI.Label(new Rect(0, _height * 17 / 48, _width, loadButtonStyle.normal.background.height), Localization.LocalizationManager.Instance.GetString(Localization.LocalizationID.GENERAL_BTN_SAVE));
+        GUI.Label(new Rect(0, _height * 17 / 48, _width, loadButtonStyle.normal.background.height), LocalizationManager.Instance.GetString(LocalizationID.GENERAL_BTN_SAVE));
 
         // - Close button
         if (GUI.Button(new Rect(_width - 75, _height - 65, 65, 55), string.Empty))
@@ -88,10 +88,10 @@ public class UserMenuWindow : PRIRERENWindow
         if (GUI.Button(new Rect(55, _height * 9 / 12 + 6, 126, 76), string.Empty, exitButtonStyle))
         {
             StandardYesNoPopUp popup = this.gameObject.AddComponent<StandardYesNoPopUp>();
-            popup.SetTextToDisplay(Localization.LocalizationManager.Instance.GetString(Localization.LocalizationID.GENERAL_WARNING_TO_TITLE_SCREEN), false);
+            popup.SetTextToDisplay(LocalizationManager.Instance.GetString(LocalizationID.GENERAL_WARNING_TO_TITLE_SCREEN), false);
             popup.YesNoButtonClicked += new StandardYesNoPopUp.YesNoButtonClickedHandler(onYesNoConformationForExit);
         }
-        GUI.Label(new Rect(0, _height * 9 / 12, _width * 12 / 16, loadButtonStyle.normal.background.height), Localization.LocalizationManager.Instance.GetString(Localization.LocalizationID.GENERAL_BTN_TITLE));
+        GUI.Label(new Rect(0, _height * 9 / 12, _width * 12 / 16, loadButtonStyle.normal.background.height), LocalizationManager.Instance.GetString(LocalizationID.GENERAL_BTN_TITLE));
 
     }
 

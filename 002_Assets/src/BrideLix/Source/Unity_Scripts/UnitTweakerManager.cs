@@ -18,7 +18,7 @@ public class UnitTweakerManager : PuzzleGameManager {
     private bool _attackerIsCPU;
 
     private ArmyBuilder _defenderBuilder;
-    private Difficulty _difficulty = Difficulty.Normal;
+    private Difficulty _difficulty = Difficulty.Medium;
     private bool _defenderIsCPU = true;
 
     private bool _navalBattle;
@@ -37,13 +37,13 @@ public class UnitTweakerManager : PuzzleGameManager {
 
         public ArmyBuilder(UnitTweakerManager trainingGameManager, string name) {
             _trainingGameManager = trainingGameManager;
-            _unit = new Army(name, CivilizationType.France);
+            _unit = new Army(name, CivilizationType.Rome);
         }
 
         private void refreshUnit(CivilizationType civilization) {
             Unit newUnit = new Army(_unit.Label, civilization);
             foreach (SubUnit subUnit in _unit.SubUnits) {
-                newUnit.AddSubUnit((SubUnit)subUnit.GetType().GetConstructor(new Type[] { typeof(CivilizationType) }).Invoke(new Object[] { newUnit.Civilization}));
+                newUnit.AddSubUnit((SubUnit)subUnit.GetType().GetConstructor(new Type[] { typeof(CivilizationType) }).Invoke(new object[] { newUnit.Civilization}));
             }
             _unit = newUnit;
         }
@@ -63,7 +63,7 @@ public class UnitTweakerManager : PuzzleGameManager {
                     GUILayout.FlexibleSpace();
                     GUILayout.BeginVertical();
                     GUILayout.FlexibleSpace();
-                    GUI.enabled = _unit.Civilization > CivilizationType.France;
+                    GUI.enabled = _unit.Civilization > CivilizationType.Rome;
                     if (GUILayout.Button("<")) {
                         refreshUnit(_unit.Civilization - 1);
                     }
@@ -77,7 +77,7 @@ public class UnitTweakerManager : PuzzleGameManager {
                     GUILayout.EndVertical();
                     GUILayout.BeginVertical();
                     GUILayout.FlexibleSpace();
-                    GUI.enabled = _unit.Civilization < CivilizationType.Japan;
+                    GUI.enabled = _unit.Civilization < CivilizationType.Perse;
                     if (GUILayout.Button(">")) {
                         refreshUnit(_unit.Civilization + 1);
                     }
@@ -94,7 +94,7 @@ public class UnitTweakerManager : PuzzleGameManager {
                     GUILayout.BeginHorizontal();
                     GUI.enabled = _unit.SubUnits.Count < 5;
                     if (GUILayout.Button(subUnitType.Name)) {
-                         _unit.AddSubUnit((SubUnit)subUnitType.GetConstructor(new Type[] { typeof(CivilizationType) }).Invoke(new Object[] { _unit.Civilization}));
+                         _unit.AddSubUnit((SubUnit)subUnitType.GetConstructor(new Type[] { typeof(CivilizationType) }).Invoke(new object[] { _unit.Civilization}));
                     }
                     GUI.enabled = _editType == null;
                     if (GUILayout.Button("...", GUILayout.Width(30))) {
@@ -258,7 +258,7 @@ public class UnitTweakerManager : PuzzleGameManager {
     }
  
     private static Type[] _subUnitsTypes = new Type[] { typeof(Infanterie), typeof(Cavalerie), typeof(Assassin), typeof(Artillerie), typeof(Tir), typeof(Mythique), typeof(Pretre), typeof(Eclaireur), typeof(Special), typeof(General), typeof(General0), typeof(General1), typeof(General2), typeof(General3), typeof(General4), typeof(Hero) };
-    private static CivilizationType[] _civilizationTypes = new CivilizationType[] { CivilizationType.France, CivilizationType.Spain, CivilizationType.Russia, CivilizationType.England, CivilizationType.Japan };
+    private static CivilizationType[] _civilizationTypes = new CivilizationType[] { CivilizationType.Rome, CivilizationType.Carthage, CivilizationType.Egypte, CivilizationType.Grece, CivilizationType.Perse };
 
     private static void loadLocalUnitDefinition(CivilizationType civilization) {
         try {

@@ -10,6 +10,7 @@ using IA = PRIREREN.IA;
 using RuleManagers = PRIREREN.RuleManagers;
 using SubUnits = PRIREREN.SubUnits;
 using Items = PRIREREN.Items;
+using Enums = PRIREREN.Enums;
 
 /** \file in charge of managing the Board game */
 public partial class BoardGameManager : GameManager
@@ -183,7 +184,7 @@ public partial class BoardGameManager : GameManager
         if (GameSingleton.Instance.BoardRulesManager == null)
         {
             Debug.Log("*** No BoardRulesManager ***");
-            BoardRulesManager ruleManager = GameSingleton.Instance.CreateBoardRulesManager(true, Enums.Difficulty.EASY);
+            BoardRulesManager ruleManager = GameSingleton.Instance.CreateBoardRulesManager(true, Enums.Difficulty.Easy);
 			
 			/// from here on, we are dealing with debug: in editor, a debug profile and the default locale are set up
 			if ( Application.isEditor)
@@ -193,10 +194,10 @@ public partial class BoardGameManager : GameManager
 				GameSingleton.Instance.SetLocale( GameSingleton.Instance.GetDefaultLocale() );
 			}
 			
-			ruleManager.BoardState.AddPlayer(new Player(10000, false, Enums.CivilizationType.VOLGAR, "Human"));
-            ruleManager.BoardState.AddPlayer(new Player(0, true, Enums.CivilizationType.PEOPLE_OF_THE_LAND, "CPU"));
+			ruleManager.BoardState.AddPlayer(new Player(10000, false, Enums.CivilizationType.Rome, "Human"));
+            ruleManager.BoardState.AddPlayer(new Player(0, true, Enums.CivilizationType.Egypte, "CPU"));
 			
-            GameSingleton.Instance.StartScenario(new Scenarii.ScenarioBigRip(Enums.Difficulty.NORMAL, ruleManager));
+            GameSingleton.Instance.StartScenario(new Scenarii.ScenarioBigRip(Enums.Difficulty.Medium, ruleManager));
         }
 		
 		///This part set up the current scenario according to the beginning definition of the scenario
@@ -280,7 +281,7 @@ public partial class BoardGameManager : GameManager
 
         // initialize unit visuals
         foreach (Unit u in _boardState.Units)
-            if (!(u is MonsterUnit) && u.Civilization != Enums.CivilizationType.TUNDROG)
+            if (!(u is MonsterUnit) && u.Civilization != Enums.CivilizationType.Monster)
                 createVisual(u, _boardState.RegionForUnit(u));
 
         // initialize city visuals
@@ -290,11 +291,11 @@ public partial class BoardGameManager : GameManager
         
        foreach (Enums.CivilizationType civ in new Enums.CivilizationType[]
             {
-                Enums.CivilizationType.VOLGAR,
-                Enums.CivilizationType.PEOPLE_OF_THE_NATION,
-                Enums.CivilizationType.PEOPLE_OF_THE_LAND,
-                Enums.CivilizationType.PEOPLE_OF_SEA,
-                Enums.CivilizationType.PEOPLE_OF_LAST_LAND
+                Enums.CivilizationType.Rome,
+                Enums.CivilizationType.Carthage,
+                Enums.CivilizationType.Egypte,
+                Enums.CivilizationType.Grece,
+                Enums.CivilizationType.Perse
             })
         {
             int vdlmRegion = MapInfo.Instance.GetVDLMRegionForCivilization(civ);
@@ -536,7 +537,7 @@ public partial class BoardGameManager : GameManager
     }
     private void onUnitAdded(Unit unit, int regionID)
     {
-        if (!(unit is MonsterUnit) && unit.Civilization != Enums.CivilizationType.TUNDROG)
+        if (!(unit is MonsterUnit) && unit.Civilization != Enums.CivilizationType.Monster)
         {
             AllowPlay(false);
             createVisual(unit, regionID);
@@ -803,7 +804,7 @@ public partial class BoardGameManager : GameManager
 
         AllowPlay(true);
 
-        if (!_boardState.IsPlayingCivilization(defender.Civilization) && defender.Civilization != Enums.CivilizationType.TUNDROG)
+        if (!_boardState.IsPlayingCivilization(defender.Civilization) && defender.Civilization != Enums.CivilizationType.Monster)
             Debug.Log("[BoardGameManager] should pop an civilization defeat windows now");
     }
 
@@ -1206,7 +1207,7 @@ public partial class BoardGameManager : GameManager
             //Display the flag if there is a General with the ship
             addedObject.GetComponentInChildren<MeshRenderer>().enabled = (unit.SubUnits.Find(x => x is SubUnits.General) == null) ? false : true;
         }
-        else if (unit is MonsterUnit || unit.Civilization == Enums.CivilizationType.TUNDROG)
+        else if (unit is MonsterUnit || unit.Civilization == Enums.CivilizationType.Monster)
         {
             addedObject = Instantiate(BannerPrefab) as GameObject;
             addedObject.GetComponentInChildren<SkinnedMeshRenderer>().material.mainTexture = _assetHolder.DebugSquareTex;
@@ -1261,7 +1262,7 @@ public partial class BoardGameManager : GameManager
 
     private void refreshVisualForUnit(Unit unit)
     {
-        if (unit == null || unit is MonsterUnit || unit.Civilization == Enums.CivilizationType.TUNDROG)
+        if (unit == null || unit is MonsterUnit || unit.Civilization == Enums.CivilizationType.Monster)
             return;
 
         UnitVisual visual = _unitVisuals[unit];
@@ -1279,7 +1280,7 @@ public partial class BoardGameManager : GameManager
     {
         Unit regionUnit = _boardState.UnitForRegion(region);
 
-        if (regionUnit != null && !(regionUnit is MonsterUnit) && regionUnit.Civilization != Enums.CivilizationType.TUNDROG)
+        if (regionUnit != null && !(regionUnit is MonsterUnit) && regionUnit.Civilization != Enums.CivilizationType.Monster)
         {
             refreshVisualForUnit(_boardState.UnitForRegion(region));
         }
@@ -1583,8 +1584,8 @@ public partial class BoardGameManager : GameManager
         if (unit0 != null
             && unit1 != null
             && unit0.Civilization != unit1.Civilization
-            && unit1.Civilization != Enums.CivilizationType.TUNDROG
-            && unit1.Civilization != Enums.CivilizationType.BARBARIANS)
+            && unit1.Civilization != Enums.CivilizationType.Monster
+            && unit1.Civilization != Enums.CivilizationType.Barbare)
         {
             // 0.22 is roughly the radius of a unit
             p1 = p1 - (p1 - p0).normalized * 0.22f;

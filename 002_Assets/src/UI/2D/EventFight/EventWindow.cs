@@ -1,9 +1,6 @@
 using PRIREREN;
-using PRIREREN.Employees;
-using PRIREREN.Events;
 using PRIREREN.Items;
 
-using PRIREREN.Level;
 using UnityEngine;
 
 public abstract class EventWindow : PRIRERENWindow

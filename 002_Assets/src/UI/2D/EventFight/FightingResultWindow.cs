@@ -208,7 +208,7 @@ public class FightingResultWindow : PuzzleResultWindow
                 if (i < result.DefenderCasualties.Count)
                 {
                     Texture tex = Resources.Load("SubUnits/Portraits_thumbs/" + winnerClon.Civilization + "/" + result.DefenderCasualties[i].GetType().Name) as Texture;
-                    if (_ruleManager.Defender.Civilization == CivilizationType.Barbarians && _boardRulesManager != null && MapInfo.Instance.IsSouthernBarbarianRegion(_ruleManager.DefenderRegion))
+                    if (_ruleManager.Defender.Civilization == CivilizationType.Barbare && _boardRulesManager != null && MapInfo.Instance.IsSouthernBarbarianRegion(_ruleManager.DefenderRegion))
                     {
                         tex = Resources.Load("SubUnits/Portraits_thumbs/" + winnerClon.Civilization + "/" + result.DefenderCasualties[i].GetType().Name + "_south") as Texture;
                     }

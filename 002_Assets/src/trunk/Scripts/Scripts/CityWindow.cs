@@ -178,7 +178,7 @@ public class CityWindow: PRIRERENWindow
         int requestedRecruitMoney = 0;
         string requestedMoneyDisplay = "0";
         IList<Type> availableUnits = _city.GetRecruitableUnits();
-        bool hasNavalCap1city = _city.GetBuildingPresence(BuildingType.NavalCapacity1) 
+        bool hasNavalCap1city = _city.GetBuildingPresence(BuildingType.Fort) 
                             && MapInfo.Instance.GetNeighbours(_boardRulesManager.GetRegionForCity(_city)).Exists(region => MapInfo.Instance.IsSea(region));
         int recruitableUnitsCount = availableUnits.Count + (hasNavalCap1city ? 1 : 0);
         int unitsSpaceAvailable = _shipRequested ? 
@@ -687,10 +687,10 @@ public class CityWindow: PRIRERENWindow
     private void displayBuildingsFeatures()
     {
         List<BuildingType> unbuiltedBuildingList = new List<BuildingType>();
-        if (!_city.GetBuildingPresence(BuildingType.Barracks)) unbuiltedBuildingList.Add(BuildingType.Barracks);
-        if (!_city.GetBuildingPresence(BuildingType.NavalCapacity1)) unbuiltedBuildingList.Add(BuildingType.NavalCapacity1);
-        if (!_city.GetBuildingPresence(BuildingType.Stable)) unbuiltedBuildingList.Add(BuildingType.Stable);
-        if (!_city.GetBuildingPresence(BuildingType.Shooting)) unbuiltedBuildingList.Add(BuildingType.Shooting);
+        if (!_city.GetBuildingPresence(BuildingType.Caserne)) unbuiltedBuildingList.Add(BuildingType.Caserne);
+        if (!_city.GetBuildingPresence(BuildingType.Fort)) unbuiltedBuildingList.Add(BuildingType.Fort);
+        if (!_city.GetBuildingPresence(BuildingType.Ecurie)) unbuiltedBuildingList.Add(BuildingType.Ecurie);
+        if (!_city.GetBuildingPresence(BuildingType.Tir)) unbuiltedBuildingList.Add(BuildingType.Tir);
         if (!_city.GetBuildingPresence(BuildingType.Temple)) unbuiltedBuildingList.Add(BuildingType.Temple);
 
         if (unbuiltedBuildingList.Count > 0
@@ -941,17 +941,17 @@ public class CityWindow: PRIRERENWindow
         if (_boardRulesManager.GetCapitalForCivilization(_boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization) == _boardRulesManager.GetRegionForCity(_city))
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/06_Palais") as Texture);
 
-        if (_city.GetBuildingPresence(BuildingType.NavalCapacity1))
+        if (_city.GetBuildingPresence(BuildingType.Fort))
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/07_Fort") as Texture);
 
         if (_city.Level > 0)
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/08_Maisons_lvl" + (_city.Level >= (int)CityLevels.MiniCity ? (int)CityLevels.MiniCity : _city.Level)) as Texture);
 
-        if (_city.GetBuildingPresence(BuildingType.Shooting))
+        if (_city.GetBuildingPresence(BuildingType.Tir))
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/09_Tir") as Texture);
-        if (_city.GetBuildingPresence(BuildingType.Stable))
+        if (_city.GetBuildingPresence(BuildingType.Ecurie))
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/10_Ecurie") as Texture);
-        if (_city.GetBuildingPresence(BuildingType.Barracks))
+        if (_city.GetBuildingPresence(BuildingType.Caserne))
             carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/11_Caserne") as Texture);
 
         carrouselBuildings.Add(Resources.Load("Cities/" + civilization + "/12_Decor_03") as Texture);

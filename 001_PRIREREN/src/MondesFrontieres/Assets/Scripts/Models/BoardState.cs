@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using PRIREREN.Menu;
 using PRIREREN.Enums;
 using PRIREREN.SubUnits;
 

@@ -351,7 +351,7 @@ namespace PRIREREN {
 			if (unit == null || subUnits.Count == 0) {
 				throw new SystemException ("Invalid parameters");
 			}
-			foreach (PRIREREN.SubUnits.SubUnit su in subUnits) {
+			foreach (SubUnit su in subUnits) {
 				if (!unit.SubUnits.Contains (su)) {
 					Logger.Log ("[BoardRulesManager] SplitUnit() failed: subunits are not part of unit");
 					return false;
@@ -399,7 +399,7 @@ namespace PRIREREN {
 		}
 
 		public bool CanRecruitSubUnitSetToRegion (int recruitRegion, int destinationRegion, 
-		                                          List<SubUnit> subUnits, bool isShip)
+		                                          List<SubUnit> subUnits, bool isShip = false)
 		{
 			if (subUnits.Count > 5) {
 				return false;
@@ -418,7 +418,7 @@ namespace PRIREREN {
 			} else {
 				newUnit = new Ship (string.Empty, GetCurrentPlayer ().Civilization);
 			}
-			foreach(PRIREREN.SubUnits.SubUnit su in subUnits){
+			foreach(SubUnit su in subUnits){
 				newUnit.AddSubUnit(su);
 			}
 
@@ -438,7 +438,7 @@ namespace PRIREREN {
 					throw new SystemException ("[BoardRulesManager] recruit validity test in a city site where none city is present");
 				}
 				IList<Type> citySubunits = currentCity.GetRecruitableUnits();
-				foreach(PRIREREN.SubUnits.SubUnit su in subUnits){
+				foreach(SubUnit su in subUnits){
 					if(!citySubunits.Contains(su.GetType())){
 						return false;
 					}
@@ -469,7 +469,7 @@ namespace PRIREREN {
 				Logger.Log("[BoardRulesManager] encounter: " + u.Label);
 				if(u.Civilization == unitToRecruit.Civilization){
 					if(destinationRegion != recruitRegion)  unitToRecruit.OnMove();
-					foreach(PRIREREN.SubUnits.SubUnit su in unitToRecruit.SubUnits) {
+					foreach(SubUnit su in unitToRecruit.SubUnits) {
 						u.AddSubUnit(su);
 					}
 					addPersonnageMovementBonusToUnit(u);
@@ -566,7 +566,7 @@ namespace PRIREREN {
 			List<int> regions = MapInfo.Instance.GetNeighbours(vdlmRegion);
 			regions.Add(vdlmRegion);
 			bool result = false;
-			PRIREREN.SubUnits.Army generalThree = new PRIREREN.SubUnits.Army(string.Empty, vdlm.Civilization);
+			Army generalThree = new Army(string.Empty, vdlm.Civilization);
 			generalThree.AddSubUnit(new General0(vdlm.Civilization));
 			foreach(int region in regions){
 				result |= CanDropUnitToRegion(generalThree, region);
@@ -796,7 +796,7 @@ namespace PRIREREN {
 
 			foreach(Unit u in _boardState.Units){
 				if(_boardState.IsPlayingCivilization(u.Civilization) && u.ContainsPersonnage() && SubUnitInfo.Instance.MaxMovementPoints(u.Civilization, u.GetPersonnage().GetType()) > 1){
-					foreach(PRIREREN.SubUnits.SubUnit su in u.SubUnits){
+					foreach(SubUnit su in u.SubUnits){
 						if(su != u.GetPersonnage()){
 							su.MovementPointsBonus = Math.Max(su.MovementPointsBonus, u.GetPersonnage().MaxMovementPoints - su.MaxMovementPoints);
 						}
@@ -826,7 +826,7 @@ namespace PRIREREN {
 			Dictionary<int, List<System.Collections.Generic.KeyValuePair<SubUnit, Unit>>>  subUnitSortingDictionary = new Dictionary<int, List<System.Collections.Generic.KeyValuePair<SubUnit, Unit>>>();
 			foreach(Unit u in _boardState.Units){
 				if(u.Civilization == _boardState.CurrentPlayer.Civilization){
-					foreach(PRIREREN.SubUnits.SubUnit su in u.SubUnits){
+					foreach(SubUnit su in u.SubUnits){
 						totalUpkeep += su.UpKeep;
 						if(! subUnitSortingDictionary.ContainsKey(su.Desertion)){
 							subUnitSortingDictionary[su.Desertion] = new List<System.Collections.Generic.KeyValuePair<SubUnit, Unit>>();
@@ -847,7 +847,7 @@ namespace PRIREREN {
 				}
 				System.Collections.Generic.KeyValuePair<SubUnit, Unit> selectedElement = subUnitSortingDictionary[maxKey][RandomGenerator.Instance.Next(subUnitSortingDictionary[maxKey].Count)];
 				Unit deserter = selectedElement.Value;
-				PRIREREN.SubUnits.SubUnit deserterSubUnit = selectedElement.Key;
+				SubUnit deserterSubUnit = selectedElement.Key;
 				subUnitSortingDictionary[maxKey].Remove(selectedElement);
 				deserter.RemoveSubUnit(deserterSubUnit);
 				totalUpkeep -= selectedElement.Key.UpKeep;
@@ -949,7 +949,7 @@ namespace PRIREREN {
 		}
 		
 		
-		public Army UnitSplitter(Unit unitToSplit, List<PRIREREN.SubUnits.SubUnit> SUToSeparate){
+		public Army UnitSplitter(Unit unitToSplit, List<SubUnit> SUToSeparate){
 			return _boardState.UnitSplitter(unitToSplit, SUToSeparate);
 		}
 		
@@ -1272,7 +1272,7 @@ namespace PRIREREN {
 			return _boardState.PlayerForCivilization(civilization);
 		}
 
-		public void ExecuteSubUnit(PRIREREN.SubUnits.SubUnit subUnit, float executionTime, bool playSound){
+		public void ExecuteSubUnit(SubUnit subUnit, float TimeBetweenStrike, bool isFighting){
 			Unit unit = GetSubUnitUnit(subUnit);
 			if(unit == null){
 				throw new Exception("[BoardRulesManager] couldn't find the subUnit to execute!");
@@ -1282,7 +1282,7 @@ namespace PRIREREN {
 			if(unit.IsDeadUnit){
 				_boardState.RemoveUnit(unit);
 			}
-			SubUnitExecuted(subUnit, unitRegion, executionTime, playSound);
+			SubUnitExecuted(subUnit, unitRegion, TimeBetweenStrike, isFighting);
 			ScenariiManager.Instance.Scenario.ReceiveScenarioEvent(new SubUnitExecutedEvent(subUnit));
 			
 		}
@@ -1304,8 +1304,8 @@ namespace PRIREREN {
 			_antiRespawnList.Add(hero.Civilization);
 		}
 
-		public void SendRegionCentringCommandToVisual(int regionID, float duration){
-			RegionCentredLocked(regionID, duration);
+		public void SendRegionCentringCommandToVisual(int ID, float duration){
+			RegionCentredLocked(ID, duration);
 		}
 
 		public void SendSpecialDropNoiseToVisual(int regionID){

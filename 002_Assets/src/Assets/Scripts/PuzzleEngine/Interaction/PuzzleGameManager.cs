@@ -47,7 +47,7 @@ public class PuzzleGameManager : GameManager
 	{
 		if (Application.isEditor && GameSingleton.Instance.PuzzleRuleManager == null) {
 
-			GameSingleton.Instance.SetLocale (LocaleID.DEVEL);
+			GameSingleton.Instance.SetLocale (LocaleID.English);
 			Debug.Log ("*** Game not started ***");
 			PRIREREN.Logger.SetLog<Debug>();
 			
@@ -56,11 +56,11 @@ public class PuzzleGameManager : GameManager
 			}				
 			
 			Dictionary<TokenType, int> specialObjectiveObjects = new Dictionary<TokenType, int>();
-			specialObjectiveObjects.Add(TokenType.Hero, 3);
-			specialObjectiveObjects.Add(TokenType.Item, 3);
+			specialObjectiveObjects.Add(TokenType.Event0, 3);
+			specialObjectiveObjects.Add(TokenType.Event1, 3);
 			specialObjectiveObjects.Add(TokenType.Monster, 3);
 			
-			GameSingleton.Instance.InitPuzzle(new EventRuleManager(new PuzzleState(5, 8, new TokenType[] { TokenType.Hero, TokenType.Item, TokenType.Monster, TokenType.Ship, TokenType.Unit }, 5), Difficulty.NORMAL, specialObjectiveObjects));
+			GameSingleton.Instance.InitPuzzle(new EventRuleManager(new PuzzleState(5, 8, new TokenType[] { TokenType.Event0, TokenType.Event1, TokenType.Monster, TokenType.Event3, TokenType.Event4 }, 5), Difficulty.Medium, specialObjectiveObjects));
 			
 		}
 		gameObject.AddComponent<AudioSource> ();

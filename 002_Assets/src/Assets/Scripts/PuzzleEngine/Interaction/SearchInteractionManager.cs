@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.RuleManagers;
+using Enums = PRIREREN.Enums;
 using UnityEngine;
 
 public class SearchInteractionManager : PuzzleInteractionManager

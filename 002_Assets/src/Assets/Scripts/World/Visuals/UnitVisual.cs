@@ -1,4 +1,3 @@
-using MapMagic;
 using System.Collections.Generic;
 using PRIREREN;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using MapMagic;
 
 /// <summary>
 ///  Class used to interact with the VDLMs of the game

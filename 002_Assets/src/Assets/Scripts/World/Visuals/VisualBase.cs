@@ -1,4 +1,3 @@
-using MapMagic;
 using UnityEngine;
 
 public class VisualBase : MonoBehaviour

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using PRIREREN;
+using SubUnits = PRIREREN.SubUnits;
 
 public class HaxEntry : MonoBehaviour {
   private BoardRulesManager _boardRulesManager;

@@ -52,8 +52,8 @@ public class MenuStartupPopup : PRIRERENWindow
     int yesButtonWidth = yesButtonHeight * buttonStyle.normal.background.width / buttonStyle.normal.background.height;
     if (GUI.Button(new Rect(0, height - yesButtonHeight, yesButtonWidth, yesButtonHeight), LocalizationManager.Instance.GetString(LocalizationID.YES), buttonStyle))
     {
-      BoardRulesManager boardRulesManager = GameSingleton.Instance.CreateBoardRulesManager(false, PRIREREN.Enums.Difficulty.EASY);
-      GameSingleton.Instance.StartScenario(new PRIREREN.Scenarii.ScenarioRome1_1(PRIREREN.Enums.Difficulty.EASY, boardRulesManager));
+      PRIREREN.BoardRulesManager boardRulesManager = GameSingleton.Instance.CreateBoardRulesManager(false, PRIREREN.Enums.Difficulty.Easy);
+      GameSingleton.Instance.StartScenario(new PRIREREN.Scenarii.ScenarioRome1_1(PRIREREN.Enums.Difficulty.Easy, boardRulesManager));
       //Call to the game scene load
       MusicPlayer musicPlayer = FindObjectOfType(typeof(MusicPlayer)) as MusicPlayer;
       musicPlayer.StopPlaying();

@@ -4,8 +4,6 @@ using System.Collections.Generic;
 using PRIREREN;
 using PRIREREN.Enums;
 using PRIREREN.Scenarii;
-using PRIREREN.Scenarii.Goals;
-using PRIREREN.Scenarii.Encounters;
 
 public class MissionClearedWindow : PRIRERENWindow
 {

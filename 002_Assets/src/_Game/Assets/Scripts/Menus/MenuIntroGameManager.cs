@@ -171,7 +171,7 @@ public class MenuIntroGameManager : MonoBehaviour {
 						
 						bool isPlayerMCT = Random.Range(0, 2) == 0;
 
-						GameSingleton.Instance.InitPuzzleFight(Difficulty.brutal,
+						GameSingleton.Instance.InitPuzzleFight(Difficulty.Hard,
 							Army.GetRandomArmy(5000, false), isPlayerMCT, Army.GetRandomArmy(5000, false), !isPlayerMCT, -1, 0, 0);
 						
 						MusicPlayer mP = FindObjectOfType(typeof(MusicPlayer)) as MusicPlayer;

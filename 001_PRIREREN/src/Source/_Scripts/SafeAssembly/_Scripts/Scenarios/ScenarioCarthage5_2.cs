@@ -4,7 +4,6 @@ using System;
 using System.Collections.Generic;
 
 using PRIREREN.Enums;
-using PRIREREN.MapV2;
 using PRIREREN.Items;
 using PRIREREN.SubUnits;
 
@@ -568,26 +567,26 @@ namespace PRIREREN.Scenarii
 			#endregion
 
 			//Egypte
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(60, fromRegion: 0, civilizationType: PRIREREN.Enums.CivilizationType.Egypte, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, fromRegion: 60, PRIREREN.Enums.CivilizationType.Egypte, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(60, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Egypte)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, fromRegion: 60, null, PRIREREN.Enums.CivilizationType.Egypte)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 0, fromRegion: 60, null, PRIREREN.Enums.CivilizationType.Egypte, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 60, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Egypte, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(60, 0, PRIREREN.Enums.CivilizationType.Egypte, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, 60, PRIREREN.Enums.CivilizationType.Egypte, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(60, 0, null, PRIREREN.Enums.CivilizationType.Egypte)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, 60, null, PRIREREN.Enums.CivilizationType.Egypte)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(0, 60, null, PRIREREN.Enums.CivilizationType.Egypte, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(60, 0, null, PRIREREN.Enums.CivilizationType.Egypte, null)));
 			// Grece
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(58, fromRegion: 0, civilizationType: PRIREREN.Enums.CivilizationType.Grece, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, fromRegion: 58, PRIREREN.Enums.CivilizationType.Grece, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(58, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Grece)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, fromRegion: 58, null, PRIREREN.Enums.CivilizationType.Grece)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 0, fromRegion: 58, null, PRIREREN.Enums.CivilizationType.Grece, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 58, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Grece, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(58, 0, PRIREREN.Enums.CivilizationType.Grece, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, 58, PRIREREN.Enums.CivilizationType.Grece, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(58, 0, null, PRIREREN.Enums.CivilizationType.Grece)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, 58, null, PRIREREN.Enums.CivilizationType.Grece)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(0, 58, null, PRIREREN.Enums.CivilizationType.Grece, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(58, 0, null, PRIREREN.Enums.CivilizationType.Grece, null)));
 			// Perse
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(65, fromRegion: 0, civilizationType: PRIREREN.Enums.CivilizationType.Perse, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, fromRegion: 65, PRIREREN.Enums.CivilizationType.Perse, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(65, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Perse)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, fromRegion: 65, null, PRIREREN.Enums.CivilizationType.Perse)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 0, fromRegion: 65, null, PRIREREN.Enums.CivilizationType.Perse, null)));
-			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(toRegion: 65, fromRegion: 0, null, PRIREREN.Enums.CivilizationType.Perse, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(65, 0, PRIREREN.Enums.CivilizationType.Perse, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitDisplacementEvent(0, 65, PRIREREN.Enums.CivilizationType.Perse, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(65, 0, null, PRIREREN.Enums.CivilizationType.Perse)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitSplitEvent(0, 65, null, PRIREREN.Enums.CivilizationType.Perse)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(0, 65, null, PRIREREN.Enums.CivilizationType.Perse, null)));
+			scenarioStep.AddRestrictor(new ScenarioRestrictor(new UnitRecruitEvent(65, 0, null, PRIREREN.Enums.CivilizationType.Perse, null)));
 			#endregion
 
 			#region Defeat Trigger

@@ -20,24 +20,24 @@ public class MenuCarrousel : MonoBehaviour {
     private int _hoveredElement = 1;
     private bool _coRotationEngaged = false;
 
-    private PRIREREN.Enums.CivilizationType _selectedCiv = PRIREREN.Enums.CivilizationType.Yota;
+    private PRIREREN.Enums.CivilizationType _selectedCiv = PRIREREN.Enums.CivilizationType.Rome;
     public PRIREREN.Enums.CivilizationType SelectedCiv { get { return _selectedCiv; } }
 
     private static int[] _middleAngle = { 0, 72 * 2, 72, 72 * 3, 72 * 4 };
 
-    private PRIREREN.Enums.CivilizationType _lastHoveredCiv = PRIREREN.Enums.CivilizationType.Yota;
+    private PRIREREN.Enums.CivilizationType _lastHoveredCiv = PRIREREN.Enums.CivilizationType.Rome;
     private AssetHolder _assetHolder = null;
 
     private bool _isInMultiplayer = false;
 
     void Start() {
-        _selectedCiv = CivilizationType.Yota;
+        _selectedCiv = CivilizationType.Rome;
 
         _assetHolder = GameObject.FindObjectOfType(typeof(AssetHolder)) as AssetHolder;
         if (_assetHolder == null) {
             throw new System.Exception("[MenuCarrousel] no assetHolder found");
         }
-        _lastHoveredCiv = CivilizationType.Yota;
+        _lastHoveredCiv = CivilizationType.Rome;
     }
 
     void OnDisable() {
@@ -173,27 +173,27 @@ public class MenuCarrousel : MonoBehaviour {
         // interval corresponding to the current civilization
         int desiredAngle = 0;
         if (predictedAngle >= 72/2 && predictedAngle < 72/2 + 72) {
-            _selectedCiv = CivilizationType.Wizkid;
+            _selectedCiv = CivilizationType.Carthage;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
         if (predictedAngle >= 72/2 + 72 && predictedAngle < 72/2 + 72*2) {
-            _selectedCiv = CivilizationType.Naga;
+            _selectedCiv = CivilizationType.Egypte;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
         if (predictedAngle >= 72/2 + 72*2 && predictedAngle < 72/2 + 72*3) {
-            _selectedCiv = CivilizationType.Blacktron;
+            _selectedCiv = CivilizationType.Grece;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
         if (predictedAngle >= 72/2 + 72*3 && predictedAngle < 360 - 72/2) {
-            _selectedCiv = CivilizationType.Zombie;
+            _selectedCiv = CivilizationType.Perse;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
         if (predictedAngle >= 360 - 72/2 && predictedAngle < 360 || predictedAngle >= 0 && predictedAngle < 72/2) {
-            _selectedCiv = CivilizationType.Yota;
+            _selectedCiv = CivilizationType.Rome;
             desiredAngle = (predictedAngle >= 360 - 72/2 && predictedAngle < 360) ? 360 : 0;
         }
 
@@ -203,25 +203,25 @@ public class MenuCarrousel : MonoBehaviour {
             _angularSpeed = Mathf.Abs(computedAngle - gameObject.transform.eulerAngles.y) * (_angularSpeed/Mathf.Abs(_angularSpeed)) * SlowingFactor;
         }
 
-        CivilizationType newCiv = CivilizationType.Yota;
+        CivilizationType newCiv = CivilizationType.Rome;
         if (currentUnwrappedAngle >= 72/2 && currentUnwrappedAngle < 72/2 + 72) {
-            newCiv = CivilizationType.Wizkid;
+            newCiv = CivilizationType.Carthage;
         }
 
         if (currentUnwrappedAngle >= 72/2 + 72 && currentUnwrappedAngle < 72/2 + 72*2) {
-            newCiv = CivilizationType.Naga;
+            newCiv = CivilizationType.Egypte;
         }
 
         if (currentUnwrappedAngle >= 72/2 + 72*2 && currentUnwrappedAngle < 72/2 + 72*3) {
-            newCiv = CivilizationType.Blacktron;
+            newCiv = CivilizationType.Grece;
         }
 
         if (currentUnwrappedAngle >= 72/2 + 72*3 && currentUnwrappedAngle < 360 - 72/2) {
-            newCiv = CivilizationType.Zombie;
+            newCiv = CivilizationType.Perse;
         }
 
         if (currentUnwrappedAngle >= 360 - 72/2 && currentUnwrappedAngle < 360 || currentUnwrappedAngle >= 0 && currentUnwrappedAngle < 72/2) {
-            newCiv = CivilizationType.Yota;
+            newCiv = CivilizationType.Rome;
         }
 
         if (_lastHoveredCiv != newCiv) {

@@ -4,13 +4,9 @@ using System.Text;
 using UnityEngine;
 
 using PRIREREN;
-using PRIREREN.Views;
-using Assets.Scripts.PRIREREN.Content.Rules;
 using PRIREREN.RuleManagers;
 using Random = UnityEngine.Random;
-using Assets.Scripts.PRIREREN.Content.Rules.RuleManagers;
 using PRIREREN.Enums;
-using PRIREREN.Scenarii.Events;
 using PRIREREN.Scenarii;
 
 public class SpecialLocationWindow : PRIRERENWindow
@@ -48,7 +44,7 @@ public class SpecialLocationWindow : PRIRERENWindow
 		GUI.EndGroup();
 	}
 
-	public void InitializeLocationDiscoveryWindow(Unit unit, bool isMonsterTerritory, int regionID, int previousUnitRegionID, PRIREREN.RuleManagers.SearchRuleManager searchRuleManager)
+	public void InitializeLocationDiscoveryWindow(Unit unit, bool isMonsterTerritory, int regionID, int previousUnitRegionID = 0, PRIREREN.RuleManagers.SearchRuleManager searchRuleManager = null)
 	{
 		_searchingUnit = unit;
 		_isMonsterTerritory = isMonsterTerritory;
@@ -250,7 +246,7 @@ public class SpecialLocationWindow : PRIRERENWindow
 					_skin.GetStyle("SearchButton")))
 				{
 					GameSingleton.Instance.StartPuzzle(new PRIREREN.RuleManagers.SearchRuleManager(
-						new PuzzleState(9, 9, new[] { TokenType.Token1, TokenType.Token2, TokenType.Token3, TokenType.Token4, TokenType.Token5, TokenType.Token6 }, 6),
+						new PuzzleState(9, 9, new[] { TokenType.Search0, TokenType.Search1, TokenType.Search2, TokenType.Search3, TokenType.Key, TokenType.Monster }, 6),
 						_boardRulesManager.Difficulty,
 						_searchingUnit,
 						_regionID));

@@ -1,0 +1,21 @@
+using System;
+
+using PRIREREN.Enums;
+
+namespace PRIREREN.SubUnits
+{
+    [Serializable]
+    public class General0 : General
+    {
+        public General0(CivilizationType civilization)
+            : base(civilization)
+        {
+        }
+
+        public override SubUnit Clone()
+        {
+            return copyGeneral(new General0(Civilization));
+        }
+	}
+
+}

@@ -1,0 +1,9 @@
+namespace PRIREREN
+{
+    public partial class PuzzleState
+    {
+        public interface Move
+        {
+        }
+    }
+}

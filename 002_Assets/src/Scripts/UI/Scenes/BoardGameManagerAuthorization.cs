@@ -1,0 +1,7 @@
+public partial class BoardGameManager
+{
+    public static class Authorization
+    {
+        public const int ACTION_ALLOWED = 0;
+    }
+}

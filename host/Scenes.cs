@@ -1,0 +1,143 @@
+using System;
+using UnityEngine;
+
+namespace PRIREREN.Host
+{
+    /// <summary>
+    /// The scene table: for each scene that the code loads, its GameObjects, their components (by class name) and the
+    /// inspector values that matter. Fields left out get blank placeholders (see SceneBuilder). The first scene starts.
+    /// </summary>
+    public static class Scenes
+    {
+        public static readonly SceneSpec[] All =
+        {
+            new SceneSpec("Intro",
+                new ObjectSpec("Main Camera",
+                    C("Camera"),
+                    C("AudioSource"),
+                    C("LogoFader", ("Textures", Len(4)), ("AudioClips", Len(4)))).Tagged("MainCamera"),
+                GeneralSkin()),
+
+            Menu("Menu"),
+            Menu("MenuNight"),
+
+            new SceneSpec("Menu_Campaign",
+                Camera(),
+                Obj("Campaign", C("CampaignGameManager"), C("CampaignAssetHolder")),
+                AssetHolder(), GeneralSkin(), MusicPlayer()),
+
+            new SceneSpec("Menu_Solo",
+                Camera(),
+                Obj("CarrouselSelector", C("CarrouselSelectorGameManager")),
+                Carrousel("MenuCarrousel"),
+                AssetHolder(), GeneralSkin(), MusicPlayer()),
+
+            new SceneSpec("Menu_Training",
+                Camera(),
+                Obj("MenuTraining", C("MenuTraining")),
+                AssetHolder(), GeneralSkin(), MusicPlayer()),
+
+            new SceneSpec("Menu_Multi",
+                Camera(),
+                Obj("MenuMulti", C("MenuMultiManager", ("MenuRoot", Ref("MenuRoot")), ("CarrousselRoot", Ref("CarrousselRoot")))),
+                Obj("MenuRoot"),
+                Carrousel("CarrousselRoot"),
+                Obj("BGMenu1", C("MeshRenderer")),
+                Obj("BGMenu2", C("MeshRenderer")),
+                AssetHolder(), GeneralSkin(), MusicPlayer()),
+
+            new SceneSpec("Menu_Trophies",
+                Camera(),
+                Obj("MenuTrophies", C("MenuTrophies"), C("TrophiesAssetHolder")),
+                AssetHolder(), GeneralSkin()),
+
+            new SceneSpec("Menu_HighScores",
+                Camera(),
+                Obj("MenuHighScores", C("MenuHighScores"), C("HighScoresAssetHolder")),
+                Obj("BGScore", C("MeshRenderer")),
+                AssetHolder(), GeneralSkin()),
+
+            new SceneSpec("BoardGame",
+                Camera(
+                    C("BoardCameraController", ("FrustumLimit", Ref("FrustumLimit", "Collider"))),
+                    C("CustomCursor")).At(0f, 5f, -5f).Rotated(45f, 0f, 0f),
+                Obj("FrustumLimit", C("Collider")).Scaled(100f, 1f, 100f),
+                Obj("Board", C("BoardVisual"), C("MeshRenderer"), C("Collider")).Scaled(100f, 1f, 100f),
+                Obj("BoardGame",
+                    C("BoardGameManager",
+                        ("RingPrefab", Prefabs(5, i => Obj("Ring" + i, C("MeshRenderer")))),
+                        ("BannerPrefab", Prefab(Obj("Banner", C("UnitVisual"), C("SkinnedMeshRenderer"), C("MeshRenderer"), C("Collider")))),
+                        ("ShipPrefab", Prefab(Obj("Ship", C("UnitVisual"), C("MeshRenderer"), C("Collider")))),
+                        ("SpacialSoundEmitterPrefab", Prefab(Obj("SpacialSoundEmitter", C("SpacialSoundEmitter"), C("AudioSource", ("clip", Asset))))),
+                        ("CityPrefab", Prefabs(5, i => Obj("City" + i, C("CityVisual"), C("MeshRenderer"), C("Collider")))),
+                        ("WallPrefab", Prefabs(2, i => Obj("Wall" + i, C("MeshRenderer")))),
+                        ("VDLMPrefab", Prefabs(5, i => Obj("VDLM" + i, C("VDLMVisual"), C("MeshRenderer"), C("Collider")))),
+                        ("HeroPrefab", Prefabs(7, i => Obj("Hero" + i, C("UnitVisual"), C("HeroAnimator"), C("Animation"), C("MeshRenderer"), C("Collider")))),
+                        ("MoneyPrefab", Prefab(Obj("Money", C("MeshRenderer"))))),
+                    C("BoardDualAudioPlayer", ("OccidentalAmbiance", Ref("OccidentalAmbiance", "AudioSource")), ("OrientalAmbiance", Ref("OrientalAmbiance", "AudioSource"))),
+                    C("HaxEntry")),
+                Obj("OccidentalAmbiance", C("AudioSource", ("clip", Asset))),
+                Obj("OrientalAmbiance", C("AudioSource", ("clip", Asset))),
+                AssetHolder(), GeneralSkin()),
+
+            new SceneSpec("PuzzleGame",
+                Camera(C("CustomCursor")).At(0f, 10f, 0f).Rotated(90f, 0f, 0f),
+                Obj("PuzzleGame", C("PuzzleGameManager"), C("PuzzleAudioPlayer", ("LocalAmbiance", Ref("PuzzleGame", "AudioSource"))), C("AudioSource", ("clip", Asset))),
+                Obj("Grid",
+                    C("GridVisual",
+                        ("TokenPrefabs", Prefabs(24, i => Obj("Token" + i, C("MeshRenderer"), C("Collider")))),
+                        ("PowerPrefabs", Prefabs(24, i => Obj("Power" + i, C("MeshRenderer")))),
+                        ("TokenRoundBox", Prefab(Obj("TokenRoundBox", C("MeshRenderer")))),
+                        ("TokenLock", Prefab(Obj("TokenLock", C("MeshRenderer")))),
+                        ("TokenUnlock", Prefab(Obj("TokenUnlock", C("MeshRenderer")))),
+                        ("TokenMonsterAttack", Prefab(Obj("TokenMonsterAttack", C("MeshRenderer")))),
+                        ("Effect2DPrefab", Prefab(Obj("Effect2D", C("MeshRenderer"))))),
+                    C("MeshRenderer"), C("Collider")).Scaled(9f, 0.1f, 9f),
+                Obj("AssetHolder", C("AssetHolder", ("CursorPrefab", Prefab(Obj("Cursor", C("MeshRenderer"))))), C("AudioSource"), C("SoundAssetHolder")),
+                GeneralSkin()),
+
+            new SceneSpec("Outro",
+                Camera(),
+                Obj("Outro", C("Outro"))),
+        };
+
+        private static SceneSpec Menu(string name)
+        {
+            return new SceneSpec(name,
+                Camera(),
+                Obj("Menu", C("MenuIntroGameManager",
+                    ("BounceFactor", 0.3f), ("Gravity", 3f), ("InitialSpeed", 0f), ("TimeBeforeAnimation", 0.5f), ("BounceNumbers", 2))),
+                AssetHolder(), GeneralSkin(), MusicPlayer());
+        }
+
+        private static ObjectSpec Camera(params ComponentSpec[] more)
+        {
+            ComponentSpec[] all = new ComponentSpec[more.Length + 1];
+            all[0] = C("Camera");
+            more.CopyTo(all, 1);
+            return new ObjectSpec("Main Camera", all).Tagged("MainCamera");
+        }
+
+        private static ObjectSpec GeneralSkin() { return Obj("GeneralSkin", C("GeneralSkin")); }
+
+        private static ObjectSpec AssetHolder() { return Obj("AssetHolder", C("AssetHolder"), C("AudioSource")); }
+
+        private static ObjectSpec MusicPlayer() { return Obj("MusicPlayer", C("MusicPlayer"), C("AudioSource", ("clip", Asset))); }
+
+        /// <summary>The rotating carousel and its five civilizations.</summary>
+        private static ObjectSpec Carrousel(string name)
+        {
+            return Obj(name, C("MenuCarrousel")).With(
+                Obj("Civ0", C("MeshRenderer")), Obj("Civ1", C("MeshRenderer")), Obj("Civ2", C("MeshRenderer")),
+                Obj("Civ3", C("MeshRenderer")), Obj("Civ4", C("MeshRenderer")));
+        }
+
+        private static ObjectSpec Obj(string name, params ComponentSpec[] components) { return new ObjectSpec(name, components); }
+        private static ComponentSpec C(string type, params (string, object)[] fields) { return new ComponentSpec(type, fields); }
+        private static Value.Length Len(int n) { return new Value.Length { N = n }; }
+        private static Value.Ref Ref(string obj, string component = null) { return new Value.Ref { Object = obj, Component = component }; }
+        private static Value.Prefab Prefab(ObjectSpec spec) { return new Value.Prefab { Spec = spec }; }
+        private static Value.Prefabs Prefabs(int n, Func<int, ObjectSpec> spec) { return new Value.Prefabs { N = n, Spec = spec }; }
+        private static readonly Value.Placeholder Asset = new Value.Placeholder();
+    }
+}
