@@ -10,7 +10,7 @@ namespace PRIREREN.Host
     /// <summary>
     /// The Unity player's part: builds the scenes of the table, plays frames, feeds the typed commands as input, and
     /// prints what OnGUI drew in the last frame and what was logged since the last print.
-    /// Commands: click &lt;text&gt;, type &lt;text&gt;, key &lt;KeyCode&gt;, mouse &lt;object&gt; [u v], drag &lt;from&gt; &lt;to&gt; [u v],
+    /// Commands: click &lt;text&gt;[#k] (the k-th control of that text), type &lt;text&gt;, key &lt;KeyCode&gt;, mouse &lt;object&gt; [u v], move &lt;object&gt; [u v] (the pointer only), drag &lt;from&gt; [u v] &lt;to&gt; [u v] (object: name or name#k),
     /// slide &lt;n&gt; &lt;value&gt;, frames &lt;n&gt;, screen, quit. Object names holding spaces are quoted.
     /// </summary>
     public sealed class Game
@@ -66,9 +66,11 @@ namespace PRIREREN.Host
             new SceneBuilder(Notes).Build(spec);
         }
 
-        /// <summary>The live GameObject of that name (active ones first), or null.</summary>
+        /// <summary>The live GameObject of that name (active ones first), or null; "name#k" is the k-th of that name (from 1).</summary>
         public GameObject Find(string name)
         {
+            int k, hash = name.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(name.Substring(hash + 1), out k)) return Engine.GameObjects.Where(o => o.name == name.Substring(0, hash)).OrderBy(o => o.activeInHierarchy ? 0 : 1).ElementAtOrDefault(k - 1);
             return Engine.GameObjects.Where(o => o.name == name).OrderBy(o => o.activeInHierarchy ? 0 : 1).FirstOrDefault();
         }
 
@@ -124,16 +126,29 @@ namespace PRIREREN.Host
                             Frames(2);
                             break;
                         }
+                    case "move":
+                        {
+                            List<string> args = Split(rest);
+                            Vector2 uv = TakeUV(args);
+                            GameObject target = FindArg(new List<string> { string.Join(" ", args) }, 0, sb);
+                            if (target == null) break;
+                            Engine.SetPointer(target, uv);
+                            Frames(1);
+                            break;
+                        }
                     case "drag":
                         {
                             List<string> args = Split(rest);
                             Vector2 uv = TakeUV(args);
+                            List<string> head = args.Take(3).ToList();
+                            Vector2 uv0 = args.Count == 4 ? TakeUV(head) : new Vector2(0.5f, 0.5f);
+                            if (head.Count == 1) args.RemoveRange(1, 2);
                             GameObject from = FindArg(args, 0, sb);
                             GameObject to = FindArg(args, 1, sb);
                             if (from == null || to == null) break;
-                            Engine.SetPointer(from, new Vector2(0.5f, 0.5f));
+                            Engine.SetPointer(from, uv0);
                             Engine.MouseDown();
-                            Frames(1);
+                            Frames(2);
                             Engine.SetPointer(to, uv);
                             Frames(2);
                             Engine.MouseUp();
@@ -163,7 +178,7 @@ namespace PRIREREN.Host
                         Ended = true;
                         return "";
                     default:
-                        return "unknown command '" + verb + "' (click, type, key, mouse, drag, slide, frames, screen, quit)\n";
+                        return "unknown command '" + verb + "' (click, type, key, mouse, move, drag, slide, frames, screen, quit)\n";
                 }
             }
             catch (Exception e)
@@ -217,6 +232,10 @@ namespace PRIREREN.Host
                 if (!c.Enabled) sb.Append("  (disabled)");
                 sb.AppendLine();
             }
+            foreach (GUIText t in UnityEngine.Object.FindObjectsOfType(typeof(GUIText)))
+                if (t.enabled && t.text.Length > 0 && t.material.color.a > 0f) sb.AppendLine("  GUIText     " + t.text.Replace("\n", "\\n"));
+            foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
+                if (t.enabled && t.texture != null && t.color.a > 0f) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  GUITexture  [{0}] at {1:0},{2:0}", t.texture.name, t.pixelInset.x, t.pixelInset.y));
             return sb.ToString();
         }
 

@@ -74,8 +74,8 @@ namespace PRIREREN.Host
         /// <summary>An array of prefabs, one per index.</summary>
         public sealed class Prefabs { public int N; public Func<int, ObjectSpec> Spec; }
 
-        /// <summary>A blank placeholder of the field's type (for UnityEngine components' fields, which are not filled by themselves).</summary>
-        public sealed class Placeholder { }
+        /// <summary>A blank placeholder of the field's type, or of Type when given (for UnityEngine components' fields, which are not filled by themselves).</summary>
+        public sealed class Placeholder { public Type Type; }
     }
 
     /// <summary>
@@ -207,7 +207,8 @@ namespace PRIREREN.Host
                 Type elem = type.IsArray ? type.GetElementType() : typeof(object);
                 return MakeArray(elem, ((Value.Length)value).N, name);
             }
-            if (value is Value.Placeholder) return Placeholder(type, name);
+            if (value is Func<object>) return ((Func<object>)value)();
+            if (value is Value.Placeholder) return Placeholder(((Value.Placeholder)value).Type ?? type, name);
             if (value is Value.Ref)
             {
                 Value.Ref r = (Value.Ref)value;

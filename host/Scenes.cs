@@ -9,13 +9,17 @@ namespace PRIREREN.Host
     /// </summary>
     public static class Scenes
     {
+        // before All, which uses them (static fields start in declaration order)
+        private static readonly Value.Placeholder Asset = new Value.Placeholder();
+        private static readonly Value.Placeholder Movie = new Value.Placeholder { Type = typeof(MovieTexture) };
+
         public static readonly SceneSpec[] All =
         {
             new SceneSpec("Intro",
                 new ObjectSpec("Main Camera",
                     C("Camera"),
                     C("AudioSource"),
-                    C("LogoFader", ("Textures", Len(4)), ("AudioClips", Len(4)))).Tagged("MainCamera"),
+                    C("LogoFader", ("Textures", new object[] { Movie, Movie, Movie, Movie }), ("AudioClips", Len(4)))).Tagged("MainCamera"),
                 GeneralSkin()),
 
             Menu("Menu"),
@@ -26,11 +30,16 @@ namespace PRIREREN.Host
                 Obj("Campaign", C("CampaignGameManager"), C("CampaignAssetHolder")),
                 AssetHolder(), GeneralSkin(), MusicPlayer()),
 
+            // The camera looks down on the carousel (1 unit = the screen's height), whose collider covers the GUI zone that
+            // MenuCarrousel reads the pointer in (its arrows: the left and right 5/16); one civilization banner each.
             new SceneSpec("Menu_Solo",
-                Camera(),
+                Camera().At(0f, 0.8660254f, 0f).Rotated(90f, 0f, 0f),
                 Obj("CarrouselSelector", C("CarrouselSelectorGameManager")),
-                Carrousel("MenuCarrousel"),
-                AssetHolder(), GeneralSkin(), MusicPlayer()),
+                Obj("MenuCarrousel", C("MenuCarrousel"), C("Collider")).At(-0.1015625f, -0.005f, 0.0390625f).Scaled(0.8385417f, 0.01f, 0.5625f).With(
+                    Obj("Civ0", C("MeshRenderer")), Obj("Civ1", C("MeshRenderer")), Obj("Civ2", C("MeshRenderer")),
+                    Obj("Civ3", C("MeshRenderer")), Obj("Civ4", C("MeshRenderer"))),
+                Obj("AssetHolder", C("AssetHolder", ("CivBannerTex", Len(5)), ("CivDisabledBannerTex", Len(5))), C("AudioSource")),
+                GeneralSkin(), MusicPlayer()),
 
             new SceneSpec("Menu_Training",
                 Camera(),
@@ -54,36 +63,41 @@ namespace PRIREREN.Host
             new SceneSpec("Menu_HighScores",
                 Camera(),
                 Obj("MenuHighScores", C("MenuHighScores"), C("HighScoresAssetHolder")),
-                Obj("BGScore", C("MeshRenderer")),
+                Obj("BGScore", C("GUITexture")),
                 AssetHolder(), GeneralSkin()),
 
             new SceneSpec("BoardGame",
                 Camera(
                     C("BoardCameraController", ("FrustumLimit", Ref("FrustumLimit", "Collider"))),
                     C("CustomCursor")).At(0f, 5f, -5f).Rotated(45f, 0f, 0f),
-                Obj("FrustumLimit", C("Collider")).Scaled(100f, 1f, 100f),
-                Obj("Board", C("BoardVisual"), C("MeshRenderer"), C("Collider")).Scaled(100f, 1f, 100f),
+                Obj("FrustumLimit", C("Collider")).Scaled(20f, 1f, 10f),
+                // The board is a flat plane mesh 10 units wide (the parent's scale) that BoardVisual stretches to the map (2:1).
+                Obj("BoardPlane").Scaled(10f, 1f, 10f).With(
+                    Obj("Board", C("BoardVisual", ("SelectionTexture", (Func<object>)SelectionTexture)), C("MeshRenderer"), C("Collider")).Scaled(2f, 1f, 1f)),
                 Obj("BoardGame",
                     C("BoardGameManager",
                         ("RingPrefab", Prefabs(5, i => Obj("Ring" + i, C("MeshRenderer")))),
-                        ("BannerPrefab", Prefab(Obj("Banner", C("UnitVisual"), C("SkinnedMeshRenderer"), C("MeshRenderer"), C("Collider")))),
-                        ("ShipPrefab", Prefab(Obj("Ship", C("UnitVisual"), C("MeshRenderer"), C("Collider")))),
+                        ("BannerPrefab", Prefab(Obj("Banner", C("SkinnedMeshRenderer"), C("MeshRenderer"), C("Collider"), C("AudioSource")))),
+                        ("ShipPrefab", Prefab(Obj("Ship", C("SkinnedMeshRenderer"), C("MeshRenderer"), C("Collider"), C("AudioSource")))),
                         ("SpacialSoundEmitterPrefab", Prefab(Obj("SpacialSoundEmitter", C("SpacialSoundEmitter"), C("AudioSource", ("clip", Asset))))),
-                        ("CityPrefab", Prefabs(5, i => Obj("City" + i, C("CityVisual"), C("MeshRenderer"), C("Collider")))),
+                        ("CityPrefab", Prefabs(5, i => Obj("City" + i, C("MeshRenderer"), C("Collider")))),
                         ("WallPrefab", Prefabs(2, i => Obj("Wall" + i, C("MeshRenderer")))),
-                        ("VDLMPrefab", Prefabs(5, i => Obj("VDLM" + i, C("VDLMVisual"), C("MeshRenderer"), C("Collider")))),
-                        ("HeroPrefab", Prefabs(7, i => Obj("Hero" + i, C("UnitVisual"), C("HeroAnimator"), C("Animation"), C("MeshRenderer"), C("Collider")))),
-                        ("MoneyPrefab", Prefab(Obj("Money", C("MeshRenderer"))))),
-                    C("BoardDualAudioPlayer", ("OccidentalAmbiance", Ref("OccidentalAmbiance", "AudioSource")), ("OrientalAmbiance", Ref("OrientalAmbiance", "AudioSource"))),
+                        ("VDLMPrefab", Prefabs(5, i => Obj("VDLM" + i, C("MeshRenderer"), C("Collider")))),
+                        ("HeroPrefab", Prefabs(7, i => Obj("Hero" + i, C("HeroAnimator"), C("Animation", ("_states", HeroAnimations())), C("MeshRenderer"), C("Collider"), C("AudioSource")))),
+                        ("MoneyPrefab", Prefab(Obj("Money", C("MeshRenderer")))),
+                        ("SourceColor", Color.yellow), ("ValidDestinationColor", new Color(0f, 1f, 0f, 1f)), ("InvalidDestinationColor", Color.red)),
                     C("HaxEntry")),
-                Obj("OccidentalAmbiance", C("AudioSource", ("clip", Asset))),
-                Obj("OrientalAmbiance", C("AudioSource", ("clip", Asset))),
+                Obj("BoardAudio", C("BoardDualAudioPlayer", ("OccidentalAmbiance", Ref("OccidentalAmbiance", "AudioSource")), ("OrientalAmbiance", Ref("OrientalAmbiance", "AudioSource")))).With(
+                    Obj("OccidentalAmbiance", C("AudioSource", ("clip", Asset))),
+                    Obj("OrientalAmbiance", C("AudioSource", ("clip", Asset)))),
                 AssetHolder(), GeneralSkin()),
 
             new SceneSpec("PuzzleGame",
                 Camera(C("CustomCursor")).At(0f, 10f, 0f).Rotated(90f, 0f, 0f),
-                Obj("PuzzleGame", C("PuzzleGameManager"), C("PuzzleAudioPlayer", ("LocalAmbiance", Ref("PuzzleGame", "AudioSource"))), C("AudioSource", ("clip", Asset))),
-                Obj("Grid",
+                Obj("PuzzleGame", C("PuzzleGameManager", ("GUIBackground", Ref("GUIBackground"))), C("PuzzleAudioPlayer", ("LocalAmbiance", Ref("PuzzleGame", "AudioSource"))), C("AudioSource", ("clip", Asset))),
+                Obj("GUIBackground"),
+                // The grid is a flat plane mesh 10 units wide (the parent's scale); tokens stand on it, under the pointer.
+                Obj("GridPlane").Scaled(10f, 0.1f, 10f).With(Obj("Grid",
                     C("GridVisual",
                         ("TokenPrefabs", Prefabs(24, i => Obj("Token" + i, C("MeshRenderer"), C("Collider")))),
                         ("PowerPrefabs", Prefabs(24, i => Obj("Power" + i, C("MeshRenderer")))),
@@ -91,8 +105,8 @@ namespace PRIREREN.Host
                         ("TokenLock", Prefab(Obj("TokenLock", C("MeshRenderer")))),
                         ("TokenUnlock", Prefab(Obj("TokenUnlock", C("MeshRenderer")))),
                         ("TokenMonsterAttack", Prefab(Obj("TokenMonsterAttack", C("MeshRenderer")))),
-                        ("Effect2DPrefab", Prefab(Obj("Effect2D", C("MeshRenderer"))))),
-                    C("MeshRenderer"), C("Collider")).Scaled(9f, 0.1f, 9f),
+                        ("Effect2DPrefab", Prefab(Obj("Effect2D", C("MeshRenderer"), C("Animation"))))),
+                    C("MeshRenderer"), C("Collider")).Scaled(0.9f, 1f, 0.9f)),
                 Obj("AssetHolder", C("AssetHolder", ("CursorPrefab", Prefab(Obj("Cursor", C("MeshRenderer"))))), C("AudioSource"), C("SoundAssetHolder")),
                 GeneralSkin()),
 
@@ -118,6 +132,26 @@ namespace PRIREREN.Host
             return new ObjectSpec("Main Camera", all).Tagged("MainCamera");
         }
 
+        /// <summary>The hero model's animations (HeroAnimator plays "idle_base" and picks others at random).</summary>
+        private static System.Collections.Generic.List<AnimationState> HeroAnimations()
+        {
+            return new System.Collections.Generic.List<AnimationState> { new AnimationState { name = "idle_base" }, new AnimationState { name = "victory" } };
+        }
+
+        /// <summary>BoardVisual's selection texture (1024x512, y up): each region's rectangle of the map painted with alpha id/255.</summary>
+        private static object SelectionTexture()
+        {
+            Texture2D t = new Texture2D(1024, 512);
+            for (int id = 1; id <= MapInfo.Instance.RegionCount; id++)
+            {
+                MapInfo.Rect2D r = MapInfo.Instance.GetTextureRect(id);
+                for (int x = (int)r.topLeft.x; x <= r.bottomRight.x; x++)
+                    for (int y = (int)r.topLeft.y; y <= r.bottomRight.y; y++)
+                        t.SetPixel(x, t.height - 1 - y, new Color(0f, 0f, 0f, id / 255f));
+            }
+            return t;
+        }
+
         private static ObjectSpec GeneralSkin() { return Obj("GeneralSkin", C("GeneralSkin")); }
 
         private static ObjectSpec AssetHolder() { return Obj("AssetHolder", C("AssetHolder"), C("AudioSource")); }
@@ -138,6 +172,5 @@ namespace PRIREREN.Host
         private static Value.Ref Ref(string obj, string component = null) { return new Value.Ref { Object = obj, Component = component }; }
         private static Value.Prefab Prefab(ObjectSpec spec) { return new Value.Prefab { Spec = spec }; }
         private static Value.Prefabs Prefabs(int n, Func<int, ObjectSpec> spec) { return new Value.Prefabs { N = n, Spec = spec }; }
-        private static readonly Value.Placeholder Asset = new Value.Placeholder();
     }
 }

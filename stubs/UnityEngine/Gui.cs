@@ -58,6 +58,7 @@ namespace UnityEngine
         private static List<GuiControl> _controls = new List<GuiControl>();
         private static bool _repaint;
         private static string _click;
+        private static int _clickSkip;
         private static string _text;
         private static bool _backspace;
         private static Dictionary<int, float> _slides;
@@ -98,6 +99,9 @@ namespace UnityEngine
         {
             _repaint = repaint;
             _click = click;
+            _clickSkip = 0;
+            int k, hash = click == null ? -1 : click.LastIndexOf('#');
+            if (hash > 0 && int.TryParse(click.Substring(hash + 1), out k) && k > 0) { _click = click.Substring(0, hash); _clickSkip = k - 1; }
             _text = text;
             _slides = slides;
             _backspace = backspace && repaint;
@@ -165,10 +169,10 @@ namespace UnityEngine
             return c;
         }
 
-        /// <summary>True once, for the first enabled control the pending click names.</summary>
+        /// <summary>True once, for the first enabled control the pending click names ("name#k": the k-th of them).</summary>
         private static bool Clicked(GuiControl c)
         {
-            if (!_repaint || _click == null || clickConsumed || !c.Enabled || !c.Matches(_click)) return false;
+            if (!_repaint || _click == null || clickConsumed || !c.Enabled || !c.Matches(_click) || _clickSkip-- > 0) return false;
             clickConsumed = true;
             return true;
         }

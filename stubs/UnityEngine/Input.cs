@@ -111,6 +111,22 @@ namespace UnityEngine
             return new Vector3(b.min.x + Engine.pointerUV.x * b.size.x, b.max.y, b.min.z + Engine.pointerUV.y * b.size.z);
         }
 
+        /// <summary>The object the pointer's ray meets first, as Unity's OnMouseDown: a collider whose top stands above the point (the highest), else the pointer target.</summary>
+        internal static GameObject ObjectUnderPointer()
+        {
+            GameObject hit = Engine.pointerTarget;
+            if (hit == null) return null;
+            Vector3 p = PointerWorldPoint();
+            foreach (GameObject go in Engine.GameObjects)
+            {
+                Collider c = go.activeInHierarchy ? go.collider : null;
+                if (c == null) continue;
+                Bounds b = c.bounds;
+                if (b.max.y > p.y && p.x >= b.min.x && p.x <= b.max.x && p.z >= b.min.z && p.z <= b.max.z) { hit = go; p.y = b.max.y; }
+            }
+            return hit;
+        }
+
         internal static char CharacterOf(KeyCode key)
         {
             if (key >= KeyCode.A && key <= KeyCode.Z) return (char)key;

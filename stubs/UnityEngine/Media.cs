@@ -75,10 +75,10 @@ namespace UnityEngine
         public bool Create() { return true; }
     }
 
-    /// <summary>A movie: Play starts it and it ends after its duration (1 s) of frames; nothing is shown.</summary>
+    /// <summary>A movie: Play starts it and it ends after its duration (5 s, an intro clip's length) of frames; nothing is shown.</summary>
     public sealed class MovieTexture : Texture
     {
-        internal float duration = 1f;
+        internal float duration = 5f;
         private double _start = -1;
         private bool _playing;
 

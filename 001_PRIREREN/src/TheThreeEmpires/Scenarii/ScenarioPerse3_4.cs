@@ -787,7 +787,8 @@ namespace PRIREREN.Scenarii
                     case 8:
                         break;
                     case 9:
-                        boardRulesManager.BoardState.AddUnit(_titan, 39);
+                        if (boardRulesManager.GetUnitForRegion(39) == null)
+                            boardRulesManager.BoardState.AddUnit(_titan, 39);
                         break;
                     case 10:
                         boardRulesManager.SendRegionCentringCommandToVisual(48, 1.5f);

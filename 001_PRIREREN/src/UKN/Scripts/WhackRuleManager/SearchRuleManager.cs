@@ -103,8 +103,7 @@ namespace PRIREREN.RuleManagers
 
         public void DoMove(PuzzleState.Move move)
         {
-            IList<PlayResult> results = _state.DoMove((PuzzleState.SwapMove)move, true);
-            if (results.Count == 0) return;
+            IList<PlayResult> results = _state.DoMove((PuzzleState.RotateMove)move, true);
 
             applyResultsToSearch(results);
             notifyMove(move);

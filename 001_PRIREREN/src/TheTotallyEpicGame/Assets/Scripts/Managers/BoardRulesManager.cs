@@ -838,9 +838,9 @@ namespace PRIREREN {
 			}
 			
 			while(playerUnits.Count > 0 && totalUpkeep > _boardState.CurrentMoney){
-				int maxKey = 0;
+				int maxKey = -1;
 				foreach(int k in subUnitSortingDictionary.Keys){
-					maxKey = k > maxKey ? k : maxKey ;
+					maxKey = k > maxKey && subUnitSortingDictionary[k].Count > 0 ? k : maxKey ;
 				}
 				if(maxKey < 0 || subUnitSortingDictionary[maxKey].Count == 0){
 					break;

@@ -323,11 +323,30 @@ namespace PRIREREN {
 
 		private class TypeSurrogate : ISerializationSurrogate {
 			public void GetObjectData(object obj, SerializationInfo info, StreamingContext context) {
+				info.SetType(typeof(TypeReference));
 				info.AddValue("name", ((Type)obj).AssemblyQualifiedName);
 			}
 
 			public object SetObjectData(object obj, SerializationInfo info, StreamingContext context, ISurrogateSelector selector) {
 				return Type.GetType(info.GetString("name"));
+			}
+		}
+
+		// what a saved System.Type reads back as (System.RuntimeType itself can't be loaded by the reader)
+		[Serializable]
+		private class TypeReference : ISerializable, IObjectReference {
+			private readonly string _name;
+
+			private TypeReference(SerializationInfo info, StreamingContext context) {
+				_name = info.GetString("name");
+			}
+
+			public void GetObjectData(SerializationInfo info, StreamingContext context) {
+				info.AddValue("name", _name);
+			}
+
+			public object GetRealObject(StreamingContext context) {
+				return Type.GetType(_name);
 			}
 		}
 		#endregion

@@ -5,7 +5,9 @@ namespace PRIREREN.Scenarii
 {
     /// <summary>
     /// Window related event: opening or closing of a window, given by its type name.
-    /// Corresponds when both events share a window name (a null list corresponds to any window).
+    /// Corresponds when both events share a window name (a null list corresponds to any window); an opening corresponds
+    /// to the openings and closings of its windows, a closing only to closings (ScenarioRome1_1's second step authorizes
+    /// the SubUnitWindow it asks to open through its closing list).
     /// </summary>
     [Serializable]
     public class WindowRelatedEvent : ScenarioEvent
@@ -30,7 +32,7 @@ namespace PRIREREN.Scenarii
 
         public override bool IsCorresponding(ScenarioEvent testedEvent)
         {
-            if (base.IsCorresponding(testedEvent) && _isClosing == (testedEvent as WindowRelatedEvent).IsClosing)
+            if (base.IsCorresponding(testedEvent) && (!_isClosing || (testedEvent as WindowRelatedEvent).IsClosing))
             {
                 if (_windowTypeNames == null || (testedEvent as WindowRelatedEvent).WindowTypeNames == null)
                 {

@@ -173,12 +173,12 @@ public class MenuCarrousel : MonoBehaviour {
         // interval corresponding to the current civilization
         int desiredAngle = 0;
         if (predictedAngle >= 72/2 && predictedAngle < 72/2 + 72) {
-            _selectedCiv = CivilizationType.Carthage;
+            _selectedCiv = CivilizationType.Egypte;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
         if (predictedAngle >= 72/2 + 72 && predictedAngle < 72/2 + 72*2) {
-            _selectedCiv = CivilizationType.Egypte;
+            _selectedCiv = CivilizationType.Carthage;
             desiredAngle = _middleAngle[(int)_selectedCiv];
         }
 
@@ -205,11 +205,11 @@ public class MenuCarrousel : MonoBehaviour {
 
         CivilizationType newCiv = CivilizationType.Rome;
         if (currentUnwrappedAngle >= 72/2 && currentUnwrappedAngle < 72/2 + 72) {
-            newCiv = CivilizationType.Carthage;
+            newCiv = CivilizationType.Egypte;
         }
 
         if (currentUnwrappedAngle >= 72/2 + 72 && currentUnwrappedAngle < 72/2 + 72*2) {
-            newCiv = CivilizationType.Egypte;
+            newCiv = CivilizationType.Carthage;
         }
 
         if (currentUnwrappedAngle >= 72/2 + 72*2 && currentUnwrappedAngle < 72/2 + 72*3) {
