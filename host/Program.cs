@@ -2,13 +2,13 @@ using System;
 
 namespace PRIREREN.Host
 {
-    /// <summary>Starts the game: builds the first scene, plays a frame, then runs one command a line from standard input.</summary>
+    /// <summary>Starts the game: builds the first scene (or the one named by the first argument), plays a frame, then runs one command a line from standard input.</summary>
     public static class Program
     {
         public static int Main(string[] args)
         {
             Game game = new Game();
-            game.Start();
+            game.Start(args.Length > 0 ? args[0] : null);
             game.Frames(1);
             Console.Write(game.Print());
             string line;

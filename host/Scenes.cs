@@ -113,6 +113,19 @@ namespace PRIREREN.Host
             new SceneSpec("Outro",
                 Camera(),
                 Obj("Outro", C("Outro"))),
+
+            // Developer tools, started by name (dotnet run --project host -- UnitTweaker): the unit tweaker, whose Fight! loads PuzzleGame additively,
+            // and the anchor editor on the board (the selection texture needs the map, which GameSingleton loads).
+            new SceneSpec("UnitTweaker",
+                Camera(),
+                Obj("UnitTweaker", C("UnitTweakerManager", ("BannerTextures", Len(5))))),
+
+            new SceneSpec("MapTools",
+                Camera().At(0f, 10f, 0f).Rotated(90f, 0f, 0f),
+                // a thin board, under the anchor cube that MapTools puts on it
+                Obj("BoardPlane").Scaled(10f, 0.01f, 10f).With(
+                    Obj("Board", C("BoardVisual", ("SelectionTexture", (Func<object>)(() => GameSingleton.Instance == null ? null : SelectionTexture()))), C("MeshRenderer"), C("Collider")).Scaled(2f, 1f, 1f)),
+                Obj("MapTools", C("MapTools"))),
         };
 
         private static SceneSpec Menu(string name)

@@ -63,6 +63,9 @@ namespace UnityEngine
         private static bool _backspace;
         private static Dictionary<int, float> _slides;
         private static int _sliderIndex;
+        private static int _fieldIndex;
+        /// <summary>The text field with keyboard focus (its index among the fields drawn), set by clicking it as in Unity; -1: typing goes to the first field.</summary>
+        internal static int focusedField = -1;
         internal static bool clickConsumed, textConsumed;
         private static string _owner;
         private static string _window;
@@ -90,6 +93,7 @@ namespace UnityEngine
             lastControls = new List<GuiControl>();
             _controls = new List<GuiControl>();
             clickConsumed = textConsumed = false;
+            focusedField = -1;
             GUI.depth = 0;
             skin = null;
             defaultSkin = null;
@@ -106,6 +110,7 @@ namespace UnityEngine
             _slides = slides;
             _backspace = backspace && repaint;
             _sliderIndex = 0;
+            _fieldIndex = 0;
             clickConsumed = textConsumed = false;
             _controls = new List<GuiControl>();
         }
@@ -174,6 +179,7 @@ namespace UnityEngine
         {
             if (!_repaint || _click == null || clickConsumed || !c.Enabled || !c.Matches(_click) || _clickSkip-- > 0) return false;
             clickConsumed = true;
+            if (c.Kind != "TextField" && c.Kind != "TextArea") focusedField = -1;
             return true;
         }
 
@@ -205,14 +211,17 @@ namespace UnityEngine
         internal static string Field(string kind, Rect r, string text, int maxLength, GUIStyle style)
         {
             text = text ?? "";
-            if (_repaint && !textConsumed && GUI.enabled && (_text != null || _backspace))
+            int index = _fieldIndex++;
+            GuiControl c = Record(kind, r, null, style, text);
+            if (Clicked(c)) focusedField = index;
+            if (_repaint && !textConsumed && GUI.enabled && (_text != null || _backspace) && (focusedField < 0 || focusedField == index))
             {
                 textConsumed = true;
                 if (_backspace && text.Length > 0) text = text.Substring(0, text.Length - 1);
                 if (_text != null) text += kind == "TextField" ? _text.Replace("\n", "") : _text;
                 if (maxLength >= 0 && text.Length > maxLength) text = text.Substring(0, maxLength);
+                c.Value = text;
             }
-            Record(kind, r, null, style, text);
             return text;
         }
 
@@ -549,7 +558,7 @@ namespace UnityEngine
         /// <summary>Inert: typed text goes to the first field drawn, whatever its name.</summary>
         public static void SetNextControlName(string name) { }
 
-        /// <summary>Inert: typed text goes to the first field drawn, whatever the focus.</summary>
+        /// <summary>Inert: typed text goes to the first field drawn, or to the field last clicked, whatever the focus.</summary>
         public static void FocusControl(string name) { }
     }
 

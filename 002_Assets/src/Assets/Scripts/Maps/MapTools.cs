@@ -149,7 +149,7 @@ public class MapTools : MonoBehaviour {
 		if (GUILayout.Button("Save")) {
 			TextWriter writer;
 			try {
-				writer = new StreamWriter(@"Assets\Resources\anchors.txt");
+				writer = new StreamWriter(@"Assets/Resources/anchors.txt");
 			} catch (DirectoryNotFoundException) {
 				writer = new StreamWriter(@"anchors.txt");
 			}

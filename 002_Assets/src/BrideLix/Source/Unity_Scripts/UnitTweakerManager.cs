@@ -348,6 +348,7 @@ public class UnitTweakerManager : PuzzleGameManager {
                 } else {
                     GameSingleton.Instance.InitPuzzleFight(_difficulty, _attackerBuilder.Unit, _attackerIsCPU, _defenderBuilder.Unit, _defenderIsCPU, (float)defenseBonus / 100);
                 }
+                GameSingleton.Instance.PuzzleRuleManager.PuzzleFinished += onPuzzleFinished;
                 Application.LoadLevelAdditive("PuzzleGame");
                 _inGame = true;
             }         
