@@ -38,6 +38,8 @@ namespace PRIREREN.Tests
 
         private static BoardRulesManager Rules { get { return GameSingleton.Instance.BoardRulesManager; } }
 
+        private static string T(string key) { return LocalizationManager.Instance.GetString(key); }
+
         /// <summary>The main menu of a profile past its tutorial offer, then its solo submenu.</summary>
         private void SoloMenu()
         {
@@ -132,13 +134,13 @@ namespace PRIREREN.Tests
             // Rome's first mission is chosen; the others are locked: shown, not choosable
             Assert.Equal("on", _game.Controls.Single(c => c.Kind == "Toggle").Value);
             Assert.True(Shows("First Steps", "Toggle"));
-            Assert.True(Shows("Scenarios/Rome/2/Title", "Label"));
-            Assert.StartsWith("(no enabled control", _game.Run("click Scenarios/Rome/2/Title"));
+            Assert.True(Shows(T("Scenarios/Rome/2/Title"), "Label"));
+            Assert.StartsWith("(no enabled control", _game.Run("click " + T("Scenarios/Rome/2/Title")));
             // another banner lists that empire's missions
             _game.Run("click Greece");
-            Assert.Equal(new[] { "Scenarios/Grece/1/Title" }, _game.Controls.Where(c => c.Kind == "Toggle").Select(c => c.Caption));
-            Assert.Equal(new[] { "Scenarios/Grece/2/Title", "Scenarios/Grece/3/Title", "Scenarios/Grece/4/Title" },
-                _game.Controls.Where(c => c.Kind == "Label" && c.Caption.StartsWith("Scenarios/")).Select(c => c.Caption));
+            Assert.Equal(new[] { T("Scenarios/Grece/1/Title") }, _game.Controls.Where(c => c.Kind == "Toggle").Select(c => c.Caption));
+            string[] locked = { T("Scenarios/Grece/2/Title"), T("Scenarios/Grece/3/Title"), T("Scenarios/Grece/4/Title") };
+            Assert.Equal(locked, _game.Controls.Where(c => c.Kind == "Label" && locked.Contains(c.Caption)).Select(c => c.Caption));
 
             _game.Run("click Rome");
             _game.Run("click Play");
@@ -164,7 +166,7 @@ namespace PRIREREN.Tests
             {
                 int civ = id / 4, mission = id % 4 + 1;
                 if (mission > 1) SaveManager.Instance.MarkMissionAsFinished(id - 1);   // as winning the one before does
-                string title = "Scenarios/" + keys[civ] + "/" + mission + "/Title";
+                string title = T("Scenarios/" + keys[civ] + "/" + mission + "/Title");
                 PlayMission(Empires[civ], id == 0 ? "First Steps" : title);
 
                 Scenario scenario = ScenariiManager.Instance.Scenario;
@@ -187,7 +189,7 @@ namespace PRIREREN.Tests
             for (int i = 0; i < 10; i++) SaveManager.Instance.HighScores.AddEntry("Julia", CivilizationType.Rome, Difficulty.Hard, "Scenarios/Rome/1/Title", 1000000);
             SaveManager.Instance.MarkMissionAsFinished(4);
             SaveManager.Instance.MarkMissionAsFinished(5);
-            PlayMission("Greece", "Scenarios/Grece/3/Title");
+            PlayMission("Greece", T("Scenarios/Grece/3/Title"));
             CloseWindowsUntil<PRIRERENWindow>();
 
             // a civilization wiped out: its window, then the scenario's goal (Rome and Egypt gone) is met
@@ -201,7 +203,7 @@ namespace PRIREREN.Tests
             CloseWindowsUntil<MissionClearedWindow>();
             Until(() => _game.Controls.Any(c => c.Caption == "Mission accomplished!" && c.Enabled), 1000);   // once the trophies shown over it are gone
             string score = GameSingleton.Instance.Score.ToString();
-            string[] cleared = { "Mission accomplished!", "Scenarios/Dialog/Grece/3/Victory", "Main goals :", "Scenarios/Grece/3/MainObjective", score };
+            string[] cleared = { "Mission accomplished!", T("Scenarios/Dialog/Grece/3/Victory"), "Main goals :", T("Scenarios/Grece/3/MainObjective"), score };
             Assert.Equal(cleared, _game.Controls.Where(c => c.Window != null && cleared.Contains(c.Caption)).Select(c => c.Caption));
             Assert.Equal(SaveManager.MissionState.Victorious, SaveManager.Instance.MissionStats[6]);
             Assert.Equal(SaveManager.MissionState.Unlock, SaveManager.Instance.MissionStats[7]);
@@ -211,7 +213,7 @@ namespace PRIREREN.Tests
             Assert.Equal("Menu_Campaign", Application.loadedLevelName);
             _game.Run("click Greece");
             Assert.Equal(3, _game.Controls.Count(c => c.Caption == "[CampaignAssetHolder.Validate]"));
-            Assert.True(Shows("Scenarios/Grece/4/Title", "Toggle"));
+            Assert.True(Shows(T("Scenarios/Grece/4/Title"), "Toggle"));
             // kept in the profile
             typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
             Assert.Equal(SaveManager.MissionState.Unlock, SaveManager.Instance.MissionStats[7]);
@@ -223,7 +225,7 @@ namespace PRIREREN.Tests
         {
             SoloMenu();
             foreach (int id in new[] { 0, 1, 2 }) SaveManager.Instance.MarkMissionAsFinished(id);
-            PlayMission("Rome", "Scenarios/Rome/4/Title");
+            PlayMission("Rome", T("Scenarios/Rome/4/Title"));
             CloseWindowsUntil<PRIRERENWindow>();
             Destroy(CivilizationType.Egypte);
             CloseWindowsUntil<MissionClearedWindow>();
@@ -232,7 +234,7 @@ namespace PRIREREN.Tests
             Assert.True(Shows("Your score of " + GameSingleton.Instance.Score + " has been recorded.", "Label"), _game.Print());
             _game.Run("click Close");
             Assert.Equal("Menu_HighScores", Application.loadedLevelName);
-            Assert.True(Shows("Scenarios/Rome/4/Title", "Label"));
+            Assert.True(Shows(T("Scenarios/Rome/4/Title"), "Label"));
             Assert.Equal(SaveManager.MissionState.Victorious, SaveManager.Instance.MissionStats[3]);
         }
 
@@ -241,7 +243,7 @@ namespace PRIREREN.Tests
         {
             SoloMenu();
             foreach (int id in new[] { 0, 1, 2 }) SaveManager.Instance.MarkMissionAsFinished(id);
-            PlayMission("Rome", "Scenarios/Rome/4/Title");
+            PlayMission("Rome", T("Scenarios/Rome/4/Title"));
             CloseWindowsUntil<PRIRERENWindow>();
             Destroy(CivilizationType.Rome);
             CloseWindowsUntil<HumanPlayerDefeatWindow>();
