@@ -61,7 +61,7 @@ namespace PRIREREN.Tests
         {
             _game = new Game(new[] { new SceneSpec("Empty") }.Concat(Scenes.All));
             _game.Start();
-            // a board that an earlier test left without OnDisable (Engine.Reset sends no message) is still subscribed
+            // the logic tests' boards (LogicBoard.Plug) stay subscribed to the singleton
             typeof(GameSingleton).GetField("FightAutoSolved", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(GameSingleton.Instance, null);
             SaveManager.Instance.SetProfileName("Tester");
             GameSingleton.Instance.SetLocale(GameSingleton.Instance.GetDefaultLocale());

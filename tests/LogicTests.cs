@@ -128,9 +128,8 @@ namespace PRIREREN.Tests
         public static LogicBoard New(bool specialLocations, Difficulty difficulty, params (CivilizationType civ, bool cpu)[] players)
         {
             UnityEngine.Engine.Reset();
-            // Engine.Reset drops the screens of earlier tests without their OnDisable: forget what they subscribed
+            // the handler that an earlier board of these tests plugged (Plug) stays on the singleton
             clearEvent(GameSingleton.Instance, "FightAutoSolved");
-            clearEvent(SaveManager.Instance.Trophies, "TrophyUnlocked");
             Seed(1);
             LogicBoard b = new LogicBoard();
             b.Rules = GameSingleton.Instance.CreateBoardRulesManager(specialLocations, difficulty);
