@@ -24,16 +24,6 @@ namespace PRIREREN.SubUnits
         {
             get { return 10; }
         }
-
-        protected SubUnit copyGeneral(General target)
-        {
-            deepCopy(target);
-            for (int i = 0; i < _itemInventory.Length; ++i)
-            {
-                target.ItemInventory[i] = (_itemInventory[i] != null) ? _itemInventory[i].Clone() : null;
-            }
-            return target;
-        }
 	}
 
 }

@@ -14,7 +14,7 @@ namespace PRIREREN.SubUnits
 
         public override SubUnit Clone()
         {
-            return copyGeneral(new General3(Civilization));
+            return copyPersonnage(new General3(Civilization));
         }
 	}
 

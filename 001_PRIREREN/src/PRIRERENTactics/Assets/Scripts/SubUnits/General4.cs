@@ -14,7 +14,7 @@ namespace PRIREREN.SubUnits
 
         public override SubUnit Clone()
         {
-            return copyGeneral(new General4(Civilization));
+            return copyPersonnage(new General4(Civilization));
         }
 	}
 

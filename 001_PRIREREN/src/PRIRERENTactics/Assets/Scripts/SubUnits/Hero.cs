@@ -27,12 +27,7 @@ namespace PRIREREN.SubUnits
 
         public override SubUnit Clone()
         {
-            Hero hero = deepCopy(new Hero(Civilization)) as Hero;
-            for (int i = 0; i < _itemInventory.Length; ++i)
-            {
-                hero.ItemInventory[i] = (_itemInventory[i] != null) ? _itemInventory[i].Clone() : null;
-            }
-            return hero;
+            return copyPersonnage(new Hero(Civilization));
         }
 	}
 

@@ -55,12 +55,7 @@ namespace PRIREREN.SubUnits
 
         public override SubUnit Clone()
         {
-            Monster monster = deepCopy(new Monster(Civilization, _regionID)) as Monster;
-            for (int i = 0; i < _itemInventory.Length; ++i)
-            {
-                monster.ItemInventory[i] = (_itemInventory[i] != null) ? _itemInventory[i].Clone() : null;
-            }
-            return monster;
+            return copyPersonnage(new Monster(Civilization, _regionID));
         }
 	}
 

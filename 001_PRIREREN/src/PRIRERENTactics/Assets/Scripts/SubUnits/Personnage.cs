@@ -211,6 +211,17 @@ namespace PRIREREN.SubUnits
             return false;
         }
 
+        // the copy of a personnage carries copies of its items (they hold their own power points)
+        protected SubUnit copyPersonnage(Personnage target)
+        {
+            deepCopy(target);
+            for (int i = 0; i < _itemInventory.Length; ++i)
+            {
+                target.ItemInventory[i] = (_itemInventory[i] != null) ? _itemInventory[i].Clone() : null;
+            }
+            return target;
+        }
+
         #endregion
 		
 		public override string PrintSubUnitCapabilities(bool displayEffects)
