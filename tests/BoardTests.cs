@@ -24,7 +24,7 @@ namespace PRIREREN.Tests
         public BoardTests()
         {
             Environment.SetEnvironmentVariable("PRIREREN_DATA", _data);
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProgramRun.ForgetSaves();
         }
 
         public void Dispose()

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PRIREREN.Enums;
 using PRIREREN.Host;
 using PRIREREN.Scenarii;
@@ -24,14 +23,14 @@ namespace PRIREREN.Tests
         public CampaignTests()
         {
             Environment.SetEnvironmentVariable("PRIREREN_DATA", _data);
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProgramRun.ForgetSaves();
         }
 
         public void Dispose()
         {
             if (Directory.Exists(_data)) Directory.Delete(_data, true);
             // the menu keeps its submenu in a static, as a program run would not: the next test starts on the main menu
-            typeof(MenuIntroGameManager).GetField("_selectedMenu", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
+            ProgramRun.ForgetMenu();
         }
 
         // ---------------------------------------------------------------- helpers
@@ -215,7 +214,7 @@ namespace PRIREREN.Tests
             Assert.Equal(3, _game.Controls.Count(c => c.Caption == "[CampaignAssetHolder.Validate]"));
             Assert.True(Shows(T("Scenarios/Grece/4/Title"), "Toggle"));
             // kept in the profile
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProgramRun.ForgetSaves();
             Assert.Equal(SaveManager.MissionState.Unlock, SaveManager.Instance.MissionStats[7]);
             NoException();
         }

@@ -2,7 +2,6 @@ using System;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PRIREREN.Enums;
 using PRIREREN.Host;
 using UnityEngine;
@@ -23,29 +22,10 @@ namespace PRIREREN.Tests
 
         // ---------------------------------------------------------------- helpers
 
-        /// <summary>A new run of the program: an empty data folder unless one is given, and a SaveManager that reads it.</summary>
-        private static string NewRun(string data = null)
-        {
-            if (data == null) _folders.Add(data = Path.Combine(Path.GetTempPath(), "prireren-menus-" + Guid.NewGuid().ToString("N")));
-            Environment.SetEnvironmentVariable("PRIREREN_DATA", data);
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            return data;
-        }
-
-        /// <summary>
-        /// Under dotnet test this process is named "dotnet", as the CLI that started it: LogoFader would take that for
-        /// another instance of the game and quit. The game's player has a name of its own: give this process one too.
-        /// </summary>
-        private static void NameThisProcess()
-        {
-            string comm = "/proc/self/task/" + Environment.ProcessId + "/comm";
-            if (File.Exists(comm)) File.WriteAllText(comm, "menus" + Environment.ProcessId);
-        }
-
         /// <summary>Starts the game and plays the intro until the main menu draws its buttons.</summary>
         private static Game Boot()
         {
-            NameThisProcess();
+            ProgramRun.NameThisProcess("menus");
             Game game = new Game();
             game.Start();
             for (int i = 0; i < 900 && !Has(game, "Button", "Quit"); i++) game.Frames(1);
@@ -56,7 +36,7 @@ namespace PRIREREN.Tests
         /// <summary>A first run up to the main menu with a profile of that name, its tutorial offer declined.</summary>
         private static Game BootWithProfile(string name)
         {
-            NewRun();
+            ProgramRun.New(_folders);
             Game game = Boot();
             game.Run("type " + name);
             game.Run("click Create");
@@ -87,8 +67,8 @@ namespace PRIREREN.Tests
         [Fact]
         public void IntroShowsDisclaimerAndLoadingThenTheMainMenuWithTheProfileWindow()
         {
-            NewRun();
-            NameThisProcess();
+            ProgramRun.New(_folders);
+            ProgramRun.NameThisProcess("menus");
             Game game = new Game();
             game.Start();
             bool disclaimer = false, loading = false;
@@ -118,7 +98,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void ProfilesAreCreatedSelectedDeletedAndKeptFromOneRunToTheNext()
         {
-            string data = NewRun();
+            string data = ProgramRun.New(_folders);
             Game game = Boot();
             game.Run("type Marcus");
             game.Run("click Create");
@@ -152,7 +132,7 @@ namespace PRIREREN.Tests
             game.Run("click Choose");
 
             // the next run greets Julia with no window, and Marcus is gone
-            NewRun(data);
+            ProgramRun.New(_folders, data);
             game = Boot();
             Assert.True(Has(game, "Label", "Hail, Julia!"));
             Assert.Equal(MainButtons, Buttons(game, MainButtons));
@@ -162,7 +142,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void TheProfileWindowRefusesAnEmptyNameAndBadCharacters()
         {
-            NewRun();
+            ProgramRun.New(_folders);
             Game game = Boot();
             Assert.Equal("(no enabled control 'Create' in that frame)", game.Run("click Create").Split('\n')[0]);
             game.Run("key Return");
@@ -178,7 +158,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void FirstPlayYesStartsTheTutorialOnTheBoard()
         {
-            NewRun();
+            ProgramRun.New(_folders);
             Game game = Boot();
             game.Run("type Marcus");
             game.Run("click Create");
@@ -200,7 +180,7 @@ namespace PRIREREN.Tests
             game.Run("frames 5");
             Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(MenuStartupPopup)));
 
-            NewRun(Environment.GetEnvironmentVariable("PRIREREN_DATA"));
+            ProgramRun.New(_folders, Environment.GetEnvironmentVariable("PRIREREN_DATA"));
             game = Boot();
             game.Run("frames 5");
             Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(MenuStartupPopup)));
@@ -237,7 +217,7 @@ namespace PRIREREN.Tests
             game.Run("click <button>");
             Assert.Null(UnityEngine.Object.FindObjectOfType(typeof(ParametersWindow)));
 
-            NewRun(Environment.GetEnvironmentVariable("PRIREREN_DATA"));
+            ProgramRun.New(_folders, Environment.GetEnvironmentVariable("PRIREREN_DATA"));
             game = Boot();
             Assert.Equal(new[] { 1024, 768 }, new[] { Screen.width, Screen.height });
             Assert.False(Screen.fullScreen);
@@ -331,7 +311,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void LoadListsTheSavesThenDeletesOneAndResumesAnother()
         {
-            NewRun();
+            ProgramRun.New(_folders);
             Game game = Boot();
             game.Run("type Marcus");
             game.Run("click Create");
@@ -400,7 +380,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void SavesBelongToTheirProfileAndAnAutosaveReplacesTheLastOne()
         {
-            NewRun();
+            ProgramRun.New(_folders);
             SaveManager saves = SaveManager.Instance;
             saves.SetProfileName("Marcus");
             Func<bool, SaveHeader> save = auto => saves.SaveWithIndex(new SaveHeader(auto) { ProfileName = saves.GetProfileName() }, "game");
@@ -418,7 +398,7 @@ namespace PRIREREN.Tests
             saves.DeleteProfileName("Marcus");
             Assert.Equal("Julia", saves.GetProfileName());
             Assert.Throws<ArgumentException>(() => saves.DeleteProfileName("Marcus"));
-            NewRun(Environment.GetEnvironmentVariable("PRIREREN_DATA"));
+            ProgramRun.New(_folders, Environment.GetEnvironmentVariable("PRIREREN_DATA"));
             Assert.Equal(new[] { "Julia" }, SaveManager.Instance.GetAllProfileNames());
             SaveManager.Instance.SetProfileName("Marcus");
             Assert.Empty(SaveManager.Instance.GetAllID());

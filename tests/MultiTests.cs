@@ -5,7 +5,6 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
-using System.Reflection;
 using PRIREREN.Enums;
 using PRIREREN.Host;
 using PRIREREN.MasterServer;
@@ -62,11 +61,8 @@ namespace PRIREREN.Tests
         /// </summary>
         private Game Boot(string name)
         {
-            Environment.SetEnvironmentVariable("PRIREREN_DATA", NewFolder());
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-            typeof(MenuIntroGameManager).GetField("_selectedMenu", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);   // as a new program has it
-            string comm = "/proc/self/task/" + Environment.ProcessId + "/comm";
-            if (File.Exists(comm)) File.WriteAllText(comm, "multi" + Environment.ProcessId);
+            ProgramRun.New(_folders);
+            ProgramRun.NameThisProcess("multi");
             Game game = new Game();
             game.Start();
             for (int i = 0; i < 900 && !game.Controls.Any(c => c.Kind == "TextField"); i++) game.Frames(1);

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PRIREREN.Enums;
 using PRIREREN.Host;
 using PRIREREN.RuleManagers;
@@ -23,24 +22,10 @@ namespace PRIREREN.Tests
         public void Dispose()
         {
             foreach (string folder in _folders) if (Directory.Exists(folder)) Directory.Delete(folder, true);
-            SelectMainMenu();
-        }
-
-        private static void SelectMainMenu()
-        {
-            typeof(MenuIntroGameManager).GetField("_selectedMenu", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 1);
+            ProgramRun.ForgetMenu();
         }
 
         // ---------------------------------------------------------------- helpers
-
-        /// <summary>An empty data folder and a SaveManager that reads it.</summary>
-        private void NewRun()
-        {
-            string data = Path.Combine(Path.GetTempPath(), "prireren-puzzle-" + Guid.NewGuid().ToString("N"));
-            _folders.Add(data);
-            Environment.SetEnvironmentVariable("PRIREREN_DATA", data);
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-        }
 
         /// <summary>
         /// From the program's start (the menu's remembered submenu as a new program has it) to the main menu, with a new
@@ -48,10 +33,8 @@ namespace PRIREREN.Tests
         /// </summary>
         private Game Boot()
         {
-            NewRun();
-            SelectMainMenu();
-            string comm = "/proc/self/task/" + Environment.ProcessId + "/comm";
-            if (File.Exists(comm)) File.WriteAllText(comm, "puzzle" + Environment.ProcessId);
+            ProgramRun.New(_folders);
+            ProgramRun.NameThisProcess("puzzle");
             Game game = new Game();
             game.Start();
             Until(game, () => game.Controls.Any(c => c.Kind == "TextField"), 900);
@@ -65,7 +48,7 @@ namespace PRIREREN.Tests
         /// <summary>A free game on the board as the solo screen starts it: Rome (human) against Carthage; setup runs before the board shows.</summary>
         private Game Board(Action<BoardRulesManager> setup = null)
         {
-            NewRun();
+            ProgramRun.New(_folders);
             SaveManager.Instance.SetProfileName("Tester");
             GameSingleton.Instance.SetLocale(LocaleID.English);
             BoardRulesManager brm = GameSingleton.Instance.CreateBoardRulesManager(true, Difficulty.Medium);
@@ -233,7 +216,7 @@ namespace PRIREREN.Tests
         [Fact]
         public void StrikeWithAChargedItemShowsTheItemReleaseWindowAndItsDamage()
         {
-            NewRun();
+            ProgramRun.New(_folders);
             SaveManager.Instance.SetProfileName("Tester");
             GameSingleton.Instance.Reset();
             GameSingleton.Instance.SetLocale(LocaleID.English);

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using PRIREREN.Effects;
 using PRIREREN.Enums;
 using PRIREREN.Host;
@@ -28,7 +27,7 @@ namespace PRIREREN.Tests
             Directory.CreateDirectory(_dir);
             Directory.SetCurrentDirectory(_dir);
             Environment.SetEnvironmentVariable("PRIREREN_DATA", Path.Combine(_dir, "data"));
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProgramRun.ForgetSaves();
         }
 
         public void Dispose()
@@ -36,7 +35,7 @@ namespace PRIREREN.Tests
             Directory.SetCurrentDirectory(_cwd);
             Directory.Delete(_dir, true);
             Environment.SetEnvironmentVariable("PRIREREN_DATA", _data);
-            typeof(SaveManager).GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+            ProgramRun.ForgetSaves();
             SubUnitInfo.Instance.LoadCSV(CivilizationType.Carthage, Text("SubUnits/Specs/Carthage"));
             MapInfo.Instance.LoadAnchorCSV(Text("anchors"));
             LocalizationManager.Instance.ParseLocale(Text("Locales/English/static"), Text("Locales/English/dynamic"));
