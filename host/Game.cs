@@ -10,7 +10,7 @@ namespace PRIREREN.Host
     /// <summary>
     /// The Unity player's part: builds the scenes of the table, plays frames, feeds the typed commands as input, and
     /// prints what OnGUI drew in the last frame and what was logged since the last print.
-    /// Commands: click &lt;text&gt;[#k] (the k-th control of that text), type &lt;text&gt;, key &lt;KeyCode&gt;, mouse &lt;object&gt; [u v], move &lt;object&gt; [u v] (the pointer only), drag &lt;from&gt; [u v] &lt;to&gt; [u v] (object: name or name#k),
+    /// Commands: click &lt;text&gt;[#k] (the k-th control of that text), type &lt;text&gt; (as written, one key a frame), key &lt;KeyCode&gt;, mouse &lt;object&gt; [u v], move &lt;object&gt; [u v] (the pointer only), drag &lt;from&gt; [u v] &lt;to&gt; [u v] (object: name or name#k),
     /// slide &lt;n&gt; &lt;value&gt;, frames &lt;n&gt;, screen, quit. Object names holding spaces are quoted.
     /// </summary>
     public sealed class Game
@@ -101,9 +101,15 @@ namespace PRIREREN.Host
                         Frames(1);
                         break;
                     case "type":
-                        Engine.TypeText(rest);
-                        Frames(1);
-                        if (!Engine.LastTypeConsumed) sb.AppendLine("(no text field in that frame)");
+                        // the text as written, one key a frame
+                        bool typed = true;
+                        foreach (char ch in sp < 0 ? "" : command.TrimStart().Substring(sp + 1))
+                        {
+                            Engine.TypeText(ch.ToString());
+                            Frames(1);
+                            typed &= Engine.LastTypeConsumed;
+                        }
+                        if (!typed) sb.AppendLine("(no text field in that frame)");
                         Frames(1);
                         break;
                     case "key":
@@ -217,7 +223,7 @@ namespace PRIREREN.Host
             return sb.ToString();
         }
 
-        /// <summary>The controls of the last frame, one a line: kind, caption, value, a mark when disabled; inside windows indented.</summary>
+        /// <summary>The controls of the last frame, one a line: kind, caption, value, a mark when disabled; inside windows indented; then the puzzle's grid.</summary>
         public string Screen()
         {
             StringBuilder sb = new StringBuilder();
@@ -236,7 +242,22 @@ namespace PRIREREN.Host
                 if (t.enabled && t.text.Length > 0 && t.material.color.a > 0f) sb.AppendLine("  GUIText     " + t.text.Replace("\n", "\\n"));
             foreach (GUITexture t in UnityEngine.Object.FindObjectsOfType(typeof(GUITexture)))
                 if (t.enabled && t.texture != null && t.color.a > 0f) sb.AppendLine(string.Format(CultureInfo.InvariantCulture, "  GUITexture  [{0}] at {1:0},{2:0}", t.texture.name, t.pixelInset.x, t.pixelInset.y));
+            PuzzleState s = UnityEngine.Object.FindObjectOfType(typeof(GridVisual)) != null ? GameSingleton.Instance.PuzzleRuleManager?.State : null;
+            if (s != null)
+            {
+                // the puzzle's tokens, top row first; a cell (i, j) is at Grid u=(j+.5)/columns v=1-(i+.5)/lines
+                sb.AppendLine("  Grid        u=" + string.Join(" ", Enumerable.Range(0, s.Columns).Select(j => ((j + .5f) / s.Columns).ToString("0.00", CultureInfo.InvariantCulture))));
+                for (int i = 0; i < s.Lines; i++)
+                    sb.AppendLine("  Grid v=" + (1 - (i + .5f) / s.Lines).ToString("0.00", CultureInfo.InvariantCulture) + "    " + string.Join("  ", Enumerable.Range(0, s.Columns).Select(j => Short(s.GetToken(i, j)))));
+            }
             return sb.ToString();
+        }
+
+        /// <summary>A token's short name: its first three letters, or two and its number (Event0: Ev0).</summary>
+        private static string Short(PRIREREN.Enums.TokenType t)
+        {
+            string n = t.ToString();
+            return n.Substring(0, 2) + n[char.IsDigit(n[n.Length - 1]) ? n.Length - 1 : 2];
         }
 
         private static List<string> Split(string s)

@@ -146,10 +146,9 @@ namespace PRIREREN.Tests
             Game game = Boot();
             Assert.Equal("(no enabled control 'Create' in that frame)", game.Run("click Create").Split('\n')[0]);
             game.Run("key Return");
-            game.Run("type Mar/cus");
-            Assert.Equal("", Control(game, "TextField", "<DynamicText>").Value);
-            Assert.False(Control(game, "Button", "Create").Enabled);
             Assert.Null(SaveManager.Instance.GetProfileName());
+            game.Run("type Mar/cus");   // key by key: the "/" alone is refused
+            Assert.Equal("Marcus", Control(game, "TextField", "<DynamicText>").Value);
             // the window stays until a profile exists: no close button
             Assert.Null(Control(game, "Button", "<Close>"));
             Assert.Throws<ArgumentException>(() => SaveManager.Instance.SetProfileName("   "));

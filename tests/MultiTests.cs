@@ -188,8 +188,8 @@ namespace PRIREREN.Tests
             fight.MoveDone += m => moves++;
 
             // Alice attacks first; her 10 s run out: the game plays for her, and Bob's side plays the same move
-            for (int k = 0; k < 30; k++) { alice.Frames(1); _peer.Run("frames 1"); }
-            Assert.Contains(alice.Controls, c => c.Kind == "Label" && (c.Caption == "9" || c.Caption == "8"));   // her 10 s, a second on
+            for (int k = 0; k < 60; k++) { alice.Frames(1); _peer.Run("frames 1"); }
+            Assert.Contains(alice.Controls, c => c.Kind == "Label" && (c.Caption == "9" || c.Caption == "8"));   // the turn's message (1 s), then her 10 s, a second on
             Assert.Equal(fight.Attacker, fight.PlayingUnit);
             _peer.Seen.Clear();
             Both(alice, () => moves == 1 && _peer.Seen.ToString().Contains("[RPC] moveDone"), "the move played when time ran out");

@@ -62,6 +62,30 @@ namespace PRIREREN.Tests
             return game;
         }
 
+        /// <summary>
+        /// A fight that Rome's CPU Infanterie starts (the attacker moves first) on a grid whose one line is its own: a swap at
+        /// the top lines up five of its tokens in an L (no bomb), which fills its gauge from empty; nothing falls in line after.
+        /// </summary>
+        private Game CpuFillsItsGauge()
+        {
+            ProgramRun.New(_folders);
+            SaveManager.Instance.SetProfileName("Tester");
+            GameSingleton.Instance.Reset();
+            GameSingleton.Instance.SetLocale(LocaleID.English);
+            RandomGenerator.Instance.SetRandomSeed<PuzzleState>(1);
+            Army cpu = new Army("cpu", CivilizationType.Rome), human = new Army("human", CivilizationType.Carthage);
+            cpu.AddSubUnit(new Infanterie(CivilizationType.Rome));
+            human.AddSubUnit(new Infanterie(CivilizationType.Carthage));
+            GameSingleton.Instance.InitPuzzleFight(Difficulty.Hard, cpu, true, human, false, -1f);
+            PuzzleState s = GameSingleton.Instance.PuzzleRuleManager.State;
+            TokenType[] others = { TokenType.Rapide, TokenType.Distance, TokenType.Mystique, TokenType.Tactique };
+            for (int k = 0; k < s.Lines * s.Columns; k++)
+                s.SetToken(k, new[] { 0, 1, 3, 11, 20 }.Contains(k) ? TokenType.CorpsACorps : others[(k / s.Columns + 2 * (k % s.Columns)) % 4]);
+            Game game = new Game();
+            game.Start("PuzzleGame");
+            return game;
+        }
+
         /// <summary>Frames a fight's turn may take: a side striking with five sub-units animates for up to a minute.</summary>
         private const int Turn = 3000;
 
@@ -93,12 +117,21 @@ namespace PRIREREN.Tests
             return Enumerable.Range(0, s.Lines * s.Columns).Select(k => s.GetToken(k)).ToArray();
         }
 
-        /// <summary>Drags the token of cell (i0, j0) onto (i1, j1): the grid's texture coordinates of the two cells.</summary>
-        private static void Swap(Game game, PuzzleState s, PuzzleState.SwapMove move)
+        /// <summary>A swap read off the printed grid (a cell and its right or lower neighbour) that lines up three: "Grid u v Grid u v", or null.</summary>
+        private static string SwapOnScreen(Game game)
         {
-            int i0, j0, i1, j1;
-            s.MoveToIJ(move, out i0, out j0, out i1, out j1);
-            game.Run("drag Grid " + F((j0 + .5f) / s.Columns) + " " + F(1 - (i0 + .5f) / s.Lines) + " Grid " + F((j1 + .5f) / s.Columns) + " " + F(1 - (i1 + .5f) / s.Lines));
+            string[] lines = game.Screen().Split('\n'), us = lines.First(l => l.StartsWith("  Grid        u=")).Substring(16).Trim().Split(' ');
+            string[][] rows = lines.Where(l => l.StartsWith("  Grid v=")).Select(l => l.Substring(9).Split(' ', StringSplitOptions.RemoveEmptyEntries)).ToArray();
+            string[] t = rows.SelectMany(r => r.Skip(1)).ToArray();
+            int C = us.Length;
+            for (int k = 0; k < t.Length; k++)
+                foreach (int n in new[] { k % C < C - 1 ? k + 1 : -1, k + C }.Where(n => n >= 0 && n < t.Length))
+                {
+                    string[] s = (string[])t.Clone();
+                    s[k] = t[n]; s[n] = t[k];
+                    if (InLine(s, C, k) || InLine(s, C, n)) return "Grid " + us[k % C] + " " + rows[k / C][0] + " Grid " + us[n % C] + " " + rows[n / C][0];
+                }
+            return null;
         }
 
         /// <summary>
@@ -129,13 +162,13 @@ namespace PRIREREN.Tests
 
         private static readonly System.Random _random = new System.Random();
 
-        private static bool InLine(TokenType[] t, int C, int k)
+        private static bool InLine<T>(T[] t, int C, int k)
         {
             int L = t.Length / C, i = k / C, j = k % C, h = 1, v = 1;
-            for (int x = j - 1; x >= 0 && t[i * C + x] == t[k]; x--) h++;
-            for (int x = j + 1; x < C && t[i * C + x] == t[k]; x++) h++;
-            for (int y = i - 1; y >= 0 && t[y * C + j] == t[k]; y--) v++;
-            for (int y = i + 1; y < L && t[y * C + j] == t[k]; y++) v++;
+            for (int x = j - 1; x >= 0 && Equals(t[i * C + x], t[k]); x--) h++;
+            for (int x = j + 1; x < C && Equals(t[i * C + x], t[k]); x++) h++;
+            for (int y = i - 1; y >= 0 && Equals(t[y * C + j], t[k]); y--) v++;
+            for (int y = i + 1; y < L && Equals(t[y * C + j], t[k]); y++) v++;
             return h >= 3 || v >= 3;
         }
 
@@ -194,11 +227,12 @@ namespace PRIREREN.Tests
                     Assert.True(Life(cpu) < enemy, "the strike wounds the enemy");
                     strikes++;
                 }
-                else if (fight.GetBestMove(Difficulty.Hard) is PuzzleState.SwapMove)   // the game's hint
+                else if (SwapOnScreen(game) != null)   // read off the printed grid
                 {
                     int score = fight.Result.Score;
-                    Swap(game, fight.State, (PuzzleState.SwapMove)fight.GetBestMove(Difficulty.Hard));
-                    if (fight.Result.Score > score) swaps++;   // wiped (unless a trophy window took the turn's input)
+                    game.Run("drag " + SwapOnScreen(game));
+                    Assert.True(fight.Result.Score > score || game.Controls.Any(c => c.Kind == "Window"), "the swap is taken (unless a trophy window took the turn's input)");
+                    swaps++;
                 }
                 grid = Tokens(fight.State);
                 life = Life(human);
@@ -211,6 +245,32 @@ namespace PRIREREN.Tests
             Press(game, "button");
             Assert.Equal(GameSingleton.Instance.MainMenuName, Application.loadedLevelName);
             Assert.True(Has(game, "Label", "Hail, Tester!"));
+        }
+
+        [Fact]
+        public void TheCpuFillingItsGaugeLeavesTheSurgeOfPowerTrophyToThePlayersOwnMoves()
+        {
+            Game game = CpuFillsItsGauge();
+            FightingRuleManager fight = (FightingRuleManager)GameSingleton.Instance.PuzzleRuleManager;
+            SubUnit infantry = fight.Attacker.SubUnits[0];
+            Until(game, () => infantry.CurrentPowerPoints > 0 && MayPlay(game, fight.Defender), Turn);
+            game.Run("frames 30");   // past the check made 0.1 s after the CPU's power-ups land
+            Assert.Equal(infantry.MaxPowerPoints, infantry.CurrentPowerPoints);
+            Assert.False(SaveManager.Instance.Trophies.IsUnlocked(15));
+        }
+
+        [Fact]
+        public void APowerUpLandingSetsOffAnExplosionThatIsGoneAfterItsEnergy()
+        {
+            Game game = CpuFillsItsGauge();
+            Until(game, () => game.Find("Explo0(Clone)") != null, Turn);
+            GameObject explosion = game.Find("Explo0(Clone)");
+            ParticleEmitter particles = explosion.GetComponent<ParticleEmitter>();
+            int life = Mathf.RoundToInt(particles.maxEnergy / Time.deltaTime);
+            game.Frames(life - 2);
+            Assert.True(explosion != null && particles.emit);   // Particle_killer set it off
+            game.Frames(4);
+            Assert.True(explosion == null);
         }
 
         [Fact]

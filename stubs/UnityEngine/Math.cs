@@ -336,12 +336,12 @@ namespace UnityEngine
         public static float Pow(float f, float p) { return (float)Math.Pow(f, p); }
     }
 
-    /// <summary>Unity's random numbers, from a fixed seed so that every run is the same.</summary>
+    /// <summary>Unity's random numbers, seeded anew at each start, as Unity does.</summary>
     public sealed class Random
     {
-        private static System.Random _random = new System.Random(12345);
+        private static System.Random _random = new System.Random();
 
-        internal static void Reset() { _random = new System.Random(12345); }
+        internal static void Reset() { _random = new System.Random(); }
 
         /// <summary>An int in [min, max) (min when max &lt;= min).</summary>
         public static int Range(int min, int max) { return max <= min ? min : _random.Next(min, max); }

@@ -255,13 +255,21 @@ namespace UnityEngine
         public WrapMode wrapMode;
     }
 
-    /// <summary>Animations: none unless added; Play of an unknown one returns false, as Unity does.</summary>
+    public sealed class AnimationClip : Object
+    {
+        internal float length = 1f;
+    }
+
+    /// <summary>Animations: none unless added; Play of an unknown one returns false, as Unity does. A prefab's clone plays its clip at once, for the clip's length (1 s for placeholders).</summary>
     public sealed class Animation : Behaviour, IEnumerable
     {
         private List<AnimationState> _states = new List<AnimationState>();
         private string _playing;
+        private double _start = double.NegativeInfinity;
 
-        public bool isPlaying { get { return _playing != null; } }
+        public AnimationClip clip;
+
+        public bool isPlaying { get { return _playing != null || clip != null && Engine.Now < _start + clip.length; } }
 
         public bool Play(string animation, PlayMode mode)
         {
@@ -272,7 +280,11 @@ namespace UnityEngine
 
         public IEnumerator GetEnumerator() { return _states.ToList().GetEnumerator(); }
 
-        internal override void OnCloned() { _states = _states.Select(s => new AnimationState { name = s.name, wrapMode = s.wrapMode }).ToList(); }
+        internal override void OnCloned()
+        {
+            _states = _states.Select(s => new AnimationState { name = s.name, wrapMode = s.wrapMode }).ToList();
+            _start = Engine.Now;
+        }
     }
 
     /// <summary>Particles: none are simulated; the settings are kept.</summary>
