@@ -210,7 +210,7 @@ namespace PRIREREN.Tests
             NoException();
         }
 
-        /// <summary>Leaves a single priest in the barbarian army of that region (as ScenarioRome1_1 does at Umbria).</summary>
+        /// <summary>Leaves a single priest in the barbarian army of that region (as ScenarioRome1_1 does at Alexandria).</summary>
         private static void OnePriestAt(BoardRulesManager rules, int region)
         {
             Unit barbarians = rules.GetUnitForRegion(region);

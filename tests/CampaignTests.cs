@@ -145,8 +145,8 @@ namespace PRIREREN.Tests
             _game.Run("click Play");
             Assert.Equal("BoardGame", Application.loadedLevelName);
             Assert.True(Open<EnteringMissionWindow>());
-            string[] brief = { "First Steps", "Ploucus, the merchant of Ostia, offers to teach you the art of command. Follow his lessons to learn how to move, fight, build and recruit.",
-                               "Main goal", "Follow Ploucus's lessons.", "Optional goals", "Extend your territory to Umbria." };
+            string[] brief = { "First Steps", "Ploucus, the merchant of Provincia, offers to teach you the art of command. Follow his lessons to learn how to move, fight, build and recruit.",
+                               "Main goal", "Follow Ploucus's lessons.", "Optional goals", "Extend your territory to Venetia." };
             Assert.Equal(brief, _game.Controls.Where(c => c.Kind == "Label" && brief.Contains(c.Caption)).Select(c => c.Caption));
             Scenario scenario = ScenariiManager.Instance.Scenario;
             Assert.IsType<ScenarioRome1_1>(scenario);

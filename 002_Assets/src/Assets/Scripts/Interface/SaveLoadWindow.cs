@@ -308,7 +308,7 @@ public class SaveLoadWindow : PRIRERENWindow
 	private string getCommentForSave(int index)
 	{
 		return (_currentIndexList[index].Comment.Length > 0) ? _currentIndexList[index].Comment : 
-			LocalizationManager.Instance.GetString(_currentIndexList[index].TurnNumber + " - " + _currentIndexList[index].MissionNameIndex);
+			_currentIndexList[index].TurnNumber + " - " + LocalizationManager.Instance.GetString(_currentIndexList[index].MissionNameIndex);
 	}
 
 	private void createYesNoPopUpForErase()

@@ -118,7 +118,7 @@ namespace PRIREREN {
 				_killedMonsterIDs.Add(monsterID);
 			}
 			check(29, _monstersKilled >= 1);
-			check(30, _killedMonsterIDs.Count >= 5);
+			check(30, _killedMonsterIDs.Count >= 4);
 			check(31, _monstersKilled >= 15);
 			check(32, subUnitCount == 1);
 		}
