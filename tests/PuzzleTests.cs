@@ -206,6 +206,7 @@ namespace PRIREREN.Tests
             Assert.NotEqual(fight.AttackerIsCPU, fight.DefenderIsCPU);
 
             int swaps = 0, strikes = 0, cpuTurns = 0;
+            string swap;
             bool cpuPlaying = false;
             TokenType[] grid = null;
             float life = 0;
@@ -227,10 +228,10 @@ namespace PRIREREN.Tests
                     Assert.True(Life(cpu) < enemy, "the strike wounds the enemy");
                     strikes++;
                 }
-                else if (SwapOnScreen(game) != null)   // read off the printed grid
+                else if ((swap = SwapOnScreen(game)) != null)   // read off the printed grid
                 {
                     int score = fight.Result.Score;
-                    game.Run("drag " + SwapOnScreen(game));
+                    game.Run("drag " + swap);
                     Assert.True(fight.Result.Score > score || game.Controls.Any(c => c.Kind == "Window"), "the swap is taken (unless a trophy window took the turn's input)");
                     swaps++;
                 }

@@ -33,10 +33,10 @@ namespace PRIREREN.Tests
         [Fact]
         public void EveryTextThatAMissionCanShowIsInTheLocale()
         {
+            GameSingleton.Instance.SetLocale(LocaleID.English);
             foreach (object[] m in LogicTests.AllScenarios().Where(m => ((string)m[0]).Contains("_")))
             {
                 LogicBoard b = LogicBoard.Start(typeof(Scenario).Assembly.GetType("PRIREREN.Scenarii." + m[0], true), (Difficulty)m[1], (bool)m[2]);
-                GameSingleton.Instance.SetLocale(LocaleID.English);
                 HashSet<string> keys = new HashSet<string>();
                 Collect(b.Scenario, keys, new HashSet<object>(ReferenceEqualityComparer.Instance));
                 Assert.Contains(keys, k => k.StartsWith("Scenarios/Dialog/"));
