@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PRIREREN.Enums;
@@ -76,14 +77,15 @@ namespace PRIREREN.Tests
             _game.Run("click " + _game.Controls.Last(c => c.Kind == "Button" && c.Enabled && c.Window != null).Caption);
         }
 
-        /// <summary>Closes the windows on the board (mission brief, dialogs, turn report...) until T opens (any: until none is left).</summary>
-        private void CloseWindowsUntil<T>() where T : PRIRERENWindow
+        /// <summary>Closes the windows on the board (mission brief, dialogs, turn report...) until T opens (any: until none is left); seen gets their texts.</summary>
+        private void CloseWindowsUntil<T>(List<string> seen = null) where T : PRIRERENWindow
         {
             bool none = typeof(T) == typeof(PRIRERENWindow);
             Func<bool> done = () => none ? UnityEngine.Object.FindObjectsOfType(typeof(PRIRERENWindow)).Length == 0 : Open<T>();
             for (int i = 0; i < 300 && !done(); i++)
             {
                 _game.Frames(5);
+                if (seen != null) seen.AddRange(_game.Controls.Where(c => c.Window != null).Select(c => c.Text));
                 if (!done() && _game.Controls.Any(c => c.Kind == "Button" && c.Enabled && c.Window != null)) CloseTopWindow();
             }
             Assert.True(done(), _game.Print());
@@ -216,6 +218,46 @@ namespace PRIREREN.Tests
             // kept in the profile
             ProgramRun.ForgetSaves();
             Assert.Equal(SaveManager.MissionState.Unlock, SaveManager.Instance.MissionStats[7]);
+            NoException();
+        }
+
+        [Fact]
+        public void TheTitanIsWonByTakingGaulFromRomeWithTheHeroThenCarryingTheTabletToSusa()
+        {
+            SoloMenu();
+            foreach (int id in new[] { 8, 9, 10 }) SaveManager.Instance.MarkMissionAsFinished(id);
+            PlayMission("Persia", T("Scenarios/Perse/4/Title"));
+            CloseWindowsUntil<PRIRERENWindow>();
+
+            // the hero's army, its scout made four Mythiques, is set beside Gaul (39), still Rome's and guarded by one Mythique now; Rome stands
+            Unit hero = Rules.GetHeroUnitForPlayer(Rules.GetCurrentPlayer());
+            hero.RemoveSubUnit(hero.SubUnits.Find(s => s is SubUnits.Eclaireur));
+            for (int i = 0; i < 4; i++) hero.AddSubUnit(new SubUnits.Mythique(CivilizationType.Perse));
+            Unit guards = Rules.GetUnitForRegion(39);
+            while (guards.SubUnits.Count > 1) guards.RemoveSubUnit(guards.SubUnits[0]);
+            if (Rules.GetUnitForRegion(12) != null) Rules.BoardState.RemoveUnit(Rules.GetUnitForRegion(12));
+            Rules.BoardState.RemoveUnit(hero);
+            Rules.BoardState.AddUnit(hero, 12);
+            Assert.True(Rules.MoveUnit(hero, 39));
+            _game.Run("frames 15");
+            // the guards' dialogs over the encounter window, then its Auto button
+            List<string> seen = new List<string>();
+            for (int i = 0; i < 40 && Open<DialogWindow>(); i++) { _game.Run("click <InvisibleButton>"); seen.AddRange(_game.Controls.Select(c => c.Text)); }
+            Assert.Contains(T("Scenarios/Dialog/Perse/4/14/8"), seen);
+            _game.Run("click <AutoButton>");
+            CloseWindowsUntil<DialogWindow>();          // the fight's result, then the tablet's dialogs
+            CloseWindowsUntil<PRIRERENWindow>(seen);
+            Assert.Equal(39, Rules.GetRegionForUnit(hero));
+            Assert.Contains(hero.GetPersonnage().ItemInventory, item => item != null && item.ItemID == 2);
+            Assert.Contains(T("Scenarios/Dialog/Perse/4/15/4"), seen);
+
+            // the way home left out: the hero is set in Susa (56) with the tablet
+            Rules.BoardState.RemoveUnit(hero);
+            Rules.BoardState.AddUnit(hero, 56);
+            CloseWindowsUntil<MissionClearedWindow>();
+            Until(() => _game.Controls.Any(c => c.Caption == "Mission accomplished!" && c.Enabled), 1000);
+            Assert.True(Shows(T("Scenarios/Perse/4/MainObjective"), "Label"));
+            Assert.Equal(SaveManager.MissionState.Victorious, SaveManager.Instance.MissionStats[11]);
             NoException();
         }
 

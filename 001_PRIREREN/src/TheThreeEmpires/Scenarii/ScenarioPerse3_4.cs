@@ -648,7 +648,7 @@ namespace PRIREREN.Scenarii
 
             // step - 8 : victory feature
             ScenarioGoalAccomplishedTrigger objectivelastGoalsTrigger = new ScenarioGoalAccomplishedTrigger(killTitanTrigger, true, true, false, null);
-            negativeConditions.Add(objectivelastGoalsTrigger);
+            scenarioStep.AddSingleGoal(objectivelastGoalsTrigger);
 
             //
             // Reference document session
