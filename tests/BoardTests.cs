@@ -16,10 +16,9 @@ namespace PRIREREN.Tests
     /// its windows). A game starts the way the Free game menu's Play or the tutorial offer start it: GameSingleton's
     /// CreateBoardRulesManager + StartScenario, which loads the BoardGame scene of the host.
     /// </summary>
-    public class BoardTests : IDisposable
+    public class BoardTests : HostTest, IDisposable
     {
         private readonly string _data = Path.Combine(Path.GetTempPath(), "prireren-board-" + Guid.NewGuid().ToString("N"));
-        private Game _game;
 
         public BoardTests()
         {
@@ -35,8 +34,6 @@ namespace PRIREREN.Tests
         }
 
         // ---------------------------------------------------------------- helpers
-
-        private static BoardRulesManager Rules { get { return GameSingleton.Instance.BoardRulesManager; } }
 
         /// <summary>
         /// A free game as the Free game menu's Play makes it (CarrouselSelectorGameManager: the human first, the others CPU; ScenarioTotale), with the setup
@@ -70,24 +67,11 @@ namespace PRIREREN.Tests
             _game.Frames(1);
         }
 
-        /// <summary>Plays frames until the condition holds (at most n).</summary>
-        private void Until(Func<bool> condition, int n)
-        {
-            for (int i = 0; i < n && !condition(); i++) _game.Frames(1);
-            Assert.True(condition(), _game.Print());
-        }
-
         private string Run(params string[] commands)
         {
             string output = "";
             foreach (string c in commands) output = _game.Run(c);
             return output;
-        }
-
-        /// <summary>Whether a window of that class is open on the board.</summary>
-        private static bool Open<T>() where T : PRIRERENWindow
-        {
-            return UnityEngine.Object.FindObjectOfType(typeof(T)) != null;
         }
 
         private static string Text(LocalizationID id) { return LocalizationManager.Instance.GetString(id); }
@@ -141,25 +125,6 @@ namespace PRIREREN.Tests
         private void TrophiesShown()
         {
             Until(() => !UnityEngine.Object.FindObjectsOfType(typeof(PRIRERENWindow)).Any(w => w.GetType().Name == "TrophyUnlockedWindow"), 1000);
-        }
-
-        /// <summary>Clicks through the dialog windows (a click shows the whole text, the next one goes on); their texts.</summary>
-        private List<string> Dialogs()
-        {
-            List<string> texts = new List<string>();
-            for (int i = 0; i < 60 && Open<DialogWindow>(); i++)
-            {
-                Run("click <InvisibleButton>");
-                if (i % 2 == 0) texts.AddRange(_game.Controls.Where(c => c.Kind == "Label" && c.Text.Length > 0).Select(c => c.Text));
-            }
-            Assert.False(Open<DialogWindow>());
-            return texts;
-        }
-
-        private void NoException()
-        {
-            string exceptions = string.Join("\n", _game.Log.Where(l => l.StartsWith("exception")));
-            Assert.True(exceptions.Length == 0, exceptions + string.Join("\n", Engine.Exceptions));
         }
 
         // ---------------------------------------------------------------- jobs

@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using PRIREREN.Enums;
@@ -16,10 +15,9 @@ namespace PRIREREN.Tests
     /// The board is brought to a win or a loss by the game's own rule (BoardRulesManager.DestroyCivilization); the
     /// scenario's checks then fire on the board.
     /// </summary>
-    public class CampaignTests : IDisposable
+    public class CampaignTests : HostTest, IDisposable
     {
         private readonly string _data = Path.Combine(Path.GetTempPath(), "prireren-campaign-" + Guid.NewGuid().ToString("N"));
-        private Game _game;
 
         public CampaignTests()
         {
@@ -35,8 +33,6 @@ namespace PRIREREN.Tests
         }
 
         // ---------------------------------------------------------------- helpers
-
-        private static BoardRulesManager Rules { get { return GameSingleton.Instance.BoardRulesManager; } }
 
         private static string T(string key) { return LocalizationManager.Instance.GetString(key); }
 
@@ -55,20 +51,9 @@ namespace PRIREREN.Tests
             Until(() => Shows("Campaign"), 200);
         }
 
-        private void Until(Func<bool> condition, int n)
-        {
-            for (int i = 0; i < n && !condition(); i++) _game.Frames(1);
-            Assert.True(condition(), _game.Print());
-        }
-
         private bool Shows(string caption, string kind = null)
         {
             return _game.Controls.Any(c => c.Caption == caption && c.Enabled && (kind == null || c.Kind == kind));
-        }
-
-        private static bool Open<T>() where T : PRIRERENWindow
-        {
-            return UnityEngine.Object.FindObjectOfType(typeof(T)) != null;
         }
 
         /// <summary>Clicks the close button of the window on top (the last enabled button drawn in a window).</summary>
@@ -77,15 +62,14 @@ namespace PRIREREN.Tests
             _game.Run("click " + _game.Controls.Last(c => c.Kind == "Button" && c.Enabled && c.Window != null).Caption);
         }
 
-        /// <summary>Closes the windows on the board (mission brief, dialogs, turn report...) until T opens (any: until none is left); seen gets their texts.</summary>
-        private void CloseWindowsUntil<T>(List<string> seen = null) where T : PRIRERENWindow
+        /// <summary>Closes the windows on the board (mission brief, dialogs, turn report...) until T opens (any: until none is left).</summary>
+        private void CloseWindowsUntil<T>() where T : PRIRERENWindow
         {
             bool none = typeof(T) == typeof(PRIRERENWindow);
             Func<bool> done = () => none ? UnityEngine.Object.FindObjectsOfType(typeof(PRIRERENWindow)).Length == 0 : Open<T>();
             for (int i = 0; i < 300 && !done(); i++)
             {
                 _game.Frames(5);
-                if (seen != null) seen.AddRange(_game.Controls.Where(c => c.Window != null).Select(c => c.Text));
                 if (!done() && _game.Controls.Any(c => c.Kind == "Button" && c.Enabled && c.Window != null)) CloseTopWindow();
             }
             Assert.True(done(), _game.Print());
@@ -111,12 +95,6 @@ namespace PRIREREN.Tests
         private string Opponents()
         {
             return _game.Controls.TakeWhile(c => c.Caption != "Players").Last(c => c.Kind == "Label").Caption;
-        }
-
-        private void NoException()
-        {
-            string exceptions = string.Join("\n", _game.Log.Where(l => l.StartsWith("exception")));
-            Assert.True(exceptions.Length == 0, exceptions);
         }
 
         private static readonly string[] Empires = { "Rome", "Greece", "Persia", "Egypt", "Carthage" };
@@ -241,15 +219,12 @@ namespace PRIREREN.Tests
             Assert.True(Rules.MoveUnit(hero, 39));
             _game.Run("frames 15");
             // the guards' dialogs over the encounter window, then its Auto button
-            List<string> seen = new List<string>();
-            for (int i = 0; i < 40 && Open<DialogWindow>(); i++) { _game.Run("click <InvisibleButton>"); seen.AddRange(_game.Controls.Select(c => c.Text)); }
-            Assert.Contains(T("Scenarios/Dialog/Perse/4/14/8"), seen);
+            Assert.Contains(T("Scenarios/Dialog/Perse/4/14/8"), Dialogs());
             _game.Run("click <AutoButton>");
             CloseWindowsUntil<DialogWindow>();          // the fight's result, then the tablet's dialogs
-            CloseWindowsUntil<PRIRERENWindow>(seen);
+            Assert.Contains(T("Scenarios/Dialog/Perse/4/15/4"), Dialogs());
             Assert.Equal(39, Rules.GetRegionForUnit(hero));
             Assert.Contains(hero.GetPersonnage().ItemInventory, item => item != null && item.ItemID == 2);
-            Assert.Contains(T("Scenarios/Dialog/Perse/4/15/4"), seen);
 
             // the way home left out: the hero is set in Susa (56) with the tablet
             Rules.BoardState.RemoveUnit(hero);
