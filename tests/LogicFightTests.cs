@@ -122,6 +122,22 @@ namespace PRIREREN.Tests
         }
 
         [Fact]
+        public void ChargedGorgonMaskHalvesTheEnemyPowerOnTheHerosStrike()
+        {
+            LogicBoard.New(false, Difficulty.Easy);
+            Army persians = Legion(CivilizationType.Perse, true, 0);
+            Hero hero = persians.GetHero();
+            Item mask = ItemsInfo.Instance.GetItemFromID(31);
+            hero.InsertItemInInventory(mask);
+            mask.SetPowerPoints(mask.MaxPowerPoints);
+            Army romans = Legion(CivilizationType.Rome, false, 2);
+            foreach (SubUnit su in romans.SubUnits) su.SetPowerPoints(40);
+
+            hero.PerformStrike(persians, romans);
+            Assert.All(romans.SubUnits, su => Assert.Equal(20f, su.CurrentPowerPoints));
+        }
+
+        [Fact]
         public void RetreatCostsTheMostDesertingSubUnitAndKeepsTheRegion()
         {
             LogicBoard b = LogicBoard.Start(typeof(ScenarioTotale), Difficulty.Easy, true, (CivilizationType.Rome, false), (CivilizationType.Grece, true));

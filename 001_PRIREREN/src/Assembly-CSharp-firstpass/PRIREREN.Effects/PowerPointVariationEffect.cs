@@ -41,7 +41,7 @@ namespace PRIREREN.Effects {
 		    if(!_setInsteadOfAdd)
 		    {
 			if(_usePercents)
-			    subU.SetPowerPoints((subU.CurrentPowerPoints * _powerPointVariationValue) / 100f);
+			    subU.SetPowerPoints(subU.CurrentPowerPoints + (subU.CurrentPowerPoints * _powerPointVariationValue) / 100f);
 			else
 			    subU.AddPowerPoints(_powerPointVariationValue);
 		    }
