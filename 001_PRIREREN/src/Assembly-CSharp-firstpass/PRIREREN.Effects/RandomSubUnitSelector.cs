@@ -10,7 +10,8 @@ namespace PRIREREN.Effects {
 	public override IList<SubUnit> FilterSubUnitList(IList<SubUnit> listToRefine) {
 	    List<SubUnit> resultList = new List<SubUnit>();
 
-	    resultList.Add(listToRefine[RandomGenerator.Instance.Next<RandomSubUnitSelector>(listToRefine.Count)]);
+	    if (listToRefine.Count > 0)
+		resultList.Add(listToRefine[RandomGenerator.Instance.Next<RandomSubUnitSelector>(listToRefine.Count)]);
 
 	    return resultList;
 	}
