@@ -15,6 +15,9 @@ namespace PRIREREN.Effects {
 		if(!typeList.Contains(subU.RequiredToken))
 		    typeList.Add(subU.RequiredToken);
 
+	    if(typeList.Count == 0)
+		return new List<SubUnit>();
+
 	    TokenType t = typeList[RandomGenerator.Instance.Next(typeList.Count)];
 
 	    List<SubUnit> resultList = new List<SubUnit>();
