@@ -38,6 +38,8 @@ namespace PRIREREN.Effects {
 	    Unit targettedUnit = _applyOnEnnemyUnit ? waitingUnit : playingUnit;
 
 	    targettedUnit.SubUnits.Sort(delegate(SubUnit x, SubUnit y) {
+		if(x.HitPoints == y.HitPoints)
+		    return 0;
 		if(_ascendentOrder) {
 		    if(x.HitPoints - y.HitPoints < 0)
 			return -1;
