@@ -543,6 +543,10 @@ namespace PRIREREN.RuleManagers
 					if(_currentSwapsNumber > _SWAP_NUMBER_BEFORE_AUTO_RETREAT && AttackerIsCPU && DefenderIsCPU && _playingUnit == _attacker)
 					{
 					    autokillUnit(_defender);
+					    expAttributions();
+					    _attacker.OnEndFight(true);
+					    _defender.OnEndFight(false);
+					    notifyPuzzleFinished();
 					}
 					else
 					{
