@@ -44,9 +44,13 @@ namespace PRIREREN
             }
             else if (MapInfo.Instance.IsMonsterRegion(regionID))
             {
-                Unit unit = UnitForRegion(regionID);
+                foreach (KeyValuePair<Unit, int> pair in _regionForUnits)
+                {
+                    if (pair.Value == regionID && pair.Key.Civilization == CivilizationType.Monster)
+                        return false;
+                }
             
-                return unit == null || unit.Civilization != CivilizationType.Monster;
+                return true;
             }
 	    	else {
 				return false;
