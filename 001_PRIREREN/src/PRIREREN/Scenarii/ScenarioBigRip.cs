@@ -87,7 +87,7 @@ namespace PRIREREN.Scenarii
         {
             List<KeyValuePair<KeyValuePair<bool, bool>, string>> result = new List<KeyValuePair<KeyValuePair<bool, bool>, string>>();
 
-            for (int i = 0; i < 3; i++)
+            for (int i = 0; i < 3 && i < _currentEnteringWindowDefinition.MainGoals.Count; i++)
             {
                 result.Add(new KeyValuePair<KeyValuePair<bool, bool>, string>(new KeyValuePair<bool, bool>(_currentEnteringWindowDefinition.MainGoals[i].Accomplished,
                     _currentEnteringWindowDefinition.MainGoals[i].Failed), 
