@@ -314,7 +314,7 @@ namespace PRIREREN.Scenarii
             firstStep.AddSingleGoal(goalSuccess);
             ScenarioGoalAccomplishedTrigger goalSuccessEnd = new ScenarioGoalAccomplishedTrigger(goalSuccess, true, true, true);
             goalSuccessEnd.SetParticularID(5);
-            firstStep.AddSingleDefeatCondition(goalSuccessEnd);
+            firstStep.AddSingleGoal(goalSuccessEnd);
 
             List<DialogDefinition> doneCCWDialogs = new List<DialogDefinition>();
             doneCCWDialogs.Add(new DialogDefinition("Scenarios/Dialog/Egypte/4/7/1", "Dialog/Egypte/Dhan_standard", egyptianHero.NamePath, true));
