@@ -397,7 +397,7 @@ namespace PRIREREN.IA
                               
                                 if (usableSubUnits.Count < currentRequest.NbSubUnits && usableSubUnits.Count < boardRulesManager.GetRegionEmptySlotsForCivilization(currentRequest.DestinationRegion, boardRulesManager.GetCurrentPlayer().Civilization))
                                 {
-                                    if (udp.Distance == 0 || (udp.Distance != 0 && s.MovementPoints > 0))
+                                    if ((udp.Distance == 0 || (udp.Distance != 0 && s.MovementPoints > 0)) && (!currentRequest.PersonnageOnly || s is Personnage))
                                     {
                                         if (_usedSubUnitsWithPriority.ContainsKey(s))
                                         {
