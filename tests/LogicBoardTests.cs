@@ -45,6 +45,21 @@ namespace PRIREREN.Tests
         }
 
         [Fact]
+        public void SplittingEverySubUnitAwayLeavesNoEmptyArmyBehind()
+        {
+            LogicBoard b = Skirmish();
+            Unit army = b.UnitAt(18);
+            Assert.True(b.Rules.SplitUnit(army, army.SubUnits.ToList(), 13));     // onto an empty region
+            Assert.Null(b.UnitAt(18));
+            SubUnit scout = b.UnitAt(13).SubUnits.First(su => su is Eclaireur);
+            Assert.True(b.Rules.SplitUnit(b.UnitAt(13), new List<SubUnit> { scout }, 8));
+            Unit scouts = b.UnitAt(8);
+            Assert.True(b.Rules.SplitUnit(scouts, new List<SubUnit> { scout }, 13));   // back onto its own army
+            Assert.Null(b.UnitAt(8));
+            Assert.False(b.Rules.BoardState.IsReferencedUnit(scouts));
+        }
+
+        [Fact]
         public void MovesAreRefusedOutOfReachOrWithoutMovementPoints()
         {
             LogicBoard b = Skirmish();

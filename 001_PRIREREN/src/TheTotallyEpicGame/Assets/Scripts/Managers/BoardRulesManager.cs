@@ -378,15 +378,24 @@ namespace PRIREREN {
 							target.AddSubUnit (su);
 							unit.RemoveSubUnit (su);
 						}
+						if (unit.SubUnits.Count == 0 && !(unit is Ship)) {
+							_boardState.RemoveUnit (unit);
+						}
 						addPersonnageMovementBonusToUnit (target);
 					} else {
 						foreach (SubUnit su in splittedUnit.SubUnits) {
 							unit.RemoveSubUnit (su);
 						}
+						if (unit.SubUnits.Count == 0 && !(unit is Ship)) {
+							_boardState.RemoveUnit (unit);
+						}
 						HostileUnitEncountered (splittedUnit, target, destinationRegion, startingRegion);
 					}
 				} else {
 					splittedUnit = _boardState.UnitSplitter (unit, splittedUnit.SubUnits);
+					if (unit.SubUnits.Count == 0 && !(unit is Ship)) {
+						_boardState.RemoveUnit (unit);
+					}
 					_boardState.AddUnit (splittedUnit, destinationRegion);
 					addPersonnageMovementBonusToUnit (splittedUnit);
 				}
@@ -1013,7 +1022,8 @@ namespace PRIREREN {
 			if(GetCurrentMoney() < MapInfo.Instance.MoneyForCityUpgrade(potentiallyUpgradedCity.Level+1)){
 				return false;
 			}
-			if(_boardState.CurrentCivilization != _boardState.OwnerForRegion(GetRegionForCity(potentiallyUpgradedCity)).Civilization){
+			Player cityOwner = _boardState.OwnerForRegion(GetRegionForCity(potentiallyUpgradedCity));
+			if(cityOwner == null || _boardState.CurrentCivilization != cityOwner.Civilization){
 				return false;
 			}
 			return true;
