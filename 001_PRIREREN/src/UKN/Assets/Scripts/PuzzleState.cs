@@ -197,7 +197,7 @@ namespace PRIREREN
 		    for (int i = 0; i < _tokenIndices.Length; ++i)
 		    {
 			    // Assume that there's no combo that can be achieved by strictly ascending or descending orders
-			    _tokenIndices[i] = i % (_tokenTypes.Length - 1);
+			    _tokenIndices[i] = (i / _columns + i % _columns) % (_tokenTypes.Length - 1);
 		    }
 	    }
 	    
