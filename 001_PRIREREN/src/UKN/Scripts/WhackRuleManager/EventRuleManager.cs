@@ -84,7 +84,10 @@ namespace PRIREREN.RuleManagers
         // OVERRIDES
         public override void NextTurn()
         {
-            CountdownStarted();
+            if (CountdownStarted != null)
+            {
+                CountdownStarted();
+            }
         }
 
         
