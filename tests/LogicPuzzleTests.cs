@@ -142,6 +142,24 @@ namespace PRIREREN.Tests
         }
 
         [Fact]
+        public void AngryGodsLostTakeOnlyTheMythicalCreatureFromItsArmy()
+        {
+            LogicBoard b = Skirmish();
+            Unit army = b.UnitAt(18);
+            int count = army.SubUnits.Count;
+            Mythique creature = new Mythique(CivilizationType.Rome);
+            army.AddSubUnit(creature);
+            StrategicEvent evt = StrategicEventInfo.Instance.GetEvent(23);
+            Assert.True(evt.ApplyIfPossible(b.Rules));
+            b.Rules.CurrentEvent = evt;
+
+            b.Rules.ApplyCurrentEvent(3);                                  // fewer than four gauges filled
+            Assert.Same(army, b.UnitAt(18));
+            Assert.Equal(count, army.SubUnits.Count);
+            Assert.DoesNotContain(creature, army.SubUnits);
+        }
+
+        [Fact]
         public void StrategicEventIsDrawnAtATurnStartAndApplied()
         {
             LogicBoard b = Skirmish();

@@ -404,11 +404,11 @@ namespace PRIREREN
                                     }
                                 }
 
-                                List<Unit> unitsWithLowestHp = unitOfTargetCivilization.FindAll(unit => unit.SubUnits.Exists(subUnit => subUnit.HitPoints <= lowestHPValue));
+                                List<Unit> unitsWithLowestHp = unitOfTargetCivilization.FindAll(unit => unit.SubUnits.Exists(subUnit => !(subUnit is Personnage) && subUnit.HitPoints <= lowestHPValue));
 
                                 Unit targetUnit = unitsWithLowestHp[RandomGenerator.Instance.Next(unitsWithLowestHp.Count)];
 
-                                List<SubUnit> subUnitWithLowestHpInUnit = targetUnit.SubUnits.FindAll(subUnit => subUnit.HitPoints <= lowestHPValue);
+                                List<SubUnit> subUnitWithLowestHpInUnit = targetUnit.SubUnits.FindAll(subUnit => !(subUnit is Personnage) && subUnit.HitPoints <= lowestHPValue);
 
                                 SubUnit targetSubUnit = subUnitWithLowestHpInUnit[RandomGenerator.Instance.Next(subUnitWithLowestHpInUnit.Count)];
 
@@ -1002,7 +1002,7 @@ namespace PRIREREN
             {
                 case 11:
                     {
-                        if (filledGauges < 3)
+                        if (filledGauges < 3 && _buildingsForEvent.Count > 0)
                         {
                             _resultText = new DynamicParametricTextContainer("Events/11/Result/0", new string[] { LocalizationManager.Instance.GetString(_buildingsForEvent[0].ToString() + "/Name"), MapInfo.Instance.GetCityName(boardRulesManager.GetRegionForCity(_citiesForEvent[0])) });
                             boardRulesManager.DestroyBuildingAtCity(_citiesForEvent[0], _buildingsForEvent[0]);
@@ -1144,7 +1144,12 @@ namespace PRIREREN
                         }
                         else
                         {
-                            boardRulesManager.BoardState.RemoveUnit(boardRulesManager.GetSubUnitUnit(mythiqueForResult));
+                            Unit mythiqueUnit = boardRulesManager.GetSubUnitUnit(mythiqueForResult);
+                            mythiqueUnit.RemoveSubUnit(mythiqueForResult);
+                            if (mythiqueUnit.IsDeadUnit)
+                            {
+                                boardRulesManager.BoardState.RemoveUnit(mythiqueUnit);
+                            }
                             _resultText = new DynamicParametricTextContainer("Events/23/Result/0", new string[] { mythiqueForResult.Name });
                         }
                     }
