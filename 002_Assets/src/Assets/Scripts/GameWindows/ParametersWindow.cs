@@ -72,6 +72,7 @@ public class ParametersWindow : PRIRERENWindow
             if (_availableResolutions.Count > 0)
             {
                 Logger.Log("Resolution not found... guessing");
+                _resolutionID = 0;
                 for (int i = 0; i < _availableResolutions.Count; i++)
                 {
                     if (Screen.width == _availableResolutions[i].width)
@@ -435,7 +436,7 @@ public class ParametersWindow : PRIRERENWindow
 
             if (_resolutionSliderPos < 0f)
             {
-                _resolutionSliderPos = (_resolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1);
+                _resolutionSliderPos = sliderPosForResolution(_resolutionID, functionalResolutionSliderWidth);
             }
 
             _resolutionSliderPos = GUI.HorizontalSlider(
@@ -449,7 +450,7 @@ public class ParametersWindow : PRIRERENWindow
             {
                 GUI.DrawTexture(
                     new Rect(
-                        widgetWidth - backgroundWidth + (newResolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1) - 1,
+                        widgetWidth - backgroundWidth + sliderPosForResolution(newResolutionID, functionalResolutionSliderWidth) - 1,
                         0,
                         thumbWidth,
                         widgetHeight
@@ -461,7 +462,7 @@ public class ParametersWindow : PRIRERENWindow
             {
                 GUI.DrawTexture(                    // thumb position 0=left 1=right
                     new Rect(
-                        widgetWidth - backgroundWidth + (_resolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1) - 1,
+                        widgetWidth - backgroundWidth + sliderPosForResolution(_resolutionID, functionalResolutionSliderWidth) - 1,
                         0,
                         thumbWidth,
                         widgetHeight
@@ -623,7 +624,7 @@ public class ParametersWindow : PRIRERENWindow
                     testButtonStyle
                 ))
                 {
-                    _resolutionSliderPos = (newResolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1);
+                    _resolutionSliderPos = sliderPosForResolution(newResolutionID, functionalResolutionSliderWidth);
                     Screen.SetResolution(_availableResolutions[newResolutionID].width, _availableResolutions[newResolutionID].height, _newFullScreen);
 
                     // make the UI rescale
@@ -634,7 +635,7 @@ public class ParametersWindow : PRIRERENWindow
                     resolutionChangedPopup.Confirmed += delegate
                     {
                         _resolutionID = newResolutionID;
-                        _resolutionSliderPos = (_resolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1);
+                        _resolutionSliderPos = sliderPosForResolution(_resolutionID, functionalResolutionSliderWidth);
                         SaveManager.Instance.ScreenWidth = _availableResolutions[_resolutionID].width;
                         SaveManager.Instance.ScreenHeight = _availableResolutions[_resolutionID].height;
                         SaveManager.Instance.FullScreen = _newFullScreen;
@@ -647,7 +648,7 @@ public class ParametersWindow : PRIRERENWindow
                         // make the UI rescale BACK
                         StartCoroutine(coNotifyResolutionChanged());
 
-                        _resolutionSliderPos = (_resolutionID * functionalResolutionSliderWidth) / (_availableResolutions.Count - 1);
+                        _resolutionSliderPos = sliderPosForResolution(_resolutionID, functionalResolutionSliderWidth);
                     };
                 }
             }
@@ -705,6 +706,15 @@ public class ParametersWindow : PRIRERENWindow
         }
 
         GUI.EndGroup();
+    }
+
+    private float sliderPosForResolution(int id, float sliderWidth)
+    {
+        if (_availableResolutions.Count <= 1)
+        {
+            return 0f;
+        }
+        return (id * sliderWidth) / (_availableResolutions.Count - 1);
     }
 
     protected override void closeWindow()
