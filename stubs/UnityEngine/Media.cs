@@ -73,6 +73,8 @@ namespace UnityEngine
         public bool isPowerOfTwo { get; set; }
 
         public bool Create() { return true; }
+
+        public void Release() { }
     }
 
     /// <summary>A movie: Play starts it and it ends after its duration (5 s, an intro clip's length) of frames; nothing is shown.</summary>

@@ -111,6 +111,10 @@ public class BoardVisual : VisualBase {
     Logger.Log("overlayTexture was " + _overlayTexture);
     // HACK ultra is missing higher resolution for shaders clean support
     // does not work so well for transparent detection
+    if(_overlayTexture != null) {
+      _overlayTexture.Release();
+      Destroy(_overlayTexture);
+    }
     if(QualitySettings.currentLevel == QualityLevel.Fantastic) {
       _overlayTexture = new RenderTexture(2048, 2048, 0);
     }
