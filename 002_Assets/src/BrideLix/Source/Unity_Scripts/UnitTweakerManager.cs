@@ -206,13 +206,14 @@ public class UnitTweakerManager : PuzzleGameManager {
                                 if (effect is HealthVariationEffect) {
                                     foreach (UnitSelector selector in effect.UnitSelectors) {
                                         if (selector is LineNumberSelector) {
-                                            percent[(selector as LineNumberSelector).Line] = (subUnitType == _editType ? weight[editIndex++] : (effect as HealthVariationEffect).HealthVariationValue) * 100f / total;
+                                            percent[(selector as LineNumberSelector).Line] = (subUnitType == _editType ? weight[editIndex] : (effect as HealthVariationEffect).HealthVariationValue) * 100f / total;
                                         } else if (selector is WeakestSubUnitSelector) {
-                                            percent[5] = (subUnitType == _editType ? weight[editIndex++] : (effect as HealthVariationEffect).HealthVariationValue) * 100f / total;
+                                            percent[5] = (subUnitType == _editType ? weight[editIndex] : (effect as HealthVariationEffect).HealthVariationValue) * 100f / total;
                                         } else {
                                             throw new SystemException("LineSelector not implemented");
                                         }
                                     }
+                                    editIndex++;
                                 } else {
                                     throw new SystemException("Effect not implemented");
                                 }
