@@ -38,8 +38,8 @@ public class MenuHighScores : MonoBehaviour {
                                                     LocalizationManager.Instance.GetString(LocalizationID.Name),
                                                     LocalizationManager.Instance.GetString(LocalizationID.Monsters),
                                                     LocalizationManager.Instance.GetString(LocalizationID.Score)}};
-        _buttonText = new string[] {LocalizationManager.Instance.GetString(LocalizationID.Fight),
-                                    LocalizationManager.Instance.GetString(LocalizationID.Missions)};
+        _buttonText = new string[] {LocalizationManager.Instance.GetString(LocalizationID.Missions),
+                                    LocalizationManager.Instance.GetString(LocalizationID.Fight)};
     }
 
     void Awake() {
