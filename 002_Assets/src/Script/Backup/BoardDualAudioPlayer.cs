@@ -135,6 +135,7 @@ public class BoardDualAudioPlayer : MonoBehaviour {
 		this.OccidentalAmbiance.Stop();
 		this.OrientalAmbiance.Stop();
 		this._on = false;
+		this._freezed = false;
 		this._swapTimer = TimeBeforeSwap;
 	}
 	
