@@ -89,13 +89,14 @@ public class TokenVisual : MonoBehaviour {
 	}
 	
 	void OnMouseUp() {
+		bool wasDragging = _dragging;
 		_dragging = false;
 		
 		RaycastHit hit = new RaycastHit();
 		Ray ray = Camera.main.ScreenPointToRay(Input.mousePosition);
 		
 		if (_dragConstraint.Raycast(ray, out hit, Mathf.Infinity)) {
-			if (Dropped != null) {
+			if (wasDragging && Dropped != null) {
 				Dropped(_uv, hit.textureCoord);
 			}
 		}
