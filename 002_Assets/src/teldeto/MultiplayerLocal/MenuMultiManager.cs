@@ -41,6 +41,7 @@ public class MenuMultiManager : MonoBehaviour
 	private float				_lastRefreshTime;
 	private static string		_id							= Guid.NewGuid().ToString();
 	private static int			_nbShowGames				= 10;
+	private int					_nbListedGames;
 	
 	#region New unit resources
 	private PRIREREN.Unit			_myUnit;
@@ -573,7 +574,10 @@ public class MenuMultiManager : MonoBehaviour
 	{
 		int index = 0;
 		HostData[] list = MultiPlayer.Instance.ListGames;
-		list = Array.FindAll(MultiPlayer.Instance.ListGames, delegate(HostData d) {return (d.connectedPlayers == 1);});
+		list = Array.FindAll(MultiPlayer.Instance.ListGames, delegate(HostData d) {return (d.connectedPlayers == 1 &&
+			Regex.Match(d.comment, "b[0-9]").Value == "b" + _budgetFilter &&
+			Regex.Match(d.comment, "t[0-9]").Value == "t" + _timerFilter);});
+		_nbListedGames = list.Length;
 		GUILayout.BeginVertical();
 		
 		// Title column
@@ -609,7 +613,7 @@ public class MenuMultiManager : MonoBehaviour
 	
 		void									ShowScroll()
 	{
-		bool showDown = false;
+		bool showDown = _currentScrollIndex + _nbShowGames < _nbListedGames;
 		/*
 		 * * SHOW SCROLL
 		 */
