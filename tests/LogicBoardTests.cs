@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Board jobs (issue 4): moves, splits and merges, city, VDLM, turn passing, CPU turns.</summary>
+    /// <summary>Board jobs: moves, splits and merges, city, VDLM, turn passing, CPU turns.</summary>
     public class LogicBoardTests
     {
         // Skirmish in "Totale" as the quick-battle menu starts it: Rome human, Grece CPU.

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Fight jobs (issue 4): auto-resolved fights on the board, a puzzle fight move by move, naval and monster fights.</summary>
+    /// <summary>Fight jobs: auto-resolved fights on the board, a puzzle fight move by move, naval and monster fights.</summary>
     public class LogicFightTests
     {
         private static Army Legion(CivilizationType civ, bool withHero, int mythics)

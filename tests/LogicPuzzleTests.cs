@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Search and event puzzles, strategic events (issue 4).</summary>
+    /// <summary>Search and event puzzles, strategic events.</summary>
     public class LogicPuzzleTests
     {
         private static LogicBoard Skirmish()

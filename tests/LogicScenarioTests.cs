@@ -8,7 +8,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Scenario jobs (issue 4): the tutorial's first goals and its restrictions, a campaign won and lost, the free modes won.</summary>
+    /// <summary>Scenario jobs: the tutorial's first goals and its restrictions, a campaign won and lost, the free modes won.</summary>
     public class LogicScenarioTests
     {
         private static Army Legion(CivilizationType civ, int mythics)

@@ -10,7 +10,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Issue 3: the board that GameSingleton makes, and every scenario starting its first turn on it.</summary>
+    /// <summary>The board that GameSingleton makes, and every scenario starting its first turn on it.</summary>
     public class LogicTests
     {
         private static readonly (CivilizationType civ, int capital)[] Capitals =

@@ -62,7 +62,7 @@ namespace PRIREREN.Tests
             return game.Controls.Where(c => c.Kind == "Button" && expected.Contains(c.Caption)).Select(c => c.Caption).ToArray();
         }
 
-        // ---------------------------------------------------------------- issue 5: the start
+        // ---------------------------------------------------------------- the start
 
         [Fact]
         public void IntroShowsDisclaimerAndLoadingThenTheMainMenuWithTheProfileWindow()
@@ -93,7 +93,7 @@ namespace PRIREREN.Tests
             Assert.True(Has(game, "Button", "Create", false));
         }
 
-        // ---------------------------------------------------------------- issue 6: the menu jobs
+        // ---------------------------------------------------------------- the menu jobs
 
         [Fact]
         public void ProfilesAreCreatedSelectedDeletedAndKeptFromOneRunToTheNext()

@@ -9,7 +9,7 @@ using Xunit;
 
 namespace PRIREREN.Tests
 {
-    /// <summary>Issues 14-16: what the map and the missions show comes from the locale, one name a region.</summary>
+    /// <summary>What the map and the missions show comes from the locale, one name a region.</summary>
     public class TextTests
     {
         [Fact]
