@@ -575,10 +575,10 @@ namespace PRIREREN {
 			List<int> regions = MapInfo.Instance.GetNeighbours(vdlmRegion);
 			regions.Add(vdlmRegion);
 			bool result = false;
-			Army generalThree = new Army(string.Empty, vdlm.Civilization);
-			generalThree.AddSubUnit(new General0(vdlm.Civilization));
+			Army generalArmy = new Army(string.Empty, vdlm.Civilization);
+			generalArmy.AddSubUnit(new General0(vdlm.Civilization));
 			foreach(int region in regions){
-				result |= CanDropUnitToRegion(generalThree, region);
+				result |= CanDropUnitToRegion(generalArmy, region);
 			}
 			return result;
 		}

@@ -1157,7 +1157,7 @@ namespace PRIREREN
 
                 case 26:
                     {
-                        float syksyRatio = 0.75f;
+                        float remainingHealthRatio = 0.75f;
                         if (filledGauges == 5)
                         {
                             _resultText = new DynamicParametricTextContainer("Events/26/Result/2");
@@ -1167,7 +1167,7 @@ namespace PRIREREN
                             if (filledGauges > 0)
                             {
                                 _resultText = new DynamicParametricTextContainer("Events/26/Result/1", new string[] { (5 * (5 - filledGauges)).ToString() });
-                                syksyRatio = 1 - 0.05f * (5 - filledGauges);
+                                remainingHealthRatio = 1 - 0.05f * (5 - filledGauges);
                             }
                             else
                             {
@@ -1192,7 +1192,7 @@ namespace PRIREREN
 
                                     foreach (SubUnit subUnit in tempSubUnitList)
                                     {
-                                        subUnit.HitPoints *= syksyRatio;
+                                        subUnit.HitPoints *= remainingHealthRatio;
                                         if (subUnit.HitPoints <= 0)
                                         {
                                             unit.RemoveSubUnit(subUnit);

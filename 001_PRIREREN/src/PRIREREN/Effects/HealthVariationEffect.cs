@@ -23,42 +23,42 @@ namespace PRIREREN.Effects {
 
 	    List<Effect> resultList = new  List<Effect>();
 
-	    Unit txUnit;
+	    Unit cibledUnit;
 	    
 	    if(_applyOnEnnemyUnit)
-		txUnit = waitingUnit;
+		cibledUnit = waitingUnit;
 	    else
-		txUnit = playingUnit;
+		cibledUnit = playingUnit;
 
-	    IList<SubUnit> cibledSubUnits = txUnit.SubUnits;
+	    IList<SubUnit> cibledSubUnits = cibledUnit.SubUnits;
 	    
-	    if(txUnit.SubUnits.Count > 0)
+	    if(cibledUnit.SubUnits.Count > 0)
 	    {
 		foreach(UnitSelector targetedSubSelector in _unitSelectors)
 		    cibledSubUnits = targetedSubSelector.FilterSubUnitList(cibledSubUnits);
 
-		for(int i = 0; i < txUnit.SubUnits.Count; i++)
+		for(int i = 0; i < cibledUnit.SubUnits.Count; i++)
 		{
-		    if(cibledSubUnits.Contains(txUnit.SubUnits[i]))
+		    if(cibledSubUnits.Contains(cibledUnit.SubUnits[i]))
 		    {
 			if(!_setInsteadOfAdd)
 			{
-			    float oldHitPoints = txUnit.SubUnits[i].HitPoints;
+			    float oldHitPoints = cibledUnit.SubUnits[i].HitPoints;
 			    
 			    float multiplicatorBonus = 1;
 			    if(_healthVariationValue < 0)
 			    {
-				multiplicatorBonus = txUnit.SubUnits[i].CityDefenseMultiplicator;
+				multiplicatorBonus = cibledUnit.SubUnits[i].CityDefenseMultiplicator;
 
-				if(txUnit.GetPersonnage() != null)
+				if(cibledUnit.GetPersonnage() != null)
 				{
-				    Personnage persBonusCalc = txUnit.GetPersonnage();
-				    if(persBonusCalc.DefenseBonusSUFilter.Count == 0 || persBonusCalc.DefenseBonusSUFilter.Contains(txUnit.SubUnits[i].GetType()))
+				    Personnage persBonusCalc = cibledUnit.GetPersonnage();
+				    if(persBonusCalc.DefenseBonusSUFilter.Count == 0 || persBonusCalc.DefenseBonusSUFilter.Contains(cibledUnit.SubUnits[i].GetType()))
 					multiplicatorBonus *= persBonusCalc.DefenseBonus;
 
 				    for(int j = 0; j < persBonusCalc.ItemInventory.Length / 3; j++)
 					if(persBonusCalc.ItemInventory[j] != null)
-					    if(persBonusCalc.ItemInventory[j].DefenseBonusSUFilter.Count == 0 || persBonusCalc.ItemInventory[j].DefenseBonusSUFilter.Contains(txUnit.SubUnits[i].GetType()))
+					    if(persBonusCalc.ItemInventory[j].DefenseBonusSUFilter.Count == 0 || persBonusCalc.ItemInventory[j].DefenseBonusSUFilter.Contains(cibledUnit.SubUnits[i].GetType()))
 						multiplicatorBonus *= persBonusCalc.ItemInventory[j].DefenseBonus;
 				}
 			    }
@@ -68,7 +68,7 @@ namespace PRIREREN.Effects {
 			    // In order to ensure a logical coherence in value distributions, we split this effect
 			    // if the SubUnit damage magnitude justifies it. Example: When inflicted -300hp on a group
 			    // of 3 units of 100hp, we prefer to inflict -100hp per unit rather than -300hp to the first.
-			    if(actualNumericalVariation < 0 && oldHitPoints < -actualNumericalVariation && i < txUnit.SubUnits.Count - 1)
+			    if(actualNumericalVariation < 0 && oldHitPoints < -actualNumericalVariation && i < cibledUnit.SubUnits.Count - 1)
 			    {				
 				// For each targeted unit spare the end of their HP...
 				InnerHelperClass anticipatedDamage = new InnerHelperClass((actualNumericalVariation + oldHitPoints) / multiplicatorBonus, _applyOnEnnemyUnit, _setInsteadOfAdd);
@@ -103,7 +103,7 @@ namespace PRIREREN.Effects {
 				if(!personnageItemOwns)
 				{
 				    if(effectOwner == null)
-					throw new Exception("[HealthVariationEffect] this effect is owned by nobody whereas it should never happens!\nplayingUnit:" + playingUnit.PrintUnit() + "\ncibledUnit:" + txUnit.PrintUnit());
+					throw new Exception("[HealthVariationEffect] this effect is owned by nobody whereas it should never happens!\nplayingUnit:" + playingUnit.PrintUnit() + "\ncibledUnit:" + cibledUnit.PrintUnit());
 
 				    float strikeEffectTotalDamage = 0;
 				    foreach(Effect basicEffect in subUnitStrikeEffectList)
@@ -131,34 +131,34 @@ namespace PRIREREN.Effects {
 				}
 			    }
 
-			    float oldHP = txUnit.SubUnits[i].HitPoints;
-			    txUnit.SubUnits[i].HitPoints += actualNumericalVariation;
-			    float numericalVariationApplied = txUnit.SubUnits[i].HitPoints - oldHP;
+			    float oldHP = cibledUnit.SubUnits[i].HitPoints;
+			    cibledUnit.SubUnits[i].HitPoints += actualNumericalVariation;
+			    float numericalVariationApplied = cibledUnit.SubUnits[i].HitPoints - oldHP;
 
 			    if(numericalVariationApplied != 0)
 			    {
 				// Tell the hit subunit has been hurted at least of 1...
-				if(txUnit.SubUnits[i].HitPoints <= 0)
-				    numericalVariationApplied = -txUnit.SubUnits[i].RealMaxHitPoints;
+				if(cibledUnit.SubUnits[i].HitPoints <= 0)
+				    numericalVariationApplied = -cibledUnit.SubUnits[i].RealMaxHitPoints;
 
-				authorTargetDamagesList[authorTargetDamagesList.Count - 1].Value.Add(new KeyValuePair<SubUnit, float>(txUnit.SubUnits[i], numericalVariationApplied));
+				authorTargetDamagesList[authorTargetDamagesList.Count - 1].Value.Add(new KeyValuePair<SubUnit, float>(cibledUnit.SubUnits[i], numericalVariationApplied));
 			    }
 			}
 			else
 			{
-			    float oldHP = txUnit.SubUnits[i].HitPoints;
+			    float oldHP = cibledUnit.SubUnits[i].HitPoints;
 
-			    txUnit.SubUnits[i].HitPoints = _healthVariationValue;
+			    cibledUnit.SubUnits[i].HitPoints = _healthVariationValue;
 
-			    float numericalVariationApplied = txUnit.SubUnits[i].HitPoints - oldHP;
+			    float numericalVariationApplied = cibledUnit.SubUnits[i].HitPoints - oldHP;
 
 			    if(numericalVariationApplied != 0)
 			    {
 				// Tell the hit subunit has been hurted at least of 1...
-				if(txUnit.SubUnits[i].HitPoints <= 0)
-				    numericalVariationApplied = -txUnit.SubUnits[i].RealMaxHitPoints;
+				if(cibledUnit.SubUnits[i].HitPoints <= 0)
+				    numericalVariationApplied = -cibledUnit.SubUnits[i].RealMaxHitPoints;
 
-				authorTargetDamagesList[authorTargetDamagesList.Count - 1].Value.Add(new KeyValuePair<SubUnit, float>(txUnit.SubUnits[i], numericalVariationApplied));
+				authorTargetDamagesList[authorTargetDamagesList.Count - 1].Value.Add(new KeyValuePair<SubUnit, float>(cibledUnit.SubUnits[i], numericalVariationApplied));
 			    }
 			}
 		    }

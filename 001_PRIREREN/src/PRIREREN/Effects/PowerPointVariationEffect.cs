@@ -22,16 +22,16 @@ namespace PRIREREN.Effects {
 
 	public override IList<Effect> Commit(Unit playingUnit, Unit waitingUnit, IList<KeyValuePair<SubUnit, IList<KeyValuePair<SubUnit, float>>>> authorTargetDamagesList) {
 
-	    Unit txUnit;
+	    Unit cibledUnit;
 	    
 	    if(_applyOnEnnemyUnit)
-		txUnit = waitingUnit;
+		cibledUnit = waitingUnit;
 	    else
-		txUnit = playingUnit;
+		cibledUnit = playingUnit;
 
-	    IList<SubUnit> cibledSubUnits = txUnit.SubUnits;
+	    IList<SubUnit> cibledSubUnits = cibledUnit.SubUnits;
 	    
-	    if(txUnit.SubUnits.Count > 0)
+	    if(cibledUnit.SubUnits.Count > 0)
 	    {
 		foreach(UnitSelector targetedSubSelector in _unitSelectors)
 		    cibledSubUnits = targetedSubSelector.FilterSubUnitList(cibledSubUnits);

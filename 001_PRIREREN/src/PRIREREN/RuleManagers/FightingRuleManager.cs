@@ -687,19 +687,19 @@ namespace PRIREREN.RuleManagers
 			{
 				if(unitRetreating.SubUnits.Count > 0)
 				{
-					SubUnit bestPackman = unitRetreating.SubUnits[0];
+					SubUnit deserter = unitRetreating.SubUnits[0];
 					foreach(SubUnit su in unitRetreating.SubUnits)
 					{
-						if(su.Desertion > bestPackman.Desertion)
+						if(su.Desertion > deserter.Desertion)
 						{
-							bestPackman = su;
+							deserter = su;
 						}
 					}
 					
 					unitRetreating.OnMove();
-					retreatingUnitCasualties.Add(bestPackman);
-					(_result as FightingPuzzleResult).Deserter = bestPackman;
-					unitRetreating.RemoveSubUnit(bestPackman);
+					retreatingUnitCasualties.Add(deserter);
+					(_result as FightingPuzzleResult).Deserter = deserter;
+					unitRetreating.RemoveSubUnit(deserter);
 				}
 				else
 				{

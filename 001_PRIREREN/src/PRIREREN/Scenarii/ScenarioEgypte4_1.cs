@@ -609,7 +609,7 @@ namespace PRIREREN.Scenarii
 			#endregion
 			#endregion
 
-			#region Yuyuo1 teleport victory
+			#region mercenary1 teleport victory
 			#region GoalId=16
 			ScenarioGoalAccomplishedTrigger t1_victoryTrigger = new ScenarioGoalAccomplishedTrigger(combinativeAccomplishedGoalsTrigger13, true, true, true);
 			t1_victoryTrigger.SetParticularID(5);

@@ -69,10 +69,10 @@ namespace PRIREREN.Scenarii
                     boardRulesManager.BoardState.RemoveUnit(boardRulesManager.GetUnitForRegion(listRegionGrece[i]));
                 }
             }
-            City griefCapitale = boardRulesManager.BoardState.CityForRegion(boardRulesManager.GetCapitalForCivilization(CivilizationType.Grece));
-            griefCapitale.Build();
-            griefCapitale.Upgrade();
-            griefCapitale.Upgrade();
+            City greceCapitale = boardRulesManager.BoardState.CityForRegion(boardRulesManager.GetCapitalForCivilization(CivilizationType.Grece));
+            greceCapitale.Build();
+            greceCapitale.Upgrade();
+            greceCapitale.Upgrade();
             City cityNiveau10 = boardRulesManager.BoardState.CityForRegion(46);
             cityNiveau10.Build();
 
@@ -245,12 +245,12 @@ namespace PRIREREN.Scenarii
             step1.AddSingleGoal(triggerKellopsAndPoquemonObtained);
             ItemDisponibilityAtSpecialLocationTrigger SLT = new ItemDisponibilityAtSpecialLocationTrigger(52, false, true, null);
             step1.AddSingleGoal(SLT);
-            ScenarioSwitch switchAssume = new ScenarioSwitch(new CityBuildingConstructionEvent(51, BuildingType.Fort), true, null);
-            step1.AddSingleGoal(switchAssume);
-            CombinativeAccomplishedGoalsTrigger triggerPoquemonAndFort = new CombinativeAccomplishedGoalsTrigger(triggerPoquemonSeulementObtenu, false, switchAssume, true, true, true, true, dialoggamePoquemonInFort);
+            ScenarioSwitch switchFortBuilt = new ScenarioSwitch(new CityBuildingConstructionEvent(51, BuildingType.Fort), true, null);
+            step1.AddSingleGoal(switchFortBuilt);
+            CombinativeAccomplishedGoalsTrigger triggerPoquemonAndFort = new CombinativeAccomplishedGoalsTrigger(triggerPoquemonSeulementObtenu, false, switchFortBuilt, true, true, true, true, dialoggamePoquemonInFort);
             triggerPoquemonAndFort.SetParticularID(7);
             step1.AddSingleGoal(triggerPoquemonAndFort);
-            CombinativeAccomplishedGoalsTrigger triggerPoquemonWithoutFort = new CombinativeAccomplishedGoalsTrigger(triggerPoquemonSeulementObtenu, true, switchAssume, false, false, true, true, null);
+            CombinativeAccomplishedGoalsTrigger triggerPoquemonWithoutFort = new CombinativeAccomplishedGoalsTrigger(triggerPoquemonSeulementObtenu, true, switchFortBuilt, false, false, true, true, null);
             triggerPoquemonWithoutFort.SetParticularID(8);
             step1.AddSingleGoal(triggerPoquemonWithoutFort);
             CombinativeAccomplishedGoalsTrigger triggerPoquemonWithoutItem = new CombinativeAccomplishedGoalsTrigger(triggerPoquemonSeulementObtenu, true, triggerKellopsAndPoquemonObtained, false, false, true, true, null);

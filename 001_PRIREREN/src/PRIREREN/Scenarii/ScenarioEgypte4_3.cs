@@ -674,7 +674,7 @@ namespace PRIREREN.Scenarii
             );
             firstScenarioStepEgypte.AddSingleGoal(canTagTrigger);
 
-            List<DialogDefinition> FריiwowasetDialog = new List<DialogDefinition>
+            List<DialogDefinition> kellopsTreasonDialog = new List<DialogDefinition>
             {
 				new DialogDefinition("Scenarios/Dialog/Egypte/3/15/1", "Dialog/Grece/Vival_angry", heroGrece.NamePath, true),
 				new DialogDefinition("Scenarios/Dialog/Egypte/3/15/2", "Dialog/Grece/Infanterie_standard", "Grece/Infanterie/Name", false),
@@ -688,7 +688,7 @@ namespace PRIREREN.Scenarii
 				new DialogDefinition("Scenarios/Dialog/Egypte/3/15/8", "Dialog/Egypte/Kellops_sulky", kellops.NamePath, false)
             
             };
-            List<DialogDefinition> FריiwowasetDialog2 = new List<DialogDefinition>
+            List<DialogDefinition> kellopsTreasonDialog2 = new List<DialogDefinition>
             {
 				new DialogDefinition("Scenarios/Dialog/Egypte/3/15/9", "Dialog/Egypte/Poquemon_standard", poquemon.NamePath, true),
                 new DialogDefinition("Scenarios/Dialog/Egypte/3/15/10", "Dialog/Egypte/Dhan_standard", kellops.NamePath, false)
@@ -701,7 +701,7 @@ namespace PRIREREN.Scenarii
                 false,
                 true,
                 true,
-                FריiwowasetDialog
+                kellopsTreasonDialog
             );
             firstScenarioStepEgypte.AddSingleGoal(canTagTrigger2);
 
@@ -709,7 +709,7 @@ namespace PRIREREN.Scenarii
             ScenarioGoalAccomplishedTrigger canTagTrigger4 = new ScenarioGoalAccomplishedTrigger(canTagTrigger2, true, true, true);
             canTagTrigger4.SetParticularID(5);
             firstScenarioStepEgypte.AddSingleGoal(canTagTrigger4);
-            ScenarioGoalAccomplishedTrigger canTagTrigger3 = new ScenarioGoalAccomplishedTrigger(canTagTrigger4, true, true, true, FריiwowasetDialog2);
+            ScenarioGoalAccomplishedTrigger canTagTrigger3 = new ScenarioGoalAccomplishedTrigger(canTagTrigger4, true, true, true, kellopsTreasonDialog2);
             firstScenarioStepEgypte.AddSingleGoal(canTagTrigger3);
            
            

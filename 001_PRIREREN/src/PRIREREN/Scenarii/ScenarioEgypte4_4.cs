@@ -131,8 +131,8 @@ namespace PRIREREN.Scenarii
             VDLM villageVDLMEgypte = boardRulesManager.BoardState.GetVDLMFromRegion((MapInfo.Instance.GetVDLMRegionForCivilization((CivilizationType.Egypte))));
 
             villageVDLMEgypte.GeneralToSoldList.Add(new General0(CivilizationType.Egypte));
-            General2 realDraftOffice = new General2(CivilizationType.Egypte);
-            villageVDLMEgypte.GeneralToSoldList.Add(realDraftOffice);
+            General2 coverTalkGeneral = new General2(CivilizationType.Egypte);
+            villageVDLMEgypte.GeneralToSoldList.Add(coverTalkGeneral);
             villageVDLMEgypte.GeneralToSoldList.Add(new General3(CivilizationType.Egypte));
             villageVDLMEgypte.GeneralToSoldList.Add(new General4(CivilizationType.Egypte));
 
@@ -192,7 +192,7 @@ namespace PRIREREN.Scenarii
             firstStep.AddSingleGoal(discoveryVDLMGoalEnd);
 
             List<DialogDefinition> coverTalkDialogs = new List<DialogDefinition>();
-            coverTalkDialogs.Add(new DialogDefinition("Scenarios/Dialog/Egypte/4/3/1", "Dialog/Egypte/Talen_standard", realDraftOffice.NamePath, true));
+            coverTalkDialogs.Add(new DialogDefinition("Scenarios/Dialog/Egypte/4/3/1", "Dialog/Egypte/Talen_standard", coverTalkGeneral.NamePath, true));
             coverTalkDialogs.Add(new DialogDefinition("Scenarios/Dialog/Egypte/4/3/2", "Dialog/Egypte/Dhan_standard", egyptianHero.NamePath, false));
             TurnNumberAfterGoalSwitchTrigger coverTalk = new TurnNumberAfterGoalSwitchTrigger(nextScenarioGoal, 2, CivilizationType.Egypte, true, true, coverTalkDialogs);
             firstStep.AddSingleGoal(coverTalk);

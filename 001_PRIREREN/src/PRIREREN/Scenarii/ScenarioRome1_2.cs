@@ -324,9 +324,9 @@ namespace PRIREREN.Scenarii
             SevenGoalHomeSuccess.SetParticularID(2);
             StepSeven.AddSingleGoal(SevenGoalHomeSuccess);
 
-            ComeBackAfterPuzzleSwitchTrigger bobo = new ComeBackAfterPuzzleSwitchTrigger(false, true, SeventhGoalFailureDialogDefs);
-            bobo.SetParticularID(3);
-            StepSeven.AddSingleGoal(bobo);
+            ComeBackAfterPuzzleSwitchTrigger SevenGoalSearchFailure = new ComeBackAfterPuzzleSwitchTrigger(false, true, SeventhGoalFailureDialogDefs);
+            SevenGoalSearchFailure.SetParticularID(3);
+            StepSeven.AddSingleGoal(SevenGoalSearchFailure);
 
                 //whitelist
                 List<string> windowTypeNamesStepSeven = new List<string>();

@@ -490,16 +490,16 @@ public partial class BoardGameManager : GameManager
     {
         if (vdlm.VDLM.Civilization == _ruleManager.GetCurrentPlayer().Civilization)
         {
-            VDLMWindow febwindow = gameObject.GetComponent<VDLMWindow>();
-            if (febwindow != null)
+            VDLMWindow vdlmWindow = gameObject.GetComponent<VDLMWindow>();
+            if (vdlmWindow != null)
             {
                 throw new Exception("[BoardGameManager] double beforeFightingWindow opened");
             }
 
             _bottomBar.DisplayNothingAndHide();
-            febwindow = gameObject.AddComponent<VDLMWindow>();
-            febwindow.SetVDLMWindow(vdlm.VDLM);
-            febwindow.GeneralBought += new VDLMWindow.GeneralBuyHandler(onGeneralBought);
+            vdlmWindow = gameObject.AddComponent<VDLMWindow>();
+            vdlmWindow.SetVDLMWindow(vdlm.VDLM);
+            vdlmWindow.GeneralBought += new VDLMWindow.GeneralBuyHandler(onGeneralBought);
         }
     }
 
@@ -775,15 +775,15 @@ public partial class BoardGameManager : GameManager
 
             if (!(defender is MonsterUnit))
             {
-                BeforeFightingWindow febwindow = gameObject.GetComponent<BeforeFightingWindow>();
-                if (febwindow != null)
+                BeforeFightingWindow vdlmWindow = gameObject.GetComponent<BeforeFightingWindow>();
+                if (vdlmWindow != null)
                 {
                     throw new Exception("[BoardGameManager] double beforeFightingWindow opened");
                 }
 
-                febwindow = gameObject.AddComponent<BeforeFightingWindow>();
-                febwindow.SetFightParameters(attacker, defender, defenderRegion, attackerRegion);
-                febwindow.FightAutoSolved += new BeforeFightingWindow.FightAutoSolvedHandler(onFightAutoSolved);
+                vdlmWindow = gameObject.AddComponent<BeforeFightingWindow>();
+                vdlmWindow.SetFightParameters(attacker, defender, defenderRegion, attackerRegion);
+                vdlmWindow.FightAutoSolved += new BeforeFightingWindow.FightAutoSolvedHandler(onFightAutoSolved);
             }
             else
             {

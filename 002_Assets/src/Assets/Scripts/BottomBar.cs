@@ -93,13 +93,13 @@ public class BottomBar : MonoBehaviour
 			int toggleOffset = _togglesValue[i] ? 8 : 16;
 			
 			GUI.BeginGroup(new Rect(x , toggleOffset, realSize, realSize + _assetHolder.LifeEmptyTexture.height));
-				bool siteIsClic = false;
+				bool anySubUnitSelected = false;
 				for(int k = 0; k < _selectedUnit.SubUnits.Count; k++)
 				{
-					siteIsClic |= _togglesValue[k];
+					anySubUnitSelected |= _togglesValue[k];
 				}
 				
-				if(siteIsClic )
+				if(anySubUnitSelected )
 				{
 					if(((_selectedUnit is Ship) || (_selectedUnit.SubUnits.Count > 1)) && _togglesValue[i])
 					{

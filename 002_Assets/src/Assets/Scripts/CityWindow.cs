@@ -178,9 +178,9 @@ public class CityWindow: PRIRERENWindow
         int requestedRecruitMoney = 0;
         string requestedMoneyDisplay = "0";
         IList<Type> availableUnits = _city.GetRecruitableUnits();
-        bool hasNavalCap1city = _city.GetBuildingPresence(BuildingType.Fort) 
+        bool hasNavalCapacity = _city.GetBuildingPresence(BuildingType.Fort) 
                             && MapInfo.Instance.GetNeighbours(_boardRulesManager.GetRegionForCity(_city)).Exists(region => MapInfo.Instance.IsSea(region));
-        int recruitableUnitsCount = availableUnits.Count + (hasNavalCap1city ? 1 : 0);
+        int recruitableUnitsCount = availableUnits.Count + (hasNavalCapacity ? 1 : 0);
         int unitsSpaceAvailable = _shipRequested ? 
             5 : 
             _boardRulesManager.GetMaxRecruitableSUNumberPerRegion(_boardRulesManager.GetRegionForCity(_city));
@@ -250,7 +250,7 @@ public class CityWindow: PRIRERENWindow
             int unitIconSize = carrouselHeight * 3 / 4;
             if (recruitableUnitsCount > 2)
             {
-                Texture prevUnitImage = hasNavalCap1city 
+                Texture prevUnitImage = hasNavalCapacity 
                     ? (_carrouselPosition-1<0 
                         ? Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/Bateau") as Texture
                         : Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/" + availableUnits[_carrouselPosition - 1].Name) as Texture
@@ -259,7 +259,7 @@ public class CityWindow: PRIRERENWindow
                         ? Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/" + availableUnits[availableUnits.Count - 1].Name) as Texture
                         : Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/" + availableUnits[_carrouselPosition - 1].Name) as Texture
                       );
-                Texture nextUnitImage = hasNavalCap1city 
+                Texture nextUnitImage = hasNavalCapacity 
                     ? ((_carrouselPosition+1) % (availableUnits.Count+1) >= availableUnits.Count
                         ? Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/Bateau") as Texture
                         : Resources.Load("SubUnits/Portraits_thumbs/" + _boardRulesManager.BoardState.OwnerForRegion(_boardRulesManager.GetRegionForCity(_city)).Civilization + "/" + availableUnits[(_carrouselPosition + 1) % (availableUnits.Count+1)].Name) as Texture
@@ -333,7 +333,7 @@ public class CityWindow: PRIRERENWindow
                     _skin.GetStyle("LeftCarrouselButton")))
                 {
                     _assetHolder.audio.PlayOneShot(_assetHolder.SoundStandardPressButton, SaveManager.Instance.SoundVolume);
-                    _carrouselPosition = _carrouselPosition <= 0 ? hasNavalCap1city ? availableUnits.Count : availableUnits.Count-1 : _carrouselPosition - 1;
+                    _carrouselPosition = _carrouselPosition <= 0 ? hasNavalCapacity ? availableUnits.Count : availableUnits.Count-1 : _carrouselPosition - 1;
                 }
                 
                 carrouselButtonWidth = _skin.GetStyle("RightCarrouselButton").normal.background.width;
@@ -344,7 +344,7 @@ public class CityWindow: PRIRERENWindow
                     _skin.GetStyle("RightCarrouselButton")))
                 {
                     _assetHolder.audio.PlayOneShot(_assetHolder.SoundStandardPressButton, SaveManager.Instance.SoundVolume);
-                    _carrouselPosition = (_carrouselPosition + 1) % (hasNavalCap1city ? availableUnits.Count+1 : availableUnits.Count);
+                    _carrouselPosition = (_carrouselPosition + 1) % (hasNavalCapacity ? availableUnits.Count+1 : availableUnits.Count);
                 }
             }
  
@@ -842,12 +842,12 @@ public class CityWindow: PRIRERENWindow
 
             int nameHeight = actualHeight / 6;
             int nameWidth = renderWidth / 6;
-            int mmmWidth = renderWidth * 5 / 12;
+            int levelLabelWidth = renderWidth * 5 / 12;
             GUI.BeginGroup(new Rect(0, actualHeight / 2, imageWidth, nameHeight));
-            GUI.Label(new Rect(renderWidth / 2 - (nameWidth / 2 + mmmWidth), 0, mmmWidth, nameHeight), LocalizationManager.Instance.GetString("CityLevel/" + _city.Level + "/Name"), _skin.GetStyle("CityName"));
-            GUI.Label(new Rect(renderWidth / 2 - (nameWidth / 2 + mmmWidth), 0, mmmWidth, nameHeight), LocalizationManager.Instance.GetString(LocalizationID.Income) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level)) + "%", _skin.GetStyle("CityIncomePercentLabel"));
-            GUI.Label(new Rect(renderWidth / 2 + (nameWidth / 2), 0, mmmWidth, nameHeight), LocalizationManager.Instance.GetString("CityLevel/" + (_city.Level + 1) + "/Name"), _skin.GetStyle("CityName"));
-            GUI.Label(new Rect(renderWidth / 2 + (nameWidth / 2), 0, mmmWidth, nameHeight), LocalizationManager.Instance.GetString(LocalizationID.Income) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level + 1)) + "%", _skin.GetStyle("CityIncomePercentLabel"));
+            GUI.Label(new Rect(renderWidth / 2 - (nameWidth / 2 + levelLabelWidth), 0, levelLabelWidth, nameHeight), LocalizationManager.Instance.GetString("CityLevel/" + _city.Level + "/Name"), _skin.GetStyle("CityName"));
+            GUI.Label(new Rect(renderWidth / 2 - (nameWidth / 2 + levelLabelWidth), 0, levelLabelWidth, nameHeight), LocalizationManager.Instance.GetString(LocalizationID.Income) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level)) + "%", _skin.GetStyle("CityIncomePercentLabel"));
+            GUI.Label(new Rect(renderWidth / 2 + (nameWidth / 2), 0, levelLabelWidth, nameHeight), LocalizationManager.Instance.GetString("CityLevel/" + (_city.Level + 1) + "/Name"), _skin.GetStyle("CityName"));
+            GUI.Label(new Rect(renderWidth / 2 + (nameWidth / 2), 0, levelLabelWidth, nameHeight), LocalizationManager.Instance.GetString(LocalizationID.Income) + " " + (100 * MapInfo.Instance.IncomeMultiplierForCityLevel(_city.Level + 1)) + "%", _skin.GetStyle("CityIncomePercentLabel"));
             GUI.EndGroup();
             //Bottom
             int buyButtonWidth = renderWidth *1/ 5;

@@ -104,8 +104,8 @@ public abstract class EventWindow : PRIRERENWindow
             Texture itemTexture = Resources.Load("items/" + unitItem.Value.ItemID.ToString()) as Texture;
             if (GUILayout.Button(itemTexture, _skin.GetStyle("InvisibleButton"), GUILayout.Width(w), GUILayout.Height(h)))
             {
-                ItemDescriptionWindow componentOf = this.gameObject.AddComponent<ItemDescriptionWindow>();
-                componentOf.SetItemToDisplay(unitItem.Value);
+                ItemDescriptionWindow itemWindow = this.gameObject.AddComponent<ItemDescriptionWindow>();
+                itemWindow.SetItemToDisplay(unitItem.Value);
             }
             GUILayout.EndVertical();
         }

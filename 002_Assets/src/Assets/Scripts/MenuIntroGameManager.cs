@@ -169,10 +169,10 @@ public class MenuIntroGameManager : MonoBehaviour {
 						break;
 					case 3:
 						
-						bool isPlayerMCT = Random.Range(0, 2) == 0;
+						bool attackerIsCPU = Random.Range(0, 2) == 0;
 
 						GameSingleton.Instance.InitPuzzleFight(Difficulty.Hard,
-							Army.GetRandomArmy(5000, false), isPlayerMCT, Army.GetRandomArmy(5000, false), !isPlayerMCT, -1, 0, 0);
+							Army.GetRandomArmy(5000, false), attackerIsCPU, Army.GetRandomArmy(5000, false), !attackerIsCPU, -1, 0, 0);
 						
 						MusicPlayer mP = FindObjectOfType(typeof(MusicPlayer)) as MusicPlayer;
 						mP.StopPlaying();

@@ -10,7 +10,7 @@ public class CampaignGameManager : GameManager
     int _currentMission;
     PRIREREN.CampaignDescriptor[] _civDescriptor;
     GUISkin _skin;
-    bool _faggotUnlocker = false;
+    bool _alignUnlockedMissions = false;
     CampaignAssetHolder _assetHolder;
 
     PRIREREN.Enums.CivilizationType[] _civilizations = {
@@ -167,7 +167,7 @@ public class CampaignGameManager : GameManager
 						GUILayout.Space(Screen.height * _validateScale * 0.2f);
 					if( PRIREREN.SaveManager.Instance.MissionStats[mission + index * 4] == PRIREREN.SaveManager.MissionState.Victorious )
                     	GUILayout.Label(_assetHolder.Validate, _skin.GetStyle("MissionEnable_D20"),GUILayout.Width(Screen.height * _validateScale), GUILayout.Height(Screen.height * _missionHeight));
-                    else if( PRIREREN.SaveManager.Instance.MissionStats[mission + index * 4] == PRIREREN.SaveManager.MissionState.Unlock && _faggotUnlocker != false )
+                    else if( PRIREREN.SaveManager.Instance.MissionStats[mission + index * 4] == PRIREREN.SaveManager.MissionState.Unlock && _alignUnlockedMissions != false )
                         GUILayout.Space(Screen.height * _validateScale);
 
                     bool activeMission = _civilizations[_currentCiv] == descriptor.Civilization && _currentMission == mission;

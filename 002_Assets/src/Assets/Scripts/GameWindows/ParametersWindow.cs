@@ -188,15 +188,15 @@ public class ParametersWindow : PRIRERENWindow
         GUI.EndGroup();
 
         GUIStyle creditsButtonStyle = _skin.GetStyle("CreditsButton");
-        float tenttpWidth = _width;
-        float tenttpHeight = creditsButtonStyle.normal.background.height;
+        float toolbarWidth = _width;
+        float toolbarHeight = creditsButtonStyle.normal.background.height;
 
-        // tenttp widget
-        GUI.BeginGroup(new Rect(0, 122, tenttpWidth, tenttpHeight));
+        // toolbar widget
+        GUI.BeginGroup(new Rect(0, 122, toolbarWidth, toolbarHeight));
 
         // flag and language chooser
         float languageWidgetWidth = 170;
-        float languageWidgetHeight = tenttpHeight;
+        float languageWidgetHeight = toolbarHeight;
         GUI.BeginGroup(new Rect(_isIngame ? 115 : 25, 0, languageWidgetWidth, languageWidgetHeight));
 
         Texture flagTex = Resources.Load("Locales/" + _selectedLocale + "/Flag") as Texture;
@@ -296,16 +296,16 @@ public class ParametersWindow : PRIRERENWindow
             _showHelp = true;
         }
 
-        GUI.EndGroup(); // end of tenttp widget
+        GUI.EndGroup(); // end of toolbar widget
 
 
         // 64x64 fonctional resolution
         float functionalWidth = _width;
         float functionalHeight = _isIngame ? (_height) : (_height * 0.65f);
-        float tenttpAndMarge = tenttpHeight + 60;
+        float toolbarAndMarge = toolbarHeight + 60;
 
         // middle widget
-        GUI.BeginGroup(new Rect(0, tenttpAndMarge, functionalWidth, functionalHeight));
+        GUI.BeginGroup(new Rect(0, toolbarAndMarge, functionalWidth, functionalHeight));
 
         // music slider
         float widgetWidth = functionalWidth * 48f / 64f;

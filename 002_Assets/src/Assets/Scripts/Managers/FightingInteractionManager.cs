@@ -512,7 +512,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
         int suh = puzzleAreaHeight / 6;
 
         // Spacing between sub units
-        int iõh = puzzleAreaHeight / 24 / 4;
+        int suSpacing = puzzleAreaHeight / 24 / 4;
 
         // Item height
         int iow = 0;
@@ -536,17 +536,17 @@ public class FightingInteractionManager : PuzzleInteractionManager
         foreach ( SubUnit su in _attacker.SubUnits ) {
             totalHeightA += su is Personnage ? suh + iow : suh;
         }
-        totalHeightA += iõh * (_attacker.SubUnits.Count - 1);
+        totalHeightA += suSpacing * (_attacker.SubUnits.Count - 1);
 
         int totalHeightD = 0;
         foreach ( SubUnit su in _defender.SubUnits ) {
             totalHeightD += su is Personnage ? suh + iow : suh;
         }
-        totalHeightD += iõh * (_defender.SubUnits.Count - 1);
+        totalHeightD += suSpacing * (_defender.SubUnits.Count - 1);
 
         int totalHeight = totalHeightA > totalHeightD ? totalHeightA : totalHeightD;
 
-        int baseY = unit is Ship ? puzzleAreaHeight - (puzzleAreaHeight - (5 * suh + 4 * iõh + iow)) - totalHeight : (puzzleAreaHeight - totalHeight) / 2;
+        int baseY = unit is Ship ? puzzleAreaHeight - (puzzleAreaHeight - (5 * suh + 4 * suSpacing + iow)) - totalHeight : (puzzleAreaHeight - totalHeight) / 2;
 
         Rect rect, tokenRect, suRect;
         if (isLeftPlayer)
@@ -573,7 +573,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
             Texture powerFullBarTexture;
             if (unit.SubUnits[i] is Personnage)
             {
-                GUI.BeginGroup(new Rect(0, totalHeight - (suh * (i + 1) + iõh * i + iow + shift), suw, suh + iow));
+                GUI.BeginGroup(new Rect(0, totalHeight - (suh * (i + 1) + suSpacing * i + iow + shift), suw, suh + iow));
                 GUI.BeginGroup(new Rect(0, suh, suw, iow));
                 Personnage p = unit.SubUnits[i] as Personnage;
 
@@ -649,7 +649,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
             }
             else
             {
-                GUI.BeginGroup(new Rect(0, totalHeight - (suh * (i + 1) + iõh * i + shift), suw, suh));
+                GUI.BeginGroup(new Rect(0, totalHeight - (suh * (i + 1) + suSpacing * i + shift), suw, suh));
 
                 lifeEmptyBarTexture = _assetHolder.UnitLifeEmptyTexture;
                 lifeFullBarTexture = _assetHolder.UnitLifeFullTexture;
@@ -767,7 +767,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
             GUI.EndGroup(); // end gauges group
 
             GUI.EndGroup();
-            shift += iõh;
+            shift += suSpacing;
         }
 
         GUI.EndGroup(); // end sub units groups
