@@ -19,9 +19,9 @@ namespace PRIREREN.IA
             }
         }
 
-        public int GetNextRegion(Unit unit, BoardState boardState, int startingDestination, int destinationID, int pathfinderRange)
+        public int GetNextRegion(Unit unit, BoardState boardState, int startingRegion, int destinationID, int pathfinderRange)
         {
-            List<int> paths = recursivePathFinder(unit, boardState, startingDestination, destinationID, pathfinderRange);
+            List<int> paths = recursivePathFinder(unit, boardState, startingRegion, destinationID, pathfinderRange);
 
             if (paths.Count > 0)
                 return paths[0];

@@ -451,38 +451,38 @@ namespace PRIREREN.Scenarii
 			TurnNumberAfterGoalSwitchTrigger turn18Trigger = new TurnNumberAfterGoalSwitchTrigger(gameEntryTrigger: gameRunningTrigger, relativeTurnNumber: 18, civilizationTriggerType: PRIREREN.Enums.CivilizationType.Carthage, isDispensableGoal: true,isFirstPersonGoal:true, dialogList: dialogListTurn18);
 			scenarioStep.AddSingleGoal(turn18Trigger);
 
-			List<Scenario.DialogDefinition> dialogListTerritoryOwnershipCapitalGrece = new List<Scenario.DialogDefinition>();
-			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/1", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", true));
-			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/2", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
-			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/3", "Dialog/Carthage/Infanterie_laugh", "Carthage/Infanterie/Name", true));
-			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/4", "Dialog/Carthage/Cedelhabal_laugh", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
-
-			List<CivilizationType> allCivExceptGrece = new List<CivilizationType>(new[]{ CivilizationType.Carthage, CivilizationType.Rome, CivilizationType.Grece, CivilizationType.Perse });
-			TerritoryOwnershipTrigger ownershipGreeceTrigger = new TerritoryOwnershipTrigger(allCivExceptGrece, true, 60, true, true, null);
-			ownershipGreeceTrigger.SetParticularID(1);
-			scenarioStep.AddSingleGoal(ownershipGreeceTrigger);
-
-			ScenarioGoalAccomplishedTrigger ownershipGreeceTrigger2 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: ownershipGreeceTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal:true, dialogList: dialogListTerritoryOwnershipCapitalGrece);
-			scenarioStep.AddSingleGoal(ownershipGreeceTrigger2);
-
 			List<Scenario.DialogDefinition> dialogListTerritoryOwnershipCapitalEgypt = new List<Scenario.DialogDefinition>();
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/1", "Dialog/Carthage/Cedelhabal_happy", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/2", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/3", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/4", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/5", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/6", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/7", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/8", "Dialog/Carthage/Infanterie_laugh", "Carthage/Infanterie/Name", false));
-			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/9", "Dialog/Carthage/Cedelhabal_laugh", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
+			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/1", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", true));
+			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/2", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
+			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/3", "Dialog/Carthage/Infanterie_laugh", "Carthage/Infanterie/Name", true));
+			dialogListTerritoryOwnershipCapitalEgypt.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/5/4", "Dialog/Carthage/Cedelhabal_laugh", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
 
-			List<CivilizationType> allCivExceptEgypt = new List<CivilizationType>(new[] { CivilizationType.Carthage, CivilizationType.Rome, CivilizationType.Egypte, CivilizationType.Perse});
-			TerritoryOwnershipTrigger ownershipEgyptTrigger = new TerritoryOwnershipTrigger(allCivExceptEgypt, true, 58, true, true, null);
-			ownershipEgyptTrigger.SetParticularID(2);
+			List<CivilizationType> allCivExceptEgypt = new List<CivilizationType>(new[]{ CivilizationType.Carthage, CivilizationType.Rome, CivilizationType.Grece, CivilizationType.Perse });
+			TerritoryOwnershipTrigger ownershipEgyptTrigger = new TerritoryOwnershipTrigger(allCivExceptEgypt, true, 60, true, true, null);
+			ownershipEgyptTrigger.SetParticularID(1);
 			scenarioStep.AddSingleGoal(ownershipEgyptTrigger);
 
-			ScenarioGoalAccomplishedTrigger ownershipEgyptTrigger2 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: ownershipEgyptTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal: true, dialogList: dialogListTerritoryOwnershipCapitalEgypt);
+			ScenarioGoalAccomplishedTrigger ownershipEgyptTrigger2 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: ownershipEgyptTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal:true, dialogList: dialogListTerritoryOwnershipCapitalEgypt);
 			scenarioStep.AddSingleGoal(ownershipEgyptTrigger2);
+
+			List<Scenario.DialogDefinition> dialogListTerritoryOwnershipCapitalGrece = new List<Scenario.DialogDefinition>();
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/1", "Dialog/Carthage/Cedelhabal_happy", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/2", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/3", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/4", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/5", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/6", "Dialog/Carthage/Infanterie_standard", "Carthage/Infanterie/Name", false));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/7", "Dialog/Carthage/Cedelhabal_interrogative", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/8", "Dialog/Carthage/Infanterie_laugh", "Carthage/Infanterie/Name", false));
+			dialogListTerritoryOwnershipCapitalGrece.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/6/9", "Dialog/Carthage/Cedelhabal_laugh", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
+
+			List<CivilizationType> allCivExceptGrece = new List<CivilizationType>(new[] { CivilizationType.Carthage, CivilizationType.Rome, CivilizationType.Egypte, CivilizationType.Perse});
+			TerritoryOwnershipTrigger ownershipGreeceTrigger = new TerritoryOwnershipTrigger(allCivExceptGrece, true, 58, true, true, null);
+			ownershipGreeceTrigger.SetParticularID(2);
+			scenarioStep.AddSingleGoal(ownershipGreeceTrigger);
+
+			ScenarioGoalAccomplishedTrigger ownershipGreeceTrigger2 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: ownershipGreeceTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal: true, dialogList: dialogListTerritoryOwnershipCapitalGrece);
+			scenarioStep.AddSingleGoal(ownershipGreeceTrigger2);
 
 
 			List<CivilizationType> allCivExceptPersia = new List<CivilizationType>(new[] { CivilizationType.Carthage, CivilizationType.Rome, CivilizationType.Egypte, CivilizationType.Grece });
@@ -509,7 +509,7 @@ namespace PRIREREN.Scenarii
 			dialogListDispensableTerritoryOwnershipT18.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/7/9", "Dialog/Carthage/Abrial_standard", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
 
 
-			CombinativeAccomplishedGoalsTrigger combinativeTerritoryT18 = new CombinativeAccomplishedGoalsTrigger(firstTrigger: ownershipGreeceTrigger, isFirstTriggerAccomplished: true, secondTrigger: ownershipEgyptTrigger, isSecondTriggerAccomplished: true,isDispensableCriteria: false,isAnnexGoal: true,isFirstPersonGoal: true, dialogList: null);
+			CombinativeAccomplishedGoalsTrigger combinativeTerritoryT18 = new CombinativeAccomplishedGoalsTrigger(firstTrigger: ownershipEgyptTrigger, isFirstTriggerAccomplished: true, secondTrigger: ownershipGreeceTrigger, isSecondTriggerAccomplished: true,isDispensableCriteria: false,isAnnexGoal: true,isFirstPersonGoal: true, dialogList: null);
 			scenarioStep.AddSingleGoal(combinativeTerritoryT18);
 
 			CombinativeAccomplishedGoalsTrigger combinativeTerritoryT18_2 = new CombinativeAccomplishedGoalsTrigger(firstTrigger: combinativeTerritoryT18, isFirstTriggerAccomplished: true, secondTrigger: ownershipPersiaTrigger, isSecondTriggerAccomplished: true, isDispensableCriteria: false, isAnnexGoal: true, isFirstPersonGoal: true, dialogList: null);
@@ -533,18 +533,18 @@ namespace PRIREREN.Scenarii
             scenarioAccomplishedTriggerDialog12.SetParticularID(5);
 			scenarioStep.AddSingleGoal(scenarioAccomplishedTriggerDialog12);
 
-			List<Scenario.DialogDefinition> dialogListDestroyAllCities = new List<Scenario.DialogDefinition>();
-			dialogListDestroyAllCities.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/1", "Dialog/Carthage/Abrial_happy", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
-			dialogListDestroyAllCities.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/2", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
-			dialogListDestroyAllCities.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/3", "Dialog/Carthage/Abrial_happy", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
-			dialogListDestroyAllCities.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/4", "Dialog/NPC/Scenariste_standard", "Scenarios/AdditionnalCharacters/Writer", false));
-			dialogListDestroyAllCities.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/5", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
+			List<Scenario.DialogDefinition> dialogListLilybaeumTaken = new List<Scenario.DialogDefinition>();
+			dialogListLilybaeumTaken.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/1", "Dialog/Carthage/Abrial_happy", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
+			dialogListLilybaeumTaken.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/2", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: false));
+			dialogListLilybaeumTaken.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/3", "Dialog/Carthage/Abrial_happy", pLocalizedFullName: _carthagianVDLM.NamePath, isNPC: true));
+			dialogListLilybaeumTaken.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/4", "Dialog/NPC/Scenariste_standard", "Scenarios/AdditionnalCharacters/Writer", false));
+			dialogListLilybaeumTaken.Add(new Scenario.DialogDefinition("Scenarios/Dialog/Carthage/2/4/5", "Dialog/Carthage/Cedelhabal_standard", pLocalizedFullName: _carthagianHero.NamePath, isNPC: true));
 
 			List<CivilizationType> carthageIgnoringRome = new List<CivilizationType>(new[] { CivilizationType.Carthage });
-			TerritoryOwnershipTrigger allPlayerCitiesDestroyedTrigger = new TerritoryOwnershipTrigger(carthageIgnoringRome, false, 72,true,true, dialogListDestroyAllCities);
-			scenarioStep.AddSingleGoal(allPlayerCitiesDestroyedTrigger);
+			TerritoryOwnershipTrigger lilybaeumTakenTrigger = new TerritoryOwnershipTrigger(carthageIgnoringRome, false, 72,true,true, dialogListLilybaeumTaken);
+			scenarioStep.AddSingleGoal(lilybaeumTakenTrigger);
 
-			ScenarioGoalAccomplishedTrigger scenarioAccomplishedTriggerDialog14 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: allPlayerCitiesDestroyedTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal: true);
+			ScenarioGoalAccomplishedTrigger scenarioAccomplishedTriggerDialog14 = new ScenarioGoalAccomplishedTrigger(gameEntryTrigger: lilybaeumTakenTrigger, isDispensableGoal: true, isFirstPersonGoal: true, isAnnexGoal: true);
             scenarioAccomplishedTriggerDialog14.SetParticularID(7);
             scenarioStep.AddSingleGoal(scenarioAccomplishedTriggerDialog14);
             

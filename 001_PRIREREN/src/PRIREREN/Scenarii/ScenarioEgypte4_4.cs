@@ -22,8 +22,8 @@ namespace PRIREREN.Scenarii
             Player humanPlayer = new Player(1000, false, CivilizationType.Egypte, "Egypte");
             boardRulesManager.BoardState.AddPlayer(humanPlayer);
 
-            Player grecePlayer = new Player(0, true, CivilizationType.Perse, "Perse");
-            boardRulesManager.BoardState.AddPlayer(grecePlayer);
+            Player persePlayer = new Player(0, true, CivilizationType.Perse, "Perse");
+            boardRulesManager.BoardState.AddPlayer(persePlayer);
 
             // first turn not let the human player play
             boardRulesManager.DisableFirstTurn();

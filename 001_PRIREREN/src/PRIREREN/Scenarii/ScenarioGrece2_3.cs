@@ -47,7 +47,7 @@ namespace PRIREREN.Scenarii
 			boardRulesManager.DisableFirstTurn ();
 			boardRulesManager.SetDynamicCapitals (true);
 
-			List<Unit> subUnits = new List<Unit>();
+			List<Unit> startingUnits = new List<Unit>();
 			int[] initialPosition = new int[]{boardRulesManager.GetCapitalForCivilization (Enums.CivilizationType.Grece),
 				boardRulesManager.GetCapitalForCivilization (Enums.CivilizationType.Egypte),
 				boardRulesManager.GetCapitalForCivilization (Enums.CivilizationType.Rome)
@@ -57,22 +57,22 @@ namespace PRIREREN.Scenarii
 			Army armyToGrece = new Army ("Hero " + 0, hero_grece.Civilization);
 			armyToGrece.AddSubUnit (hero_grece);
 			armyToGrece.AddSubUnit (new SubUnits.Eclaireur (Enums.CivilizationType.Grece));
-			subUnits.Add (armyToGrece);
+			startingUnits.Add (armyToGrece);
 
 			SubUnits.Hero hero_egypt = new SubUnits.Hero (Enums.CivilizationType.Egypte);
 			Army armyToEgypt = new Army ("Hero " + 0, hero_egypt.Civilization);
 			armyToEgypt.AddSubUnit (hero_egypt);
 			armyToEgypt.AddSubUnit (new SubUnits.Eclaireur (Enums.CivilizationType.Egypte));
-			subUnits.Add (armyToEgypt);
+			startingUnits.Add (armyToEgypt);
 
 			SubUnits.Hero hero_rome = new SubUnits.Hero (Enums.CivilizationType.Rome);
 			Army armyToRome = new Army ("Hero " + 0, romanPlayer.Civilization);
 			armyToRome.AddSubUnit (hero_rome);
 			armyToRome.AddSubUnit (new SubUnits.Eclaireur (Enums.CivilizationType.Rome));
-			subUnits.Add (armyToRome);
+			startingUnits.Add (armyToRome);
 
-			for (int i = 0; i < subUnits.Count; i++) {
-				boardRulesManager.BoardState.AddUnit (subUnits [i], initialPosition [i]);
+			for (int i = 0; i < startingUnits.Count; i++) {
+				boardRulesManager.BoardState.AddUnit (startingUnits [i], initialPosition [i]);
 			}
 
 			VDLM VDLM_grece = boardRulesManager.BoardState.GetVDLMFromRegion(MapInfo.Instance.GetVDLMRegionForCivilization (Enums.CivilizationType.Grece));
@@ -148,9 +148,9 @@ namespace PRIREREN.Scenarii
 			coreScenarioStep.AddSingleGoal (new TurnNumberAfterGoalSwitchTrigger (gameRunningTrigger, 5, Enums.CivilizationType.Grece, true, true, turnSixDialogs));
 
 			// Turn 14
-			List<DialogDefinition> turnSevenDialogs = new List<DialogDefinition> ();
-			turnSevenDialogs.Add (new DialogDefinition ("Scenarios/Dialog/Grece/3/6/1", "Dialog/Grece/Porkous_hurry", VDLM_grece.NamePath, true));
-			coreScenarioStep.AddSingleGoal (new TurnNumberAfterGoalSwitchTrigger (gameRunningTrigger, 13, Enums.CivilizationType.Grece, true, true, turnSevenDialogs));
+			List<DialogDefinition> turnFourteenDialogs = new List<DialogDefinition> ();
+			turnFourteenDialogs.Add (new DialogDefinition ("Scenarios/Dialog/Grece/3/6/1", "Dialog/Grece/Porkous_hurry", VDLM_grece.NamePath, true));
+			coreScenarioStep.AddSingleGoal (new TurnNumberAfterGoalSwitchTrigger (gameRunningTrigger, 13, Enums.CivilizationType.Grece, true, true, turnFourteenDialogs));
 
 			// Turn 15
 			List<DialogDefinition> turn15Dialogs = new List<DialogDefinition> ();
@@ -246,8 +246,8 @@ namespace PRIREREN.Scenarii
 
 		protected override void executeCallbacks (BoardRulesManager boardRulesManager)
 		{
-			foreach (int hashedConditionId in _accomplishedGoalsIDs) {
-				switch (hashedConditionId) {
+			foreach (int goalID in _accomplishedGoalsIDs) {
+				switch (goalID) {
 				case 1:
 					// Army reaching enemy city
 					markGoalAsTerminated(_currentEnteringWindowDefinition.AnnexGoals [0], true, boardRulesManager);

@@ -62,8 +62,8 @@ namespace PRIREREN.Scenarii {
 			SetEnteringWindowAsDisplayed();
             CivilizationType ourCiv = boardRulesManager.BoardState.Players[0].Civilization;
 
-			List<CivilizationType> _list = new List<CivilizationType>();
-				_list.Add(ourCiv);
+			List<CivilizationType> ourCivs = new List<CivilizationType>();
+				ourCivs.Add(ourCiv);
 
 			//Goals and ScenarioSteps
 			//if all of the following are met, player WINS
@@ -74,7 +74,7 @@ namespace PRIREREN.Scenarii {
 					{
 						if (!MapInfo.Instance.IsSea(i))
 						{
-							var territoryTrig = new TerritoryOwnershipTrigger(_list, false, i);
+							var territoryTrig = new TerritoryOwnershipTrigger(ourCivs, false, i);
 							totale_1.AddSingleGoal(territoryTrig);
 						}
 					}

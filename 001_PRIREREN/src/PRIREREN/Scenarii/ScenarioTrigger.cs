@@ -204,7 +204,7 @@ namespace PRIREREN.Scenarii
 		{
 			bool lastVal = _success;
 			int contrlLevel = boardRulesManager.BoardState.RegionCountForCivilization(_owner);
-			CivilizationType data = _owner;
+			CivilizationType dominantCivilization = _owner;
 
 			foreach(Player pl in boardRulesManager.BoardState.Players)
 			{
@@ -218,13 +218,13 @@ namespace PRIREREN.Scenarii
 					if (_asMuchTerritoriesIsDomination ? regN > contrlLevel : regN >= contrlLevel)
 					{
 						contrlLevel = regN;
-						data = pl.Civilization;
+						dominantCivilization = pl.Civilization;
 					}
 				}
 			}
 
-			if (boardRulesManager.BoardState.CurrentTurn >= _turnNumber && data == _owner && _dominateForSuccess ||
-			    boardRulesManager.BoardState.CurrentTurn >= _turnNumber && data != _owner && !_dominateForSuccess)
+			if (boardRulesManager.BoardState.CurrentTurn >= _turnNumber && dominantCivilization == _owner && _dominateForSuccess ||
+			    boardRulesManager.BoardState.CurrentTurn >= _turnNumber && dominantCivilization != _owner && !_dominateForSuccess)
 				_success = true;
 			else 
 				_success = false;
@@ -331,10 +331,10 @@ namespace PRIREREN.Scenarii
 	public class UnitsNumberOnBoardTrigger : ScenarioBoardTrigger
 	{
 		#region ctor
-		public UnitsNumberOnBoardTrigger(int desiredShipNumber, bool lessThan, System.Type testedUnitType, CivilizationType owner, bool persistant, bool dispensable, 
+		public UnitsNumberOnBoardTrigger(int desiredUnitsNumber, bool lessThan, System.Type testedUnitType, CivilizationType owner, bool persistant, bool dispensable, 
 																					 List<Scenario.DialogDefinition> texts = null) : base(persistant, dispensable, texts)
 		{
-			_desiredUnitsNumber = desiredShipNumber;
+			_desiredUnitsNumber = desiredUnitsNumber;
 			_owner = owner;
 			_lessThan = lessThan;
 			_testedType = testedUnitType;

@@ -226,22 +226,22 @@ namespace PRIREREN.SubUnits
 		
 		public override string PrintSubUnitCapabilities(bool displayEffects)
         {
-            string cost = base.PrintSubUnitCapabilities(displayEffects);
+            string result = base.PrintSubUnitCapabilities(displayEffects);
 
             for (int i = 0; i < ItemInventory.Length / 3; i++)
             {
-                cost += "\nitem at pos " + i + ":";
+                result += "\nitem at pos " + i + ":";
                 if (ItemInventory[i] != null)
                 {
-                    cost += ItemInventory[i].PrintItem();
+                    result += ItemInventory[i].PrintItem();
                 }
                 else
                 {
-                    cost += "None";
+                    result += "None";
                 }
             }
 
-            return cost;
+            return result;
         }
 		
 		#region Evaluation methods

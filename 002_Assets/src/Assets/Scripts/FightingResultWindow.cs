@@ -164,7 +164,7 @@ public class FightingResultWindow : PuzzleResultWindow
         }
         GUI.Label(new Rect(_width / 12, 210, _width * 10 / 12, _height * 20 / 64), descColumn, GUI.skin.FindStyle("ResultDescription_font"));
 
-        Unit loserClon = _ruleManager.Attacker.Clone();
+        Unit attackerClone = _ruleManager.Attacker.Clone();
 
         int portraitXMargin = 75;
         int portraitYMargin = 20;
@@ -172,7 +172,7 @@ public class FightingResultWindow : PuzzleResultWindow
         {
             portraitXMargin = 67;
             portraitYMargin = 6;
-            GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5, 285, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + loserClon.Civilization + "/Bateau") as Texture);
+            GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5, 285, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + attackerClone.Civilization + "/Bateau") as Texture);
             GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5 + 40, 280, 25, 25), _assetHolder.Skull);
         }
 
@@ -180,7 +180,7 @@ public class FightingResultWindow : PuzzleResultWindow
         {
             if (i < result.AttackerCasualties.Count)
             {
-                GUI.DrawTexture(new Rect(portraitYMargin + i * portraitXMargin, 285, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + loserClon.Civilization + "/" + result.AttackerCasualties[i].GetType().Name) as Texture);
+                GUI.DrawTexture(new Rect(portraitYMargin + i * portraitXMargin, 285, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + attackerClone.Civilization + "/" + result.AttackerCasualties[i].GetType().Name) as Texture);
                 GUI.DrawTexture(new Rect(portraitYMargin + 40 + i * portraitXMargin, 280, 25, 25), _assetHolder.Skull);
             }
             else
@@ -191,7 +191,7 @@ public class FightingResultWindow : PuzzleResultWindow
 
         if (!(_ruleManager.Defender is MonsterUnit))
         {
-            Unit winnerClon = _ruleManager.Defender.Clone();
+            Unit defenderClone = _ruleManager.Defender.Clone();
 
             portraitXMargin = 75;
             portraitYMargin = 20;
@@ -199,7 +199,7 @@ public class FightingResultWindow : PuzzleResultWindow
             {
                 portraitXMargin = 67;
                 portraitYMargin = 6;
-                GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5, 365, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + winnerClon.Civilization + "/Bateau") as Texture);
+                GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5, 365, 65, 65), Resources.Load("SubUnits/Portraits_thumbs/" + defenderClone.Civilization + "/Bateau") as Texture);
                 GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5 + 40, 360, 25, 25), _assetHolder.Skull);
             }
 
@@ -207,10 +207,10 @@ public class FightingResultWindow : PuzzleResultWindow
             {
                 if (i < result.DefenderCasualties.Count)
                 {
-                    Texture tex = Resources.Load("SubUnits/Portraits_thumbs/" + winnerClon.Civilization + "/" + result.DefenderCasualties[i].GetType().Name) as Texture;
+                    Texture tex = Resources.Load("SubUnits/Portraits_thumbs/" + defenderClone.Civilization + "/" + result.DefenderCasualties[i].GetType().Name) as Texture;
                     if (_ruleManager.Defender.Civilization == CivilizationType.Barbare && _boardRulesManager != null && MapInfo.Instance.IsSouthernBarbarianRegion(_ruleManager.DefenderRegion))
                     {
-                        tex = Resources.Load("SubUnits/Portraits_thumbs/" + winnerClon.Civilization + "/" + result.DefenderCasualties[i].GetType().Name + "_south") as Texture;
+                        tex = Resources.Load("SubUnits/Portraits_thumbs/" + defenderClone.Civilization + "/" + result.DefenderCasualties[i].GetType().Name + "_south") as Texture;
                     }
                     GUI.DrawTexture(new Rect(portraitYMargin + i * portraitXMargin, 365, 65, 65), tex);
                     GUI.DrawTexture(new Rect(portraitYMargin + 40 + i * portraitXMargin, 360, 25, 25), _assetHolder.Skull);

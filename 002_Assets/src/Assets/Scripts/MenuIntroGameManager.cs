@@ -232,17 +232,17 @@ public class MenuIntroGameManager : MonoBehaviour {
 		
 		GUI.enabled = FindObjectOfType(typeof(PRIRERENWindow)) == null;
 
-		int screenHeight = Screen.height * 4 / 3;
-		int screenWidth = Screen.height;
+		int screenWidth = Screen.height * 4 / 3;
+		int screenHeight = Screen.height;
 		
-		GUI.BeginGroup(new Rect((Screen.width - screenHeight) / 2, 0, screenHeight, screenWidth));
+		GUI.BeginGroup(new Rect((Screen.width - screenWidth) / 2, 0, screenWidth, screenHeight));
 		
 		
 		#region menu buttons
 		#region group position and dimensions calcul
-		int GROUP_HEIGHT = screenWidth * 64 / 64;
-		int GROUP_WIDTH = screenHeight * 7 / 32;
-		GUI.BeginGroup(new Rect(screenHeight * 23 / 32 , 0, GROUP_WIDTH, GROUP_HEIGHT));
+		int GROUP_HEIGHT = screenHeight * 64 / 64;
+		int GROUP_WIDTH = screenWidth * 7 / 32;
+		GUI.BeginGroup(new Rect(screenWidth * 23 / 32 , 0, GROUP_WIDTH, GROUP_HEIGHT));
 		#endregion
 		int buttonsCount = _selectedMenu == 1 ? _MAIN_BUTTONS_QTE : _SOLO_BUTTONS_QTE;
 		Vector2[] currentVerticalPositions = _selectedMenu == 1 ? _mainCurrentVerticalPositions : _soloCurrentVerticalPositions;

@@ -1086,12 +1086,12 @@ public class MenuMultiManager : MonoBehaviour
 	private void					rpcSetState(string serializedState)
 	{
 		Debug.Log("[RPC] setState - length is " + serializedState.Length);
-		Unit defensiveUnit = Network.isServer ? _myUnit : _enemyUnit;
-		Unit attacker = Network.isClient ? _myUnit : _enemyUnit;
+		Unit attacker = Network.isServer ? _myUnit : _enemyUnit;
+		Unit defender = Network.isClient ? _myUnit : _enemyUnit;
 		GameSingleton.Instance.InitPuzzle(new FightingRuleManager(
 					deserializeFromString<PuzzleState>(serializedState),
-					Difficulty.Hard, defensiveUnit, false,
-                    attacker, false, -1, 0, 0));
+					Difficulty.Hard, attacker, false,
+                    defender, false, -1, 0, 0));
 	}
 	
 	private IEnumerator 			coLoadLevel()
