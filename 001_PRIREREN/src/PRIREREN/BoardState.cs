@@ -577,8 +577,7 @@ namespace PRIREREN
 		}
 		
 		public Army UnitSplitter(Unit UnitToSplit, List<SubUnit> SUToSeparate){
-			string newargName = UnitToSplit.Label+"'";
-			Army newArmy = new Army(newargName, UnitToSplit.Civilization);
+			Army newArmy = new Army(UnitToSplit.Label+"'", UnitToSplit.Civilization);
 			foreach(SubUnit SU in SUToSeparate){
 				newArmy.AddSubUnit(SU);
 				UnitToSplit.RemoveSubUnit(SU);

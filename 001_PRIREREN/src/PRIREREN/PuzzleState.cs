@@ -204,8 +204,7 @@ namespace PRIREREN
 #region Move machinery	    
 	    public PuzzleState Clone()
         {
-            PuzzleState state = new PuzzleState(this, _random);            
-            return state;
+            return new PuzzleState(this, _random);
         }
 
 	    public TokenType GetToken(int i, int j)

@@ -206,7 +206,7 @@ namespace PRIREREN
 
                         if (targetArmy.Count > 0)
                         {
-                            Army army = (Army)targetArmy[RandomGenerator.Instance.Next(targetArmy.Count)];
+                            Army army = targetArmy[RandomGenerator.Instance.Next(targetArmy.Count)];
                             foreach (SubUnit subUnit in army.SubUnits)
                             {
                                 subUnit.MovementPoints = 0;

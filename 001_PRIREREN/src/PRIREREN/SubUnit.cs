@@ -369,7 +369,6 @@ namespace PRIREREN
 
 		public KeyValuePair<float, List<int>> GetDamagesStatsAndRow ()
 		{
-			float damagesValue;
 			float damagesSum = 0.0f;
 			List<int> rowList = new List<int> ();
 			if (StrikeEffects != null && StrikeEffects.Count > 0) {
@@ -377,8 +376,7 @@ namespace PRIREREN
 
 				foreach (Effect effect in StrikeEffects) {
 					if (effect is HealthVariationEffect) {
-						damagesValue = (effect as HealthVariationEffect).HealthVariationValue;
-						damagesSum += damagesValue;
+						damagesSum += (effect as HealthVariationEffect).HealthVariationValue;
 						foreach (UnitSelector unitSelector in effect.UnitSelectors) {
 							if (unitSelector is LineNumberSelector) {
 								int lineValue = (unitSelector as LineNumberSelector).Line;

@@ -658,8 +658,7 @@ namespace PRIREREN
                 throw new Exception("[VDLM] no general available for free distribution");
             }
 
-            General randomGeneral = _generalToSoldList[RandomGenerator.Instance.Next(_generalToSoldList.Count)];
-            return randomGeneral;
+            return _generalToSoldList[RandomGenerator.Instance.Next(_generalToSoldList.Count)];
         }
 		#endregion Methods
 		#endregion Non-Static members

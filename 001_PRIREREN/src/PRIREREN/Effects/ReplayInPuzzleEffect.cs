@@ -13,8 +13,7 @@ namespace PRIREREN.Effects {
 
 	// Should never be called
 	public override string PrintEffect () {
-	    string EffectStr = "alloue un tour de puzzle supplémentaire ";
-	    return EffectStr;
+	    return "alloue un tour de puzzle supplémentaire ";
 	}
 
 	public override IList<Effect> Commit(Unit playingUnit, Unit waitingUnit, IList<KeyValuePair<SubUnit, IList<KeyValuePair<SubUnit, float>>>> authorTargetDamagesList) {

@@ -13,8 +13,7 @@ namespace PRIREREN.Effects {
 
 	// Should never be called
 	public override string PrintEffect () {
-	    string EffectStr = "double le nombre de points de pouvoir gagnés ";
-	    return EffectStr;
+	    return "double le nombre de points de pouvoir gagnés ";
 	}
 
 	public override IList<Effect> Commit(Unit playingUnit, Unit waitingUnit, IList<KeyValuePair<SubUnit, IList<KeyValuePair<SubUnit, float>>>> authorTargetDamagesList) {

@@ -459,7 +459,7 @@ namespace PRIREREN.RuleManagers
                             points = getPowerPointFromTokenCombosAsRequiredToken(unitCount, entry.Value.Count, subUnit.MaxPowerPoints);
 						}
 						
-                        subUnit.AddPowerPoints((int)(points));
+                        subUnit.AddPowerPoints(points);
 						(result as FightingPlayResult).SubUnitPower[subUnit] = subUnit.CurrentPowerPoints;
 					}
 
@@ -823,8 +823,7 @@ namespace PRIREREN.RuleManagers
 				Unit cloneWaiting = waitingUnit.Clone();
 				clonePlaying.PerformStrike(cloneWaiting);
 				chosenMove = new PuzzleState.StrikeMove();
-				float strikePerf = evaluate(clonePlaying, cloneWaiting);
-				value = strikePerf;
+				value = evaluate(clonePlaying, cloneWaiting);
 				if(depth % 2 != 0) // reverse is raising from opponents
 				{
 					value =- value;

@@ -619,7 +619,7 @@ public partial class BoardGameManager : GameManager
 	
     private void onSearchRegionSearched(Unit searchingUnit, bool hasGotItem, int earnedMoney)
     {
-        SpecialLocationWindow plw = (SpecialLocationWindow)gameObject.AddComponent<SpecialLocationWindow>();
+        SpecialLocationWindow plw = gameObject.AddComponent<SpecialLocationWindow>();
         plw.InitializeLocationDiscoveryWindow(searchingUnit, false, _ruleManager.GetRegionForUnit(searchingUnit), 0, GameSingleton.Instance.PuzzleRuleManager as RuleManagers.SearchRuleManager);
         plw.SetHasGotItemFlag(hasGotItem);
         plw.SetEarnedMoney(earnedMoney);
@@ -646,7 +646,7 @@ public partial class BoardGameManager : GameManager
 
     private void popEventWindow(StrategicEvent evt)
     {
-        EventPreviewWindow epw = gameObject.AddComponent<EventPreviewWindow>() as EventPreviewWindow;
+        EventPreviewWindow epw = gameObject.AddComponent<EventPreviewWindow>();
         epw.EventPreviewWindowClosed += new EventPreviewWindow.EventPreviewWindowClosedHandler(onEventPreviewWindowClosed);
         epw.EventPreviewWindowRegionCentred += new EventPreviewWindow.EventPreviewWindowRegionCentredHandler(onRegionVisualCentred);
         epw.EventWindowSubUnitClicked += new EventWindow.EventWindowSubUnitClickedHandler(onRegionVisualCentred);

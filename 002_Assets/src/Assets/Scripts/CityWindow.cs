@@ -350,7 +350,7 @@ public class CityWindow: PRIRERENWindow
  
             GUI.EndGroup();
             GUI.Label(new Rect(availableGroupWidth / 6, actualGroupHeight * 9 / 32, availableGroupWidth / 6, actualGroupHeight * 3 / 32),
-                requestedMoneyDisplay.ToString(),
+                requestedMoneyDisplay,
                 _skin.GetStyle("UnitPriceLabel"));
 
             int teamManagingHeight = actualGroupHeight /2;
@@ -904,7 +904,7 @@ public class CityWindow: PRIRERENWindow
         GUI.Label(new Rect(0, descriptionHeight / 4, descriptionWidth, descriptionHeight * 3 / 4), MapInfo.Instance.GetCityDescription(_boardRulesManager.GetRegionForCity(_city)), _skin.GetStyle("CityDescription"));
         GUI.EndGroup();
 
-        int valuesHeight = Convert.ToInt32(actualHeight * 1 / 14);
+        int valuesHeight = actualHeight * 1 / 14;
         GUI.BeginGroup(new Rect(0, actualHeight * 81 / 128, _width, valuesHeight));
         int valueWidth = Convert.ToInt32(_width * 24 / 64);
 

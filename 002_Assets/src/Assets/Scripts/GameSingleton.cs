@@ -166,7 +166,7 @@ public class GameSingleton : ISerializable
     /// </summary>
     public void Reset()
     {
-		ScenariiManager.Instance.SetScenario((Scenario)null);
+		ScenariiManager.Instance.SetScenario(null);
 		_cameraSaved = false;
 		_puzzleRuleManager = null;
 		_boardRulesManager = null;

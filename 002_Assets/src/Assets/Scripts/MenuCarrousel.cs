@@ -147,11 +147,9 @@ public class MenuCarrousel : MonoBehaviour {
 
         // uses predicted angle when not grabbing
         if (_isGrabbing) {
-            Vector3 squzy = gameObject.transform.eulerAngles;
-            computedAngle = squzy.y;
+            computedAngle = gameObject.transform.eulerAngles.y;
         } else {
-            Vector3 vector3 = gameObject.transform.eulerAngles;
-            computedAngle = vector3.y + _angularSpeed / SlowingFactor;
+            computedAngle = gameObject.transform.eulerAngles.y + _angularSpeed / SlowingFactor;
         }
         
         predictedAngle = System.Convert.ToInt32(computedAngle);

@@ -454,7 +454,7 @@ public class MenuTraining : MonoBehaviour
 		_defenderBuilder.DoGUI(defenderBuilderArea);
 		
 		
-		float buttonRatio = (float)((Texture2D)_skin.GetStyle("PlayButton_D28").normal.background).width / ((Texture2D)_skin.GetStyle("PlayButton_D28").normal.background).height;
+		float buttonRatio = (float)_skin.GetStyle("PlayButton_D28").normal.background.width / _skin.GetStyle("PlayButton_D28").normal.background.height;
 		float buttonHeight = Screen.height / 5;
 		if (GUI.Button(new Rect((Screen.width  -  buttonHeight) / 2, Screen.height * 0.35f , buttonHeight, (buttonHeight/ buttonRatio)), LocalizationManager.Instance.GetString(LocalizationID.BATTLE), _skin.GetStyle("PlayButton_D28")) && _attackerBuilder.BuiltUnit.SubUnits.Count > 0 && _defenderBuilder.BuiltUnit.SubUnits.Count > 0)
 		{

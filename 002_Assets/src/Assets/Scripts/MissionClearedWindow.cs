@@ -59,7 +59,7 @@ public class MissionClearedWindow : PRIRERENWindow
     // Splash texture
     Texture texture = Resources.Load(_definition.SplashPicturePath) as Texture;
     splashPictureWidth = splashPictureHeight * texture.width / texture.height;
-    Rect rect = GUILayoutUtility.GetRect((float)splashPictureWidth, (float)splashPictureHeight);
+    Rect rect = GUILayoutUtility.GetRect(splashPictureWidth, splashPictureHeight);
     GUI.DrawTexture(rect, texture);
 
     GUILayout.FlexibleSpace();
@@ -95,7 +95,7 @@ public class MissionClearedWindow : PRIRERENWindow
   void MakeText()
   {
     // Text Area
-    GUILayout.BeginVertical(GUILayout.Width((float)(_height * _textWidth)));
+    GUILayout.BeginVertical(GUILayout.Width(_height * _textWidth));
 
     // title
     GUILayout.Label(LocalizationManager.Instance.GetString(LocalizationID.MISSION_VICTORY), _skin.GetStyle("Title"), GUILayout.Height(_height * 0.1f));

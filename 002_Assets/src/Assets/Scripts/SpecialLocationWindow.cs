@@ -70,7 +70,7 @@ public class SpecialLocationWindow : PRIRERENWindow
 		GUI.BeginGroup(new Rect(_width * 1f / 24f, _height * 5f / 48f, infoWidth, infoHeight));
 		Texture headerTexture = Resources.Load("SpecialLocations/" + _regionID) as Texture;
 		int textureHeight = infoHeight;
-		int textureWidth = Convert.ToInt32(infoHeight * headerTexture.width / headerTexture.height);
+		int textureWidth = infoHeight * headerTexture.width / headerTexture.height;
 		GUI.DrawTexture(new Rect(0, 0, textureWidth, textureHeight), headerTexture);
 
 		// Description part
@@ -240,7 +240,7 @@ public class SpecialLocationWindow : PRIRERENWindow
 			{
 				// Search for loot button
 				int buttonWidth = descriptionWidth * 3 / 4;
-				int buttonHeight = System.Convert.ToInt32(buttonWidth * _skin.GetStyle("SearchButton").normal.background.height / _skin.GetStyle("SearchButton").normal.background.width);
+				int buttonHeight = buttonWidth * _skin.GetStyle("SearchButton").normal.background.height / _skin.GetStyle("SearchButton").normal.background.width;
 				if (GUI.Button(new Rect((descriptionWidth - buttonWidth) / 2, descriptionHeight - (buttonHeight + (descriptionHeight / 16)), buttonWidth, buttonHeight),
 					LocalizationManager.Instance.GetString(LocalizationID.SupposedLocationLootButton),
 					_skin.GetStyle("SearchButton")))

@@ -129,8 +129,8 @@ public class CampaignGameManager : GameManager
         }
         
         GUIStyle	backStyle = _skin.GetStyle("BackButton");
-        float buttonHeight = (( Texture2D )( backStyle.normal.background ) ).height * Screen.height / 768;
-        float buttonWidth = ((Texture2D)(backStyle.normal.background)).width * buttonHeight / ((Texture2D)(backStyle.normal.background)).height;
+        float buttonHeight = backStyle.normal.background.height * Screen.height / 768;
+        float buttonWidth = backStyle.normal.background.width * buttonHeight / backStyle.normal.background.height;
         
         if( GUI.Button( new Rect( Screen.width * 0.5f - Screen.height * _quitScale, Screen.height - buttonHeight * 1.1f,
         		buttonWidth, buttonHeight), string.Empty, backStyle ) )

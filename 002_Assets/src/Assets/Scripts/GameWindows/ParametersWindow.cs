@@ -166,18 +166,14 @@ public class ParametersWindow : PRIRERENWindow
             centerWidgetHeight
         );
         GUI.BeginGroup(centerWidgetRect);
-        float leftHeight;
-        leftHeight = centerWidgetHeight;
         float leftWidth = _assetHolder.CasqueLeftTex.width * centerWidgetHeight / _assetHolder.CasqueLeftTex.height;
         GUI.DrawTexture(
-            new Rect(0, 0, leftWidth, leftHeight),
+            new Rect(0, 0, leftWidth, centerWidgetHeight),
             _assetHolder.CasqueLeftTex
         );
-        float right;
-        right = centerWidgetHeight;
         float rightWidth = _assetHolder.CasqueRightTex.width * centerWidgetHeight / _assetHolder.CasqueRightTex.height;
         GUI.DrawTexture(
-            new Rect(centerWidgetWidth - rightWidth, 0f, rightWidth, right),
+            new Rect(centerWidgetWidth - rightWidth, 0f, rightWidth, centerWidgetHeight),
             _assetHolder.CasqueRightTex
         );
         GUI.Label(

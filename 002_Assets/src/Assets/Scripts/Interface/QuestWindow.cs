@@ -12,8 +12,8 @@ public class QuestWindow : PRIRERENWindow
 		_width = _skin.window.normal.background.width;
 		_height = _skin.window.normal.background.height;
 
-		_top = (float)(Screen.height - _height) / 2.0f;
-		_left = (float)(Screen.width - _width) / 2.0f;
+		_top = (Screen.height - _height) / 2.0f;
+		_left = (Screen.width - _width) / 2.0f;
 		allowDisplay();
 	}
 

@@ -26,8 +26,8 @@ public class ResolutionChangedPopup : PRIRERENWindow
 		GUIStyle style = _assetHolder.ProfileWindowSkin.GetStyle("PopupWindow");
 		_width = style.normal.background.width;
 		_height = style.normal.background.height;
-		_top = (float)(Screen.height - _height) / 2.0f;
-		_left = (float)(Screen.width - _width) / 2.0f;
+		_top = (Screen.height - _height) / 2.0f;
+		_left = (Screen.width - _width) / 2.0f;
 		GUILayout.BeginArea(new Rect(_left, _top, _width, _height), style);
 			doWindow(0);
 		GUILayout.EndArea();

@@ -21,8 +21,8 @@ public class SaveLoadWindow : PRIRERENWindow
 		_height = _skin.window.normal.background.height;
 		_width = _skin.window.normal.background.width;
 
-		_top = (float)(Screen.height - _height) / 2.0f;
-		_left = (float)(Screen.width - _width) / 2.0f;
+		_top = (Screen.height - _height) / 2.0f;
+		_left = (Screen.width - _width) / 2.0f;
 
 		refreshHeadersList();
 		if(_saveMode)
@@ -92,7 +92,7 @@ public class SaveLoadWindow : PRIRERENWindow
 					}
 					else if(GUI.Button(new Rect(0, 0, saveEntryWidth, saveEntryHeight), string.Empty, _skin.GetStyle("SaveClickableZone")))
 					{
-						((AudioSource)_assetHolder.audio).PlayOneShot(_assetHolder.SoundStandardPressButton, SaveManager.Instance.SoundVolume);
+						_assetHolder.audio.PlayOneShot(_assetHolder.SoundStandardPressButton, SaveManager.Instance.SoundVolume);
 						_selectedSave = (_currentIndexList[iSaveHeader + _savesListPosition]);
 						_comment = _selectedSave.Comment;
 					}

@@ -407,8 +407,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
                 int mh = mhw * 30 / 32;
                 int mw = monsterT.width * mh / monsterT.height;
                 guiTexture.texture = monsterT;
-                int maw = w;
-                Vector2 mpt = GUIUtility.GUIToScreenPoint(new Vector2((maw - mw) / 2, Screen.height - mhw));
+                Vector2 mpt = GUIUtility.GUIToScreenPoint(new Vector2((w - mw) / 2, Screen.height - mhw));
                 guiTexture.pixelInset = new Rect(mpt.x, mpt.y, mw, mh);
             }
 
@@ -617,7 +616,7 @@ public class FightingInteractionManager : PuzzleInteractionManager
                         if (p.ItemInventory[j].UsableInFight)
                         {
                             int pbw = (int)(iw * 0.8f);
-                            int pbh = (int)(iw * _assetHolder.ItemPowerEmptyTexture.height) / _assetHolder.ItemPowerEmptyTexture.width;
+                            int pbh = iw * _assetHolder.ItemPowerEmptyTexture.height / _assetHolder.ItemPowerEmptyTexture.width;
 
                             GUI.BeginGroup(new Rect(0, iow - pbh, pbw, pbh));
 

@@ -234,8 +234,7 @@ public class GridVisual : MonoBehaviour {
 
     void OnGUI()
     {
-        var skin = GUI.skin;
-        GUI.skin.label.alignment = skin.label.alignment = TextAnchor.UpperLeft;
+        GUI.skin.label.alignment = TextAnchor.UpperLeft;
 
         if (_cheatInterface) {
             if (GUILayout.Button("Shuffle"))

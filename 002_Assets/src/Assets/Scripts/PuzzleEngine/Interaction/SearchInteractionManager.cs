@@ -35,8 +35,8 @@ public class SearchInteractionManager : PuzzleInteractionManager
 		_ruleManager.ResultDone += _gridVisual.DisplayResult;
 		_ruleManager.TurnEnded += onTurnEnded;
     	
-    	(_ruleManager as PRIREREN.RuleManagers.SearchRuleManager).CountdownStarted += onCountdownReset;
-    	(_ruleManager as PRIREREN.RuleManagers.SearchRuleManager).CountdownBonus += onCountdownBonus;
+    	_ruleManager.CountdownStarted += onCountdownReset;
+    	_ruleManager.CountdownBonus += onCountdownBonus;
 		
     	_puzzleGameManager = GetComponent<PuzzleGameManager> ();
     	_assetHolder = FindObjectOfType (typeof(AssetHolder)) as AssetHolder;
@@ -58,7 +58,7 @@ public class SearchInteractionManager : PuzzleInteractionManager
 	private void OnGUI ()
 	{
 				int areaWidth = (Screen.height * 4) / 3;
-				int areaHeight = Convert.ToInt32 (Screen.height);
+				int areaHeight = Screen.height;
 				GUI.BeginGroup (new Rect ((Screen.width - areaWidth) / 2, 0, areaWidth, Screen.height));
 						drawPlayer (areaWidth, areaHeight);
 				GUI.EndGroup ();
