@@ -36,7 +36,7 @@ namespace PRIREREN
                 Type picked = types[r.Next(0, types.Count)];
                 SubUnit subUnit = picked.GetConstructor(new Type[] { typeof(CivilizationType) })
                     .Invoke(new object[] { army.Civilization }) as SubUnit;
-                if (((remainingBudget - subUnit.Cost) >= 0) && (army.SubUnits.Count < 5))
+                if (((remainingBudget - subUnit.Cost) >= 0) && (army.SubUnits.Count < Unit.MAX_SUBUNITS))
                 {
                     remainingBudget -= subUnit.Cost;
                     army.AddSubUnit(subUnit);

@@ -202,7 +202,7 @@ namespace PRIREREN {
 			if (unit is Army) {
 				if (targetUnit != null) {
 					if (targetUnit.Civilization == unit.Civilization) {
-						if (targetUnit.SubUnits.Count + unit.SubUnits.Count > 5) { return false; }
+						if (targetUnit.SubUnits.Count + unit.SubUnits.Count > Unit.MAX_SUBUNITS) { return false; }
 						if(targetUnit.ContainsPersonnage() && personnage) { return false; }
 						return true;
 					} else {
@@ -410,7 +410,7 @@ namespace PRIREREN {
 		public bool CanRecruitSubUnitSetToRegion (int recruitRegion, int destinationRegion, 
 		                                          List<SubUnit> subUnits, bool isShip = false)
 		{
-			if (subUnits.Count > 5) {
+			if (subUnits.Count > Unit.MAX_SUBUNITS) {
 				return false;
 			}
 			if (subUnits.FindAll (subUnit => subUnit is Personnage).Count > 1) {
@@ -500,7 +500,7 @@ namespace PRIREREN {
 			if(desiredDefenseLevel <= city.DefenseLevel) {
 				throw new SystemException("[BoardRulesManager] a city cannot have its defenses upgraded at a lower level (city:" + city.DefenseLevel + ", desired:"+desiredDefenseLevel);
 			} 
-			if(desiredDefenseLevel > 6){
+			if(desiredDefenseLevel > City.MAX_DEFENSE_LEVEL){
 				throw new SystemException("[BoardRulesManager] defense level can't exceed city.MAX_DEFENSE_LEVEL");
 			}
 			return GetDefenseUpgradesCost(city, desiredDefenseLevel) <= GetCurrentMoney();
@@ -1016,7 +1016,7 @@ namespace PRIREREN {
 				return false;
 			}
 			City potentiallyUpgradedCity = _boardState.CityForRegion(regionID);
-			if(potentiallyUpgradedCity.Level == 4){
+			if(potentiallyUpgradedCity.Level == City.MAX_LEVEL){
 				return false;
 			}
 			if(GetCurrentMoney() < MapInfo.Instance.MoneyForCityUpgrade(potentiallyUpgradedCity.Level+1)){
@@ -1041,9 +1041,9 @@ namespace PRIREREN {
 
 		public int GetRegionEmptySlotsForCivilization(int regionID, Enums.CivilizationType civilization){
 			if(_boardState.UnitForRegion(regionID) != null && _boardState.UnitForRegion(regionID).Civilization == civilization){
-				return 5 - _boardState.UnitForRegion(regionID).SubUnits.Count;
+				return Unit.MAX_SUBUNITS - _boardState.UnitForRegion(regionID).SubUnits.Count;
 			}
-			return 5;
+			return Unit.MAX_SUBUNITS;
 		}
 		
 		public void AddSearchRewardToPlayer(RuleManagers.SearchRuleManager.SearchPuzzleResult result){

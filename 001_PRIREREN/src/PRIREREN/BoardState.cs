@@ -513,16 +513,16 @@ namespace PRIREREN
 			if(regionUnit != null){
 				if(regionUnit is Ship){
 					if(regionUnit.Civilization == CurrentPlayer.Civilization)
-						return 5 - regionUnit.SubUnits.Count;
+						return Unit.MAX_SUBUNITS - regionUnit.SubUnits.Count;
 					else 
 						return 0;
 					// no merge between fleet and ship
 				}
 				else{
 					if(regionUnit.Civilization == CurrentPlayer.Civilization)
-						return 5 - regionUnit.SubUnits.Count;
+						return Unit.MAX_SUBUNITS - regionUnit.SubUnits.Count;
 					else 
-						return 5;
+						return Unit.MAX_SUBUNITS;
 					// opponent can be attacked
 				}
 			}
@@ -531,7 +531,7 @@ namespace PRIREREN
 					return 0;
 					// not possible to create an isolated fleet
 				else 
-					return 5;
+					return Unit.MAX_SUBUNITS;
 				
 			}
 		}
@@ -543,7 +543,7 @@ namespace PRIREREN
 			if(regionUnit != null){
 				if(regionUnit is Ship){
 					if(regionUnit.Civilization == CurrentPlayer.Civilization){
-					  	if(regionUnit.SubUnits.Count >= 5)
+					  	if(regionUnit.SubUnits.Count >= Unit.MAX_SUBUNITS)
 							return false;
 						if(regionUnit.ContainsPersonnage())
 							return false;
@@ -555,7 +555,7 @@ namespace PRIREREN
 				}
 				else{
 					if(regionUnit.Civilization == CurrentPlayer.Civilization){
-					  	if(regionUnit.SubUnits.Count >= 5)
+					  	if(regionUnit.SubUnits.Count >= Unit.MAX_SUBUNITS)
 							return false;
 						if(regionUnit.ContainsPersonnage())
 							return false;

@@ -107,7 +107,7 @@ namespace PRIREREN
 						if (isDivineRequired) {
 							for (int i = 0; i < 5; i++) {
 								if (int.Parse (fields [4 + i]) > 0) {
-									tokenTypeList.Add ((TokenType)(i+8), int.Parse (fields [4 + i]));
+									tokenTypeList.Add (TokenType.Event0 + i, int.Parse (fields [4 + i]));
 								}
 							}
 						}

@@ -107,7 +107,7 @@ namespace PRIREREN {
 			_subUnitsRecruited += unit.SubUnits.Count;
 			check(25, _subUnitsRecruited >= 1);
 			check(26, _subUnitsRecruited >= 100);
-			check(27, unit.SubUnits.Count >= 5);
+			check(27, unit.SubUnits.Count >= Unit.MAX_SUBUNITS);
 			check(28, unit is Ship);
 		}
 

@@ -677,7 +677,7 @@ namespace PRIREREN.IA
 			}
 			
 			boardRulesManager.GetCurrentPlayer().IA_Expansion_Tendance = (1.0f - boardRulesManager.GetCurrentPlayer().IA_Defense_Tendance) * 
-				(Convert.ToSingle(playerUnits)/regionsCount/Convert.ToSingle(5));
+				(Convert.ToSingle(playerUnits)/regionsCount/Convert.ToSingle(Unit.MAX_SUBUNITS));
 		}
 		#endregion
     }

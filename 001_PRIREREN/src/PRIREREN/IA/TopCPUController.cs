@@ -708,7 +708,7 @@ namespace PRIREREN.IA
                     }
 
                     // on upgrade la ville
-                    else if (boardRulesManager.BoardState.CityForRegion(fuReq.RegionID).Level > 0 && boardRulesManager.BoardState.CityForRegion(fuReq.RegionID).Level <= 4)
+                    else if (boardRulesManager.BoardState.CityForRegion(fuReq.RegionID).Level > 0 && boardRulesManager.BoardState.CityForRegion(fuReq.RegionID).Level <= City.MAX_LEVEL)
                     {
                         if (boardRulesManager.CanUpgradeCity(fuReq.RegionID))
                         {

@@ -595,7 +595,7 @@ namespace PRIREREN.RuleManagers
 			tokenNumber = (6 < tokenNumber ? 6 : tokenNumber) - 1;
 			int p = 0;
 			p = (hitNumber >= 0 ? (tokenNumber >= 0 ? _powerPointsAttributionsForRequiredToken[hitNumber, tokenNumber] : 0) : 0);
-			p = (p == -1 ? maxPowerPoints : p);
+			p = (p == MAX_SUBUNIT_POWER ? maxPowerPoints : p);
 			
 			return p;
 		}

@@ -477,9 +477,9 @@ namespace PRIREREN.Scenarii
                     case 5:
                         markGoalAsTerminated(_currentEnteringWindowDefinition.AnnexGoals[2], true, boardRulesManager);
                         //4 se soldats mythiques dans un territoire proche du fort, dont un sur la case du fort
-                        int soldAt52 = boardRulesManager.GetUnitForRegion(52) != null && boardRulesManager.GetUnitForRegion(52).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(52) == null ? 5 : (5-boardRulesManager.GetUnitForRegion(52).SubUnits.Count));
-                        int soldAt51 = boardRulesManager.GetUnitForRegion(51) != null && boardRulesManager.GetUnitForRegion(51).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(51) == null ? 5 : (5-boardRulesManager.GetUnitForRegion(51).SubUnits.Count));
-                        int soldAt60 = boardRulesManager.GetUnitForRegion(60) != null && boardRulesManager.GetUnitForRegion(60).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(60) == null ? 5 : (5-boardRulesManager.GetUnitForRegion(60).SubUnits.Count));
+                        int soldAt52 = boardRulesManager.GetUnitForRegion(52) != null && boardRulesManager.GetUnitForRegion(52).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(52) == null ? Unit.MAX_SUBUNITS : (Unit.MAX_SUBUNITS-boardRulesManager.GetUnitForRegion(52).SubUnits.Count));
+                        int soldAt51 = boardRulesManager.GetUnitForRegion(51) != null && boardRulesManager.GetUnitForRegion(51).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(51) == null ? Unit.MAX_SUBUNITS : (Unit.MAX_SUBUNITS-boardRulesManager.GetUnitForRegion(51).SubUnits.Count));
+                        int soldAt60 = boardRulesManager.GetUnitForRegion(60) != null && boardRulesManager.GetUnitForRegion(60).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(60) == null ? Unit.MAX_SUBUNITS : (Unit.MAX_SUBUNITS-boardRulesManager.GetUnitForRegion(60).SubUnits.Count));
                         for (int i = 0; i < 4; i++)
                         {
                             Army troupeEgypteUnQuartDe2Myth = new Army(string.Empty, CivilizationType.Egypte);
@@ -520,8 +520,8 @@ namespace PRIREREN.Scenarii
                     
                     case 10:
                         markGoalAsTerminated(_currentEnteringWindowDefinition.AnnexGoals[1], true, boardRulesManager);
-                        int propagandeCase66 = boardRulesManager.GetUnitForRegion(66) == null ? 5 : (5-boardRulesManager.GetUnitForRegion(66).SubUnits.Count);
-                        int propagandeCase71 = boardRulesManager.GetUnitForRegion(71) != null && boardRulesManager.GetUnitForRegion(71).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(71) == null ? 5 : (5-boardRulesManager.GetUnitForRegion(71).SubUnits.Count));
+                        int propagandeCase66 = boardRulesManager.GetUnitForRegion(66) == null ? Unit.MAX_SUBUNITS : (Unit.MAX_SUBUNITS-boardRulesManager.GetUnitForRegion(66).SubUnits.Count);
+                        int propagandeCase71 = boardRulesManager.GetUnitForRegion(71) != null && boardRulesManager.GetUnitForRegion(71).Civilization != CivilizationType.Egypte ? 0 : (boardRulesManager.GetUnitForRegion(71) == null ? Unit.MAX_SUBUNITS : (Unit.MAX_SUBUNITS-boardRulesManager.GetUnitForRegion(71).SubUnits.Count));
                         for (int i = 0; i < 2; i++)
                         {
                             Army troupeEgypteTestRecrut = new Army(string.Empty, CivilizationType.Egypte);

@@ -260,7 +260,7 @@ namespace PRIREREN.Scenarii
 					{
 						throw new Exception("[scenarioGrece2_3] general2 does not exist just after recruiting?");
 					}
-					int unitCapacity = 5 - subUnitUnit.SubUnits.Count;
+					int unitCapacity = Unit.MAX_SUBUNITS - subUnitUnit.SubUnits.Count;
 					Army unitToDrop = new Army (string.Empty, Enums.CivilizationType.Grece);
 					for (int i = 0; i< Math.Min(unitCapacity, 3); i++) {
 						unitToDrop.AddSubUnit (new SubUnits.Artillerie (Enums.CivilizationType.Grece));

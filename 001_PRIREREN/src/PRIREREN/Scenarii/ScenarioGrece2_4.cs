@@ -457,7 +457,7 @@ namespace PRIREREN.Scenarii
 							if (boardRulesManager.BoardState.OwnerForRegion(k) != null && boardRulesManager.BoardState.OwnerForRegion(k).Civilization == PRIREREN.Enums.CivilizationType.Egypte)
 							{
 								Unit regionUnit = boardRulesManager.GetUnitForRegion(k);
-								if (regionUnit == null || (regionUnit != null && regionUnit.SubUnits.Count < 5))
+								if (regionUnit == null || (regionUnit != null && regionUnit.SubUnits.Count < Unit.MAX_SUBUNITS))
 								{
 									candidateRegions.Add(k);
 								}
@@ -483,7 +483,7 @@ namespace PRIREREN.Scenarii
 							if (boardRulesManager.BoardState.OwnerForRegion(m) != null && boardRulesManager.BoardState.OwnerForRegion(m).Civilization == PRIREREN.Enums.CivilizationType.Carthage)
 							{
 								Unit regionUnit2 = boardRulesManager.GetUnitForRegion(m);
-								if (regionUnit2 == null || (regionUnit2 != null && regionUnit2.SubUnits.Count < 5))
+								if (regionUnit2 == null || (regionUnit2 != null && regionUnit2.SubUnits.Count < Unit.MAX_SUBUNITS))
 								{
 									candidateRegions2.Add(m);
 								}

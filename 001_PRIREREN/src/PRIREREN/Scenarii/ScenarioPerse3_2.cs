@@ -455,7 +455,7 @@ namespace PRIREREN.Scenarii
 						break;
 					case 3:
 						Unit pontia = boardRulesManager.GetUnitForRegion(26);
-						int reinforceSize = pontia == null ? 5 : 5-pontia.SubUnits.Count;
+						int reinforceSize = pontia == null ? Unit.MAX_SUBUNITS : Unit.MAX_SUBUNITS-pontia.SubUnits.Count;
 						Army reinforcingArmyForGreek = new Army(String.Empty,CivilizationType.Grece);
 						
 						for (int i = 0; i < Math.Min(2,reinforceSize); i++)
@@ -477,7 +477,7 @@ namespace PRIREREN.Scenarii
 						break;
 					case 4:
 						Unit bendis = boardRulesManager.GetUnitForRegion(70);
-						int reinforceSize2 = bendis == null ? 5 : 5-bendis.SubUnits.Count;
+						int reinforceSize2 = bendis == null ? Unit.MAX_SUBUNITS : Unit.MAX_SUBUNITS-bendis.SubUnits.Count;
 						Army reinforcingArmyForEgypt = new Army(String.Empty,CivilizationType.Egypte);
 						
 						for (int i = 0; i < Math.Min(2,reinforceSize2); i++)

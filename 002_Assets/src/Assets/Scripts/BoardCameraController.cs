@@ -87,7 +87,7 @@ public class BoardCameraController : MonoBehaviour {
 		
 		float scroll = 0f;
 
-		if (_boardGameManager.PlayAuthorizations == 0 
+		if (_boardGameManager.PlayAuthorizations == BoardGameManager.Authorization.ACTION_ALLOWED 
 		    || ((_boardGameManager.UnlockCameraDuringAITurn 
                     && _boardGameManager.GetComponents<PRIRERENWindow>().Length == 0)
                 || _boardGameManager.FreeCamera)

@@ -164,13 +164,13 @@ public partial class BoardGameManager : GameManager
         _playAuthorizations += allow ? -1 : 1;
         _playAuthorizations = Mathf.Max(0, _playAuthorizations);
 
-        _boardVisual.InteractionEnabled = (_playAuthorizations == 0);
+        _boardVisual.InteractionEnabled = (_playAuthorizations == Authorization.ACTION_ALLOWED);
         foreach (UnitVisual v in _unitVisuals.Values)
-            v.InteractionEnabled = (_playAuthorizations == 0);
+            v.InteractionEnabled = (_playAuthorizations == Authorization.ACTION_ALLOWED);
         foreach (CityVisual c in _cityVisuals.Values)
-            c.InteractionEnabled = (_playAuthorizations == 0);
+            c.InteractionEnabled = (_playAuthorizations == Authorization.ACTION_ALLOWED);
         foreach (VDLMVisual v in _VDLMVisuals.Values)
-            v.InteractionEnabled = (_playAuthorizations == 0);
+            v.InteractionEnabled = (_playAuthorizations == Authorization.ACTION_ALLOWED);
 
     }
 #endregion
@@ -392,7 +392,7 @@ public partial class BoardGameManager : GameManager
         /// basic exit process handling.
         if (Input.GetKeyDown(KeyCode.Escape) && this.gameObject.GetComponent<TopBar>().GetComponents<UserMenuWindow>().Length == 0)
         {
-            bool canSave = _playAuthorizations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0;
+            bool canSave = _playAuthorizations == Authorization.ACTION_ALLOWED && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0;
             UserMenuWindow window = this.gameObject.AddComponent<UserMenuWindow>();
             window.SetSaveAuthorization(canSave, true);
         }
@@ -400,15 +400,15 @@ public partial class BoardGameManager : GameManager
         /// handling the scenario popups. I brought it back here since some of them were locking other popups not needed.
         /// it generates so typical bug : stacked locking windows that can't be seen since the userMenu is locked by the scenario pop-up.
         /// plus, now it is checked each turn.
-        if (_playAuthorizations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
+        if (_playAuthorizations == Authorization.ACTION_ALLOWED && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
             Scenarii.ScenariiManager.Instance.Scenario.UpdateTriggersAndCallbacks(_ruleManager, null);
 
         /// handling digest popups displaying for Dispensable Goals
-        if (_playAuthorizations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
+        if (_playAuthorizations == Authorization.ACTION_ALLOWED && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
             Scenarii.ScenariiManager.Instance.Scenario.DisplayDispensableGoalsNotifications();
 
         /// cpu play handling (Here it stand straightfully as a HAX as no real alteration of game occurs before its treatment amongst the update - as the rules manager is able to check it)
-        if (_playAuthorizations == 0 && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
+        if (_playAuthorizations == Authorization.ACTION_ALLOWED && this.gameObject.GetComponents<PRIRERENWindow>().Length == 0)
         {
             if (_ruleManager.GetCurrentPlayer().CPUDriven)
                 IA.TopCPUController.Instance.PlayNextMove(_ruleManager);
@@ -628,13 +628,13 @@ public partial class BoardGameManager : GameManager
 
     void OnGUI()
     {
-        GUI.enabled = (_playAuthorizations == 0);
+        GUI.enabled = (_playAuthorizations == Authorization.ACTION_ALLOWED);
 
 		/// the Random CPU vs human testing need this to be displayed. It stand mostly as a debug but also as a legit cheat option to speed up testing	
 		if ( !_boardState.CurrentPlayer.CPUDriven || _cheatInterface != false  )
 		{	
 			if (GUI.Button(new Rect(Screen.width - 128, Screen.height - 136, 128, 128), string.Empty, EndTurnButtonSkin.button) 
-				&& _playAuthorizations == 0 )
+				&& _playAuthorizations == Authorization.ACTION_ALLOWED )
 			{
 				_cameraRestored = false;
 				GameSingleton.Instance.SaveCamera();

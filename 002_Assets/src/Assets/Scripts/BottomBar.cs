@@ -17,7 +17,7 @@ public class BottomBar : MonoBehaviour
 	public delegate void ShipClickedHandler(Ship ship);
 	public event ShipClickedHandler ShipClicked;
 	
-	private bool[] _togglesValue = new bool[5];  // for borderStyle, only 5 maxSu possible for an ennemy
+	private bool[] _togglesValue = new bool[Unit.MAX_SUBUNITS];  // for borderStyle, only 5 maxSu possible for an ennemy
 	private Unit _selectedUnit;
 
 	private float _lastCheckTime;
@@ -46,7 +46,7 @@ public class BottomBar : MonoBehaviour
 		_top = Screen.height - _height;
 		_left = Screen.width <= 800 ? 0 : (Screen.width - _width)/2;
 		
-		GUI.enabled = _boardGameManager.PlayAuthorizations == 0;
+		GUI.enabled = _boardGameManager.PlayAuthorizations == BoardGameManager.Authorization.ACTION_ALLOWED;
 		GUI.skin = _boardGameManager.BottomBarSkin;
 
 		if(_selectedUnit != null)

@@ -182,7 +182,7 @@ public class CityWindow: PRIRERENWindow
                             && MapInfo.Instance.GetNeighbours(_boardRulesManager.GetRegionForCity(_city)).Exists(region => MapInfo.Instance.IsSea(region));
         int recruitableUnitsCount = availableUnits.Count + (hasNavalCapacity ? 1 : 0);
         int unitsSpaceAvailable = _shipRequested ? 
-            5 : 
+            Unit.MAX_SUBUNITS : 
             _boardRulesManager.GetMaxRecruitableSUNumberPerRegion(_boardRulesManager.GetRegionForCity(_city));
 
         if (recruitableUnitsCount > 0)
@@ -374,7 +374,7 @@ public class CityWindow: PRIRERENWindow
             {
                 _newRecruitUnit.RemoveSubUnit(_newRecruitUnit.SubUnits[_newRecruitUnit.SubUnits.Count - 1]);
             }
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Unit.MAX_SUBUNITS; ++i)
             {
                 // Position icon du subUnit
                 if (i < _newRecruitUnit.SubUnits.Count
@@ -547,7 +547,7 @@ public class CityWindow: PRIRERENWindow
         int renderWidth = Convert.ToInt32(_width);
         int renderHeight = Convert.ToInt32(_height * 283) / 600; // 283: height of the bottom line, 600 was the height of the background 
         int actualHeight = Convert.ToInt32(_height) - renderHeight;
-        int maxDefenseLevel = 6;
+        int maxDefenseLevel = City.MAX_DEFENSE_LEVEL;
         int carrouselButtonWidth;
         int carrouselButtonHeight;
         int moneyRequested=0;

@@ -176,7 +176,7 @@ public class FightingResultWindow : PuzzleResultWindow
             GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5 + 40, 280, 25, 25), _assetHolder.Skull);
         }
 
-        for (int i = 0; i < 5; ++i)
+        for (int i = 0; i < Unit.MAX_SUBUNITS; ++i)
         {
             if (i < result.AttackerCasualties.Count)
             {
@@ -203,7 +203,7 @@ public class FightingResultWindow : PuzzleResultWindow
                 GUI.DrawTexture(new Rect(portraitYMargin + portraitXMargin * 5 + 40, 360, 25, 25), _assetHolder.Skull);
             }
 
-            for (int i = 0; i < 5; ++i)
+            for (int i = 0; i < Unit.MAX_SUBUNITS; ++i)
             {
                 if (i < result.DefenderCasualties.Count)
                 {

@@ -218,8 +218,8 @@ public class HaxEntry : MonoBehaviour {
         int capital = _boardRulesManager.GetCapitalForCivilization(_boardRulesManager.GetCurrentPlayer().Civilization);
         if (capital != 0) {
           int toDrop = (_boardRulesManager.GetUnitForRegion(capital) != null)
-            ? (5 - _boardRulesManager.GetUnitForRegion(capital).SubUnits.Count)
-            : 5;
+            ? (Unit.MAX_SUBUNITS - _boardRulesManager.GetUnitForRegion(capital).SubUnits.Count)
+            : Unit.MAX_SUBUNITS;
           if (toDrop > 0) {
             for (int i = 0; i < toDrop; i++) {
               List<SubUnit> mySubUnits = new List<SubUnit>();

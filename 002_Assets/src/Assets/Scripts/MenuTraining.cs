@@ -77,7 +77,7 @@ public class MenuTraining : MonoBehaviour
 
 		private bool canBuy(int carrouselPosition)
 		{
-			return BuiltUnit.SubUnits.Count < 5 &&
+			return BuiltUnit.SubUnits.Count < Unit.MAX_SUBUNITS &&
 				(_budget == 0 || getCost() + SubUnitInfo.Instance.Cost(_civilization, _subUnitsTypes[carrouselPosition]) <= _budget);
 		}
 
@@ -258,9 +258,9 @@ public class MenuTraining : MonoBehaviour
 		private void drawUnit(Rect area, Unit unit)
 		{
 			GUI.BeginGroup(area);
-			for (int i = 0; i < 5; i++)
+			for (int i = 0; i < Unit.MAX_SUBUNITS; i++)
 			{
-				Rect buttonArea = new Rect((area.width - 5 * area.height) / 2 + i * area.height, 0, area.height, area.height);
+				Rect buttonArea = new Rect((area.width - Unit.MAX_SUBUNITS * area.height) / 2 + i * area.height, 0, area.height, area.height);
 				if (i < unit.SubUnits.Count)
 				{
 					if (GUI.Button(buttonArea, Resources.Load("SubUnits/Portraits_thumbs/" + unit.SubUnits[i].Civilization + "/" + unit.SubUnits[i].GetType().Name) as Texture))

@@ -54,7 +54,7 @@ public class TopBar : MonoBehaviour
         {
             if (_userMenuWindow == null && _boardGameManager.GetComponents<UserMenuWindow>().Length == 0)
             {
-                bool allowPlay = _boardGameManager.PlayAuthorizations == 0;
+                bool allowPlay = _boardGameManager.PlayAuthorizations == BoardGameManager.Authorization.ACTION_ALLOWED;
                 _userMenuWindow = gameObject.AddComponent<UserMenuWindow>();
                 _userMenuWindow.SetSaveAuthorization(allowPlay, true);
             }

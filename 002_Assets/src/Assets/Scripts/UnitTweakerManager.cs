@@ -89,10 +89,10 @@ public class UnitTweakerManager : PuzzleGameManager {
 
             GUILayout.BeginHorizontal();
             GUILayout.BeginVertical(GUILayout.Width(100));
-                GUI.enabled = _unit.SubUnits.Count < 5;
+                GUI.enabled = _unit.SubUnits.Count < Unit.MAX_SUBUNITS;
                 foreach (Type subUnitType in _subUnitsTypes) {
                     GUILayout.BeginHorizontal();
-                    GUI.enabled = _unit.SubUnits.Count < 5;
+                    GUI.enabled = _unit.SubUnits.Count < Unit.MAX_SUBUNITS;
                     if (GUILayout.Button(subUnitType.Name)) {
                          _unit.AddSubUnit((SubUnit)subUnitType.GetConstructor(new Type[] { typeof(CivilizationType) }).Invoke(new object[] { _unit.Civilization}));
                     }

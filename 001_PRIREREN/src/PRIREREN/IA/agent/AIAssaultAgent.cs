@@ -49,7 +49,7 @@ namespace PRIREREN.IA
 
                 int highStrengthRegion = validNeighbourList[0];
                 float highStrength = 0.0f;
-                int smallPeriphStrength = 5;
+                int smallPeriphStrength = Unit.MAX_SUBUNITS;
 
                 // find the highest pile of units among neighbours
                 foreach (int potRegionToAssaultFrom in validNeighbourList)
@@ -79,13 +79,13 @@ namespace PRIREREN.IA
                 {
                     return launchAssault();
                 }
-                else if (smallPeriphStrength == 5)
+                else if (smallPeriphStrength == Unit.MAX_SUBUNITS)
                 {
                     //if there is a very strong perimeter
                     Logger.Log("[AIAA] start assault at " + _regionID + " with engorged periphery");
                     return launchAssault();
                 }
-                else if (_boardRulesManager.BoardState.UnitForRegion(highStrengthRegion) != null && _boardRulesManager.BoardState.UnitForRegion(highStrengthRegion).SubUnits.Count == 5)
+                else if (_boardRulesManager.BoardState.UnitForRegion(highStrengthRegion) != null && _boardRulesManager.BoardState.UnitForRegion(highStrengthRegion).SubUnits.Count == Unit.MAX_SUBUNITS)
                 {
                     //if the maximum strength has been reached
                     Logger.Log("[AIAA] start assault at " + _regionID + " with maximum strength reached");
@@ -99,7 +99,7 @@ namespace PRIREREN.IA
                 }
                 else
                 {
-                    TopCPUController.Instance.AddSubUnitsRequest(5, highStrengthRegion, interestCalculation(), false, false, false);
+                    TopCPUController.Instance.AddSubUnitsRequest(Unit.MAX_SUBUNITS, highStrengthRegion, interestCalculation(), false, false, false);
                     return false;
                 }
             }

@@ -34,7 +34,7 @@ namespace PRIREREN.IA
 
             if (_boardRulesManager.BoardState.CityForRegion(_regionID).Level > 0)
             {
-                if ((_boardRulesManager.BoardState.CityForRegion(_regionID).Level >= 2) && (_boardRulesManager.BoardState.CityForRegion(_regionID).DefenseLevel < 6))
+                if ((_boardRulesManager.BoardState.CityForRegion(_regionID).Level >= 2) && (_boardRulesManager.BoardState.CityForRegion(_regionID).DefenseLevel < City.MAX_DEFENSE_LEVEL))
                 {
                     TopCPUController.Instance.addDefenseConstructionRequest(_regionID, interestCalculation());
                 }

@@ -29,7 +29,7 @@ namespace PRIREREN.IA
         /// </summary>
         public bool upgradeValidity()
         {
-            if (_boardRulesManager.BoardState.CityForRegion(_regionID).Level <= 4 && _boardRulesManager.BoardState.CityForRegion(_regionID).Level > 0)
+            if (_boardRulesManager.BoardState.CityForRegion(_regionID).Level <= City.MAX_LEVEL && _boardRulesManager.BoardState.CityForRegion(_regionID).Level > 0)
             {
                 return upgradeCity();
             }
@@ -38,7 +38,7 @@ namespace PRIREREN.IA
 
         private bool upgradeCity()
         {
-            if (_boardRulesManager.BoardState.CityForRegion(_regionID).Level < 4)
+            if (_boardRulesManager.BoardState.CityForRegion(_regionID).Level < City.MAX_LEVEL)
             {
                 TopCPUController.Instance.addCityRequest(_regionID, interestCalculation());
             }

@@ -40,7 +40,7 @@ namespace PRIREREN.IA
                     //if the request is on the player's influence, and the player's influence is positive, no reinforcment needed
                     return true;
                 }
-                subUnitsNumber = Math.Min(5, Convert.ToInt32(Math.Ceiling(Math.Abs(SubStrategicCPUController.Instance.GetCurrentPlayerInfluenceValueForRegion(_regionID, _boardRulesManager)))));
+                subUnitsNumber = Math.Min(Unit.MAX_SUBUNITS, Convert.ToInt32(Math.Ceiling(Math.Abs(SubStrategicCPUController.Instance.GetCurrentPlayerInfluenceValueForRegion(_regionID, _boardRulesManager)))));
             }
             else
             {
@@ -51,11 +51,11 @@ namespace PRIREREN.IA
                 }
                 if (_boardRulesManager.GetCapitalForCivilization(_allegedPlayer.Civilization) == _regionID)
                 {
-                    subUnitsNumber = Convert.ToInt32(5);
+                    subUnitsNumber = Unit.MAX_SUBUNITS;
                 }
                 else
                 {
-                    subUnitsNumber = Convert.ToInt32(5);
+                    subUnitsNumber = Unit.MAX_SUBUNITS;
                 }
             }
             TopCPUController.Instance.AddSubUnitsRequest(subUnitsNumber, _regionID, interestCalculation(), false, false, false);

@@ -65,7 +65,7 @@ namespace PRIREREN.IA
 
             if (suCount > 0)
             {
-                score *= 1 + Convert.ToSingle(suCount) / Convert.ToSingle(regionsToTest.Count * 5);
+                score *= 1 + Convert.ToSingle(suCount) / Convert.ToSingle(regionsToTest.Count * Unit.MAX_SUBUNITS);
             }
             else
             {

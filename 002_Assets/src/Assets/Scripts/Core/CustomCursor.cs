@@ -28,7 +28,7 @@ public partial class CustomCursor : MonoBehaviour
     void Awake()
     {
         _loadingMaterial = new Material("Shader \"Basic\" { Properties { _MainTex(\"Base\",2D)=\"white\" {} } SubShader { Blend SrcAlpha OneMinusSrcAlpha Tags {\"Queue\" = \"Transparent\" }  Pass {   ZTest Always Cull Off ZWrite Off   SetTexture [_MainTex] { combine texture }  } }}");
-        SetIndex(0);
+        SetIndex(CursorType.Normal);
     }
 
     /// <summary>
