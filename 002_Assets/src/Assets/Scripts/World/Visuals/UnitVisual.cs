@@ -120,7 +120,7 @@ public class UnitVisual : VisualBase
 
     private float _lastClickTime = 0.0f;
 
-    // TTA-225 - when a general is dragged and dropped to base, no delayed click must be triggered
+    // when a general is dragged and dropped to base, no delayed click must be triggered
     private bool _moving = false;
 
     private static UnitVisual _movingUnit;
@@ -144,7 +144,7 @@ public class UnitVisual : VisualBase
         {
             _moving = value;
 
-            // TTA-1442 - when a unit is being moved, we count it to be the "Moving" one.
+            // when a unit is being moved, we count it to be the "Moving" one.
             _movingUnit = _moving ? this : null;
         }
     }
@@ -188,7 +188,7 @@ public class UnitVisual : VisualBase
         float time = Time.time;
         if ((time - _lastClickTime) < 0.2)
         {
-            // TTG-59 : disable movement when double-clicking
+            // disable movement when double-clicking
             Moving = false;
             InteractionEnabled = false;
             if (DoubleClicked != null)
@@ -250,7 +250,7 @@ public class UnitVisual : VisualBase
 
     private void OnMouseDrag()
     {
-        // TTA-69 - disable unit move when MP <= 0
+        // disable unit move when MP <= 0
         if ((Unit != null) && (Unit.MovementPoints <= 0))
         {
             return;
