@@ -765,9 +765,6 @@ public class MenuMultiManager : MonoBehaviour
 		int timerValue = Int32.Parse(new Regex("t[0-9]").Match(data.comment).ToString()[1].ToString());
 		
 		
-		if (_budgetFilter != budgetValue || _timerFilter != timerValue)
-			return;
-		
 		GUIStyle style = GUIStyle.none;
 		if (_gameSelected != null && data.comment == _gameSelected.comment)
 			style = GUI.skin.GetStyle("ListSelected_UND");
