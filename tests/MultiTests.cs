@@ -5,6 +5,9 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Net;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Runtime.Serialization.Formatters.Binary;
 using PRIREREN.Enums;
 using PRIREREN.Host;
 using PRIREREN.MasterServer;
@@ -219,6 +222,25 @@ namespace PRIREREN.Tests
             Both(alice, () => Shows(_peer.Last, "Label", "Your opponent has left the game."), "Bob's news");
             string bob = _peer.Run("click Close");
             Assert.True(Shows(bob, "Button", "Create a game") && bob.Contains("level Menu_Multi"), bob);
+        }
+
+        [Serializable]
+        private class NotOfTheGame
+        {
+            public static bool Built;
+            [OnDeserialized] private void Done(StreamingContext context) { Built = true; }
+        }
+
+        [Fact]
+        public void AnArmyFromTheOtherPlayerIsBuiltOfTheGamesOwnTypesOnly()
+        {
+            Boot("Alice");
+            MenuMultiManager menu = (MenuMultiManager)UnityEngine.Object.FindObjectOfType(typeof(MenuMultiManager));
+            MemoryStream sent = new MemoryStream();
+            new BinaryFormatter().Serialize(sent, new NotOfTheGame());
+            MethodInfo rpc = typeof(MenuMultiManager).GetMethod("rpcAddEnemySubUnit", BindingFlags.NonPublic | BindingFlags.Instance);
+            Assert.Throws<TargetInvocationException>(() => rpc.Invoke(menu, new object[] { Convert.ToBase64String(sent.ToArray()) }));
+            Assert.False(NotOfTheGame.Built);
         }
 
         [Fact]

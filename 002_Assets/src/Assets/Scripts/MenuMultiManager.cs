@@ -2,6 +2,8 @@ using System;
 using System.Collections;
 using System.Text;
 using System.IO;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
@@ -1010,12 +1012,27 @@ public class MenuMultiManager : MonoBehaviour
 	{
 		MemoryStream ms = new MemoryStream(Convert.FromBase64String(s));
 		BinaryFormatter b = new BinaryFormatter();
+		b.Binder = new GameTypesBinder();
 		T retVal = b.Deserialize(ms) as T;
 		if (retVal == null)
 		{
 			throw new Exception("Failed to deserialize to " + typeof(T).Name);
 		}
 		return retVal;
+	}
+	
+	// The other player's data is built of the game's own types only: any other type is refused before it is built
+	private class GameTypesBinder : SerializationBinder
+	{
+		public override Type				BindToType(string assemblyName, string typeName)
+		{
+			Assembly game = typeof(SubUnit).Assembly;
+			if (new AssemblyName(assemblyName).Name != game.GetName().Name)
+			{
+				throw new SerializationException("Refused type " + typeName + " from the other player");
+			}
+			return game.GetType(typeName, true);
+		}
 	}
 	
 	public void						AskForRetreat()
