@@ -54,7 +54,7 @@ namespace PRIREREN.Tests
             return game.Controls.FirstOrDefault(c => c.Kind == kind && c.Caption == caption);
         }
 
-        private static readonly string[] MainButtons = { "Profiles", "Single player", "Multiplayer", "Trophies", "High scores", "Options", "Quit" };
+        private static readonly string[] MainButtons = { "Single player", "Profiles", "Multiplayer", "Trophies", "High scores", "Options", "Quit" };
         private static readonly string[] SoloButtons = { "Campaign", "Free game", "Quick battle", "Training", "Load", "Back" };
 
         private static string[] Buttons(Game game, string[] expected)
@@ -106,7 +106,7 @@ namespace PRIREREN.Tests
             game.Run("click No");
             Assert.Equal(MainButtons, Buttons(game, MainButtons));
 
-            // the first button opens the profile window: a second profile
+            // the second button opens the profile window: a second profile
             game.Run("click Profiles");
             Assert.True(Has(game, "Label", "Current profile"));
             game.Run("click New");

@@ -132,10 +132,10 @@ public class MenuIntroGameManager : MonoBehaviour {
 			if (_selectedMenu == 1) {
 				if (_clickedButton > 2) _clickedButton += _whitoutMulti ? 1 : 0;
 				switch (_clickedButton) {
-					case 1:
+					case 2:
 						gameObject.AddComponent<ProfileWindow>();
 						break;
-					case 2:
+					case 1:
 						resetPhysic();
 						_selectedMenu = 2;
 						break;
